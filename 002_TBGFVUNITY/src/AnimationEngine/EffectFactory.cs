@@ -150,9 +150,9 @@ namespace AnimationEngine
 		private void ReleaseGroup(Effect effect)
 		{
 			EffectGroup group = (EffectGroup) effect;
-			for (int i = 0; i < group.l().Count; i++)
+			for (int i = 0; i < group.GetChildren().Count; i++)
 			{
-				Release(group.l()[i]);
+				Release(group.GetChildren()[i]);
 			}
 
 			xe.A(group);
@@ -165,27 +165,27 @@ namespace AnimationEngine
 		private void ReleaseAnimated(Effect effect)
 		{
 			AnimatedEffect animated = (AnimatedEffect)effect;
-			animated.B(0);
-			animated.l().n();
-			wy.A(animated.l());
+			animated.SetAlpha(0);
+			animated.GetRenderer().n();
+			wy.A(animated.GetRenderer());
 			xd.A(animated);
 		}
 
 		private void ReleaseLoop(Effect effect)
 		{
 			LoopingEffect loop = (LoopingEffect)effect;
-			effect.B(0);
-			loop.l().n();
-			wy.A(loop.l());
+			effect.SetAlpha(0);
+			loop.GetRenderer().n();
+			wy.A(loop.GetRenderer());
 			xa.A(loop);
 		}
 
 		private void ReleaseFramed(Effect effect)
 		{
-			effect.B(0);
+			effect.SetAlpha(0);
 			FramedEffect framed = (FramedEffect)effect;
-			framed.l().n();
-			wy.A(framed.l());
+			framed.GetRenderer().n();
+			wy.A(framed.GetRenderer());
 			xb.A(framed);
 		}
 
@@ -195,19 +195,19 @@ namespace AnimationEngine
 		/// </summary>
 		private void ReleaseSpriteFrame(Effect effect)
 		{
-			effect.B(0);
+			effect.SetAlpha(0);
 			SpriteFrameEffect frame = (SpriteFrameEffect)effect;
-			frame.l().n();
-			wx.A(frame.l());
+			frame.GetRenderer().n();
+			wx.A(frame.GetRenderer());
 			xc.A(frame);
 		}
 
 		private void ReleaseReadyGo(Effect effect)
 		{
 			ReadyGoSprite sprite = (ReadyGoSprite) effect;
-			sprite.B(0);
-			sprite.l().n();
-			wx.A(sprite.l());
+			sprite.SetAlpha(0);
+			sprite.GetRenderer().n();
+			wx.A(sprite.GetRenderer());
 			wz.A(sprite);
 		}
 
@@ -217,7 +217,7 @@ namespace AnimationEngine
 		private void ReleaseStatic(Effect effect)
 		{
 			StaticEffect staticEffect = (StaticEffect)effect;
-			staticEffect.l();
+			staticEffect.GetRenderer();
 		}
 
 		/// <summary>
@@ -369,7 +369,7 @@ namespace AnimationEngine
 		{
 			AnimatedSprite sprite = new AnimatedSprite();
 			sprite.A(Root, loadingManager.GetSprite(spriteName), Vector2.zero, Vector2.zero, mirrored);
-			((PortraitController)sprite).a(mirrored);
+			((PortraitController)sprite).FlipX(mirrored);
 			return sprite;
 		}
 
@@ -377,7 +377,7 @@ namespace AnimationEngine
 		{
 			PortraitController sprite = wx.A();
 			sprite.A(Root, loadingManager.GetSprite(spriteName), position, origin, mirrored);
-			sprite.a(flipped);
+			sprite.FlipX(flipped);
 			return sprite;
 		}
 
@@ -385,7 +385,7 @@ namespace AnimationEngine
 		{
 			PortraitController sprite = wx.A();
 			sprite.A(Root, loadingManager.GetSprite(spriteName));
-			sprite.a(flipped);
+			sprite.FlipX(flipped);
 			return sprite;
 		}
 
@@ -393,7 +393,7 @@ namespace AnimationEngine
 		{
 			PortraitController sprite = wx.A();
 			sprite.A(Root, loadingManager.GetSprite(spriteName));
-			sprite.a(flipped);
+			sprite.FlipX(flipped);
 			sprite.A(loadingManager.GetMaterial(materialName));
 			return sprite;
 		}
@@ -411,7 +411,7 @@ namespace AnimationEngine
 		{
 			PortraitController sprite = wx.A();
 			sprite.A(Root, loadingManager.GetSprite(spriteName));
-			sprite.a(flipped);
+			sprite.FlipX(flipped);
 			return sprite;
 		}
 
@@ -419,7 +419,7 @@ namespace AnimationEngine
 		{
 			AnimatedSprite sprite = wy.A();
 			sprite.A(Root, loadingManager.GetSprite(spriteName), Vector2.zero, Vector2.zero, mirrored);
-			((PortraitController)sprite).a(mirrored);
+			((PortraitController)sprite).FlipX(mirrored);
 			return sprite;
 		}
 
@@ -498,7 +498,7 @@ namespace AnimationEngine
 		internal SpriteFrameEffect CreateSpriteFrame(string spriteName, int frame, bool mirrored, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float loopLength, float speed = 1f)
 		{
 			PortraitController sprite = Instance().CreateSprite(spriteName, mirrored);
-			sprite.B(frame);
+			sprite.SetSprite(frame);
 			return CreateSpriteFrame(sprite, startFrame, endFrame, position, origin, flip, loopLength, speed);
 		}
 
@@ -793,7 +793,7 @@ namespace AnimationEngine
 			{
 				xk[player] = CreateGridEffect(grid, startFrame, endFrame);
 				xk[player].a(true);
-				AddFade(xk[player], 0.5, 1, 0, ((Effect)xk[player]).m(), TweenType.Linear, Sounds.None);
+				AddFade(xk[player], 0.5, 1, 0, ((Effect)xk[player]).FrameCount(), TweenType.Linear, Sounds.None);
 				PlayAnimation(xk[player], UnitData.ama[player], 0, 1);
 			}
 			xk[player].A(indicator);
@@ -807,7 +807,7 @@ namespace AnimationEngine
 			{
 				xl = CreateGridEffect(grid, startFrame, endFrame);
 				xl.a(true);
-				AddFade(xl, 0.5, 1, 0, ((Effect)xl).m(), TweenType.Linear, Sounds.None);
+				AddFade(xl, 0.5, 1, 0, ((Effect)xl).FrameCount(), TweenType.Linear, Sounds.None);
 				PlayAnimation(xl, GridBase.e, 0, 1);
 			}
 			xl.A(indicator);
@@ -835,7 +835,7 @@ namespace AnimationEngine
 		internal ReadyGoSprite CreateMaskWipe(int startFrame, int endFrame, Vector2 position, Vector2 scale)
 		{
 			ReadyGoSprite mask = CreateReadyGo("maskPixel", false, startFrame, endFrame, position, true);
-			mask.a(scale);
+			mask.SetScale(scale);
 			// The mask slides 200 units to the left over its lifetime.
 			TweenEffect move = CreateTween(TweenProperty.e, mask.g().x, -200, startFrame, endFrame, TweenType.Linear);
 			mask.A(move);
@@ -876,13 +876,13 @@ namespace AnimationEngine
 				Vector2 middle = position + cubeBreakOffsets[i][1];
 				Vector2 end = position + cubeBreakOffsets[i][2];
 				ReadyGoSprite piece = CreateReadyGo("cubeBreak", false, startFrame, endFrame + 0 + 40, start, false);
-				piece.l().B(i + frameOffset);
+				piece.GetRenderer().SetSprite(i + frameOffset);
 				AddMove(piece, start, middle, duration, duration + 20);
 				AddMove(piece, middle, end, duration + 20, duration + 20 + 20);
 				AddRotation(piece, 0, cubeBreakRotations[i], duration, duration + 20 + 20, mirrored);
-				AddFade(piece, 1, 0, piece.m() - 10, piece.m());
+				AddFade(piece, 1, 0, piece.FrameCount() - 10, piece.FrameCount());
 
-				group.l().Add(piece);
+				group.GetChildren().Add(piece);
 			}
 			return group;
 		}
@@ -921,14 +921,14 @@ namespace AnimationEngine
 			PortraitController sprite = wx.A();
 			sprite.A(Root, loadingManager.GetSprite(spriteName));
 			// The sprite's facing is the opposite of mirrored.
-			sprite.a(!mirrored);
+			sprite.FlipX(!mirrored);
 			ReadyGoSprite cutin = wz.A();
 			Vector2 start = PortraitController.A(from, mirrored) + origin;
 			Vector2 center = new Vector2(0 + 960, 600);
 			Vector2 hold = PortraitController.A(new Vector2(0 + 1100, 600), mirrored) + origin;
 			Vector2 exit = PortraitController.A(new Vector2(2920, 600), mirrored) + origin;
 			cutin.A(sprite, startFrame, 90 + startFrame, start, false);
-			TweenEffect move = CreateTween(TweenProperty.e, cutin.n().x, center.x - cutin.n().x, startFrame, 19 + startFrame, TweenType.Linear);
+			TweenEffect move = CreateTween(TweenProperty.e, cutin.PositionPx().x, center.x - cutin.PositionPx().x, startFrame, 19 + startFrame, TweenType.Linear);
 			cutin.A(move);
 			move = CreateTween(TweenProperty.e, center.x, hold.x - center.x, move.i(), 30 + move.i(), TweenType.Linear);
 			cutin.A(move);
@@ -981,21 +981,21 @@ namespace AnimationEngine
 			Vector2 bottomStart = PortraitController.A(new Vector2(left, 1052), mirrored) + origin;
 			Vector2 bottomEnd = PortraitController.A(new Vector2(right, bottomStart.y), mirrored) + origin;
 			ReadyGoSprite top = CreateReadyGo("overlay",!mirrored,startFrame,endFrame,topStart,false);
-			top.B(alpha);
-			top.a(new Vector2(scale,scale));
-			TweenEffect topMove = CreateTween(TweenProperty.e, top.n().x, topEnd.x - top.n().x, 0, 0 + 12, TweenType.Linear);
+			top.SetAlpha(alpha);
+			top.SetScale(new Vector2(scale,scale));
+			TweenEffect topMove = CreateTween(TweenProperty.e, top.PositionPx().x, topEnd.x - top.PositionPx().x, 0, 0 + 12, TweenType.Linear);
 			top.A(topMove);
-			AddFade(top, (double) alpha, 0, top.m() -30, top.m());
+			AddFade(top, (double) alpha, 0, top.FrameCount() -30, top.FrameCount());
 			ReadyGoSprite bottom = CreateReadyGo("overlay", !mirrored, startFrame, endFrame, bottomStart,false);
-			bottom.a(new Vector2(scale, scale));
-			bottom.B(alpha);
-			TweenEffect bottomMove = CreateTween(TweenProperty.e, bottom.n().x, bottomEnd.x - bottom.n().x, 0 + 8, 0 + 19, TweenType.Linear);
+			bottom.SetScale(new Vector2(scale, scale));
+			bottom.SetAlpha(alpha);
+			TweenEffect bottomMove = CreateTween(TweenProperty.e, bottom.PositionPx().x, bottomEnd.x - bottom.PositionPx().x, 0 + 8, 0 + 19, TweenType.Linear);
 			bottom.A(bottomMove);
-			AddFade(bottom, (double)alpha, 0, bottom.m() - 30, bottom.m());
+			AddFade(bottom, (double)alpha, 0, bottom.FrameCount() - 30, bottom.FrameCount());
 
 			EffectGroup group = CreateGroup(startFrame, origin);
-			group.l().Add(top);
-			group.l().Add(bottom);
+			group.GetChildren().Add(top);
+			group.GetChildren().Add(bottom);
 			group.M();
 			return group;
 		}
@@ -1009,7 +1009,7 @@ namespace AnimationEngine
 		internal ReadyGoSprite CreateFlash(int startFrame, int length = 1)
 		{
 			ReadyGoSprite flash = Instance().CreateReadyGo("solidWhite",false,startFrame,startFrame+length,ScreenLayout.Origin);
-			flash.a(new Vector2(40,40));
+			flash.SetScale(new Vector2(40,40));
 			return flash;
 		}
 
@@ -1018,7 +1018,7 @@ namespace AnimationEngine
 			AnimatedEffect hit = CreateAnimation("hit","all",mirrored,startFrame, startFrame + 10, position, origin,mirrored);
 			// The visual scale is four times the requested scale.
 			scale = 4 * (float) scale;
-			((Effect)hit).a(new Vector2((float) scale, (float) scale));
+			((Effect)hit).SetScale(new Vector2((float) scale, (float) scale));
 			return hit;
 		}
 
@@ -1041,10 +1041,10 @@ namespace AnimationEngine
 			{
 				ReadyGoSprite segment = CreateReadyGo("timerC",false,startFrame+i,endFrame,position);
 				segment.B(new Vector2(0,90));
-				segment.b(22f*i*direction);
-				group.l().Add(segment);
+				segment.SetRotation(22f*i*direction);
+				group.GetChildren().Add(segment);
 			}
-			PlaySound(group.l()[0],0,Sounds.Timer);
+			PlaySound(group.GetChildren()[0],0,Sounds.Timer);
 			return group;
 		}
 
@@ -1061,14 +1061,14 @@ namespace AnimationEngine
 			for (int i = 0; i < 0 + 16; i++)
 			{
 				ReadyGoSprite segment = CreateReadyGo("timerC",false,startFrame+i,endFrame,position);
-				segment.l().B(1);
+				segment.GetRenderer().SetSprite(1);
 				segment.B(new Vector2(0,90));
 				// The 11° offset puts these segments halfway between the steps of CreateTimer, and
 				// frame 1 is used in place of frame 0.
-				segment.b(22f*i*direction+11f);
-				group.l().Add(segment);
+				segment.SetRotation(22f*i*direction+11f);
+				group.GetChildren().Add(segment);
 			}
-			PlaySound(group.l()[0],0,Sounds.Timer);
+			PlaySound(group.GetChildren()[0],0,Sounds.Timer);
 			return group;
 		}
 
@@ -1090,13 +1090,13 @@ namespace AnimationEngine
 			Vector2 start = position ;
 			Vector2 exit = PortraitController.A(new Vector2(0 + 1500, 0 + 0), mirrored);
 			ReadyGoSprite log = CreateReadyGo("log_A",mirrored,startFrame,dropEnd+0+225,start);
-			log.l().B(0);
+			log.GetRenderer().SetSprite(0);
 			TweenEffect grow = CreateTween(TweenProperty.H,0,0.65f,0,dropEnd - startFrame,TweenType.Linear);
 			// The x target is passed as the change, so the log moves by exit.x and not to exit.x.
 			TweenEffect slide = CreateTween(TweenProperty.e, start.x, exit.x, dropEnd - startFrame + 124, dropEnd - startFrame + 155, TweenType.Linear);
 			TweenEffect shake = CreateTween(TweenProperty.a,0.8,0.1,0,dropEnd - startFrame,TweenType.Linear);
 			log.A(shake);
-			log.a(new Vector2(0.6666666f, 0));
+			log.SetScale(new Vector2(0.6666666f, 0));
 			log.A(grow);
 			log.A(slide);
 			log.B(new Vector2(0,0+64));
@@ -1119,9 +1119,9 @@ namespace AnimationEngine
 
 			EffectGroup group = xe.A();
 			group.A(startFrame,origin);
-			group.l().Add(smokeBack);
-			group.l().Add(stand);
-			group.l().Add(smokeFront);
+			group.GetChildren().Add(smokeBack);
+			group.GetChildren().Add(stand);
+			group.GetChildren().Add(smokeFront);
 			group.M();
 			return group;
 		}
@@ -1150,10 +1150,10 @@ namespace AnimationEngine
 
 			AnimatedEffect jump = CreateAnimation("tsubMain","jump",flip,10,30, start);
 			AddMove(jump,start,peak,0,5,TweenType.Linear,TweenType.Linear,Sounds.Sling);
-			AddMove(jump,peak,approach,5,jump.m());
+			AddMove(jump,peak,approach,5,jump.FrameCount());
 
 			// The landing begins on the frame the jump ends.
-			AnimatedEffect landing = CreateAnimation("tsubMain","jumpLanding",flip,jump.G(),jump.G()+landingLength,land);
+			AnimatedEffect landing = CreateAnimation("tsubMain","jumpLanding",flip,jump.EndFrame(),jump.EndFrame()+landingLength,land);
 
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
@@ -1164,22 +1164,22 @@ namespace AnimationEngine
 				AnimatedEffect smokeBack = CreateAnimation("smokeBack", "all", mirrored, 0, 36, smokePosition);
 				AnimatedEffect smokeFront = CreateAnimation("smokeFront", "all", mirrored, 0, 0 + 36, smokePosition);
 				PlaySound(smokeFront,0,Sounds.Smack2);
-				group.l().Add(smokeBack);
-				group.l().Add(jump);
-				group.l().Add(smokeFront);
+				group.GetChildren().Add(smokeBack);
+				group.GetChildren().Add(jump);
+				group.GetChildren().Add(smokeFront);
 				// A stand pose fills any gap between the end of the landing and the end of the
 				// back smoke.
-				if (smokeBack.G() > landing.G())
+				if (smokeBack.EndFrame() > landing.EndFrame())
 				{
-					AnimatedEffect stand = CreateAnimation("tsubMain", "stand", flip, landing.G(), smokeBack.G(), land);
-					group.l().Add(stand);
+					AnimatedEffect stand = CreateAnimation("tsubMain", "stand", flip, landing.EndFrame(), smokeBack.EndFrame(), land);
+					group.GetChildren().Add(stand);
 				}
 			}
 			else
 			{
-				group.l().Add(jump);
+				group.GetChildren().Add(jump);
 			}
-			group.l().Add(landing);
+			group.GetChildren().Add(landing);
 			group.M();
 			return group;		
 		}
@@ -1190,7 +1190,7 @@ namespace AnimationEngine
 			Vector2 standPosition = PortraitController.A(position - origin, mirrored);
 
 			AnimatedEffect stand = CreateAnimation("tsubMain", "stand", flip, 0, length, standPosition);
-			((Effect)stand).a(Vector2.one);
+			((Effect)stand).SetScale(Vector2.one);
 
 			if (shake)
 			{
@@ -1199,7 +1199,7 @@ namespace AnimationEngine
 			}
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
-			group.l().Add(stand);
+			group.GetChildren().Add(stand);
 			group.M();
 			return group;
 		}
@@ -1229,18 +1229,18 @@ namespace AnimationEngine
 			{
 				Vector2 slashPosition = new Vector2(723,965);
 				ReadyGoSprite slash = CreateReadyGo("slash",mirrored,14,32,slashPosition,origin,mirrored);
-				slash.a(new Vector2(3000,1.2f));
+				slash.SetScale(new Vector2(3000,1.2f));
 				
-				AddScale(slash,new Vector2(slash.H().x,0.2f),new Vector2(slash.H().x,0.4f),0,0+9);
-				AddScale(slash,new Vector2(slash.H().x,0.4f),new Vector2(slash.H().x,0.1f),0+9,0+9+9);
+				AddScale(slash,new Vector2(slash.Scale().x,0.2f),new Vector2(slash.Scale().x,0.4f),0,0+9);
+				AddScale(slash,new Vector2(slash.Scale().x,0.4f),new Vector2(slash.Scale().x,0.1f),0+9,0+9+9);
 				PlaySound(slash,0,Sounds.Whoosh);
 
-				group.l().Add(slash);
+				group.GetChildren().Add(slash);
 
-				AnimatedEffect slashTrail = CreateAnimation("slashB","all",mirrored,slash.M(),slash.M()+0+30,new Vector2(483,834),origin,mirrored);
-				group.l().Add(slashTrail);
+				AnimatedEffect slashTrail = CreateAnimation("slashB","all",mirrored,slash.StartFrame(),slash.StartFrame()+0+30,new Vector2(483,834),origin,mirrored);
+				group.GetChildren().Add(slashTrail);
 			}
-			group.l().Add(slice);
+			group.GetChildren().Add(slice);
 			group.M();
 			return group;
 		}
@@ -1250,7 +1250,7 @@ namespace AnimationEngine
 			bool flip = !mirrored ^ facingRight;
 			Vector2 body = PortraitController.A(position - origin, mirrored);
 			AnimatedEffect hit = CreateAnimation("tsubMain", "hit", flip, 0, 40, body);
-			((Effect)hit).a(Vector2.one);
+			((Effect)hit).SetScale(Vector2.one);
 
 
 			TweenEffect shake = CreateTween(TweenProperty.a,50,0.1,0+0+0+15,20,TweenType.Linear);
@@ -1258,7 +1258,7 @@ namespace AnimationEngine
 
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
-			group.l().Add(hit);
+			group.GetChildren().Add(hit);
 			
 			if (withSmoke)
 			{
@@ -1268,7 +1268,7 @@ namespace AnimationEngine
 				AnimatedEffect smoke = CreateAnimation("smokeHit","all",mirrored,smokeStart,smokeStart+20,smokePosition);
 				TweenEffect sound = Instance().CreateTween(TweenProperty.L,100,0.1,0,0+4,TweenType.Linear,Sounds.Smack);
 				smoke.A(sound);
-				group.l().Add(smoke);
+				group.GetChildren().Add(smoke);
 			}
 			group.M();
 			return group;
@@ -1290,9 +1290,9 @@ namespace AnimationEngine
 
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
-			group.l().Add(smokeBack);
-			group.l().Add(exit);
-			group.l().Add(smokeFront);
+			group.GetChildren().Add(smokeBack);
+			group.GetChildren().Add(exit);
+			group.GetChildren().Add(smokeFront);
 			group.M();
 			return group;
 		}
@@ -1304,7 +1304,7 @@ namespace AnimationEngine
 			int length = 26;
 
 			AnimatedEffect smoke = CreateAnimation(sprite, startFrame, startFrame + length, position);
-			((Effect)smoke).a(scale);
+			((Effect)smoke).SetScale(scale);
 			return smoke;
 		}
 
@@ -1315,13 +1315,13 @@ namespace AnimationEngine
 			for (int i = 0; i < woodCubeOffsets.Length; i++)
 			{
 				ReadyGoSprite cube = Instance().CreateReadyGo("woodCube",mirrored, startFrame, endFrame, position + woodCubeOffsets[i][0], origin, mirrored);
-				cube.l().B(0);
+				cube.GetRenderer().SetSprite(0);
 				AddMove(cube, position + woodCubeOffsets[i][0], position + woodCubeOffsets[i][2], origin, mirrored, 0, 30, TweenType.Linear, TweenType.CubicOut);
-				AddRotation(cube, woodCubeRotations[i][0], woodCubeRotations[i][1], 0, cube.m(), mirrored);
+				AddRotation(cube, woodCubeRotations[i][0], woodCubeRotations[i][1], 0, cube.FrameCount(), mirrored);
 				TweenEffect tap = Instance().CreateTween(TweenProperty.L, 100, 0.1, 0, 0 + 4, TweenType.Linear, Sounds.Tap);
 				cube.A(tap);
-				AddFade(cube, 1, 0, cube.m() - 5, cube.m());
-				group.l().Add(cube);
+				AddFade(cube, 1, 0, cube.FrameCount() - 5, cube.FrameCount());
+				group.GetChildren().Add(cube);
 			}
 			return endFrame;
 		}
@@ -1351,7 +1351,7 @@ namespace AnimationEngine
 
 			int startScale = 0 + 2;
 			int endScale = 0 + 0 + 1;
-			((Effect)ryuken).a(new Vector2(startScale,startScale));
+			((Effect)ryuken).SetScale(new Vector2(startScale,startScale));
 
 			TweenEffect shrinkX = CreateTween(TweenProperty.g, startScale, endScale - startScale, 0 + 0 + 64, 0 + 84, TweenType.Linear);
 			TweenEffect shrinkY = CreateTween(TweenProperty.H, startScale, endScale - startScale, 0 + 64, 0 + 84, TweenType.Linear);
@@ -1361,7 +1361,7 @@ namespace AnimationEngine
 
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
-			group.l().Add(ryuken);
+			group.GetChildren().Add(ryuken);
 			group.M();
 			return group;
 		}
@@ -1391,7 +1391,7 @@ namespace AnimationEngine
 
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
-			group.l().Add(geyser);
+			group.GetChildren().Add(geyser);
 			group.M();
 			return group;
 		}
@@ -1408,7 +1408,7 @@ namespace AnimationEngine
 			}
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
-			group.l().Add(geyserEnd);
+			group.GetChildren().Add(geyserEnd);
 			group.M();
 			return group;
 		}
@@ -1448,7 +1448,7 @@ namespace AnimationEngine
 
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
-			group.l().Add(dash);
+			group.GetChildren().Add(dash);
 			group.M();
 			return group;
 		}
@@ -1469,19 +1469,19 @@ namespace AnimationEngine
 
 			TweenEffect shake = CreateTween(TweenProperty.B,50,0.1,0+21,0+35,TweenType.Linear,Sounds.Smack);
 			attack.A(shake);
-			TweenEffect hitShake = CreateTween(TweenProperty.b,30,0.1,attack.m()-36,attack.m()-28,TweenType.Linear,Sounds.Smack);
+			TweenEffect hitShake = CreateTween(TweenProperty.b,30,0.1,attack.FrameCount()-36,attack.FrameCount()-28,TweenType.Linear,Sounds.Smack);
 			attack.A(hitShake);
-			AddFade(attack, 1, 0, attack.m() - 16, attack.m());
+			AddFade(attack, 1, 0, attack.FrameCount() - 16, attack.FrameCount());
 
 			AnimatedEffect leftSmoke = CreateAnimation("smokeD", "all", mirrored, 60, 0 + 60 + 24, position + third + new Vector2(0 + 0 - 222, 0 + 0 + 146), origin, mirrored);
-			AnimatedEffect rightSmoke = CreateAnimation("smokeD", "all", !mirrored, leftSmoke.M(), leftSmoke.G(), position + third + new Vector2(119 - 0 + 0, 146 - 0 + 0), origin, mirrored);
-			((Effect)leftSmoke).a(new Vector2(0.8f, 0.8f));
-			((Effect)rightSmoke).a(leftSmoke.H());
+			AnimatedEffect rightSmoke = CreateAnimation("smokeD", "all", !mirrored, leftSmoke.StartFrame(), leftSmoke.EndFrame(), position + third + new Vector2(119 - 0 + 0, 146 - 0 + 0), origin, mirrored);
+			((Effect)leftSmoke).SetScale(new Vector2(0.8f, 0.8f));
+			((Effect)rightSmoke).SetScale(leftSmoke.Scale());
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
-			group.l().Add(attack);
-			group.l().Add(leftSmoke);
-			group.l().Add(rightSmoke);
+			group.GetChildren().Add(attack);
+			group.GetChildren().Add(leftSmoke);
+			group.GetChildren().Add(rightSmoke);
 			group.M();
 			return group;
 		}
@@ -1491,12 +1491,12 @@ namespace AnimationEngine
 			Vector2 body = PortraitController.A((position - origin), mirrored);
 
 			AnimatedEffect rip = CreateAnimation("pengMain", "rip", mirrored, 0, 0 + 36, body);
-			((Effect)rip).a(new Vector2((float) scale,(float) scale));
-			TweenEffect shake = CreateTween(TweenProperty.B, 8, 0.1, 0 + 14 + 12, rip.m(), TweenType.Linear);
+			((Effect)rip).SetScale(new Vector2((float) scale,(float) scale));
+			TweenEffect shake = CreateTween(TweenProperty.B, 8, 0.1, 0 + 14 + 12, rip.FrameCount(), TweenType.Linear);
 			rip.A(shake);
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
-			group.l().Add(rip);
+			group.GetChildren().Add(rip);
 			group.M();
 			return group;
 		}
@@ -1506,22 +1506,22 @@ namespace AnimationEngine
 			Vector2 body = PortraitController.A((position - origin), mirrored);
 
 			AnimatedEffect ripDone = CreateAnimation("pengMain", "ripDone", mirrored, 0, 0 + 30, body);
-			((Effect)ripDone).a(new Vector2((float)scale, (float)scale));
+			((Effect)ripDone).SetScale(new Vector2((float)scale, (float)scale));
 			TweenEffect shake = CreateTween(TweenProperty.b, 60, 0.1, 0 + 0, 0 + 12, TweenType.Linear);
 			ripDone.A(shake);
             
 	        EffectGroup group = xe.A();
 	        group.A(startFrame,origin);
-	        group.l().Add(ripDone);
+	        group.GetChildren().Add(ripDone);
 
 	        float smokeHeight = 113;
 	        Vector2 leftSmokePosition = new Vector2(body.x-0-238,body.y+smokeHeight);
 	        Vector2 rightSmokePosition = new Vector2(body.x+220,body.y+smokeHeight);
 
 	        AnimatedEffect smoke = Instance().CreateAnimation("smokeD", "all", false, 0, 12, leftSmokePosition);
-	        group.l().Add(smoke);
+	        group.GetChildren().Add(smoke);
 	        smoke = Instance().CreateAnimation("smokeD","all",true,0,12,rightSmokePosition);
-	        group.l().Add(smoke);
+	        group.GetChildren().Add(smoke);
 	        group.M();
 	        return group;
 		}
@@ -1531,8 +1531,8 @@ namespace AnimationEngine
 			Vector2 body = PortraitController.A(position - origin, mirrored);
 
 			AnimatedEffect lookBack = CreateAnimation("pengMain", "lookBack", !mirrored, startFrame, startFrame + 25, body);
-			((Effect)lookBack).b(lookBack.n()+origin);
-			((Effect)lookBack).a(new Vector2((float) scale, (float) scale));
+			((Effect)lookBack).SetPositionPx(lookBack.PositionPx()+origin);
+			((Effect)lookBack).SetScale(new Vector2((float) scale, (float) scale));
 
 			return lookBack;
 		}
@@ -1556,7 +1556,7 @@ namespace AnimationEngine
 			double distance = System.Math.Sqrt((change.x*change.x) + (change.y*change.y));
 			int length = Convert.ToInt32(distance/speed);
 			AnimatedEffect jump = CreateAnimation("pengMain","jumpUp", flip, 0, length, start);
-			((Effect)jump).a(new Vector2((float) scale, (float) scale));
+			((Effect)jump).SetScale(new Vector2((float) scale, (float) scale));
 			TweenEffect xMove = CreateTween(TweenProperty.e,start.x,change.x,0,length,TweenType.Linear);
 			TweenEffect yMove = CreateTween(TweenProperty.F,start.y,change.y,0,length,TweenType.QuadraticIn);
 			TweenEffect spin = Instance().CreateTween(TweenProperty.I, 0.5,6, 0, length, TweenType.Linear);
@@ -1567,7 +1567,7 @@ namespace AnimationEngine
 
 			EffectGroup group = xe.A();
 			group.A(startFrame, origin);
-			group.l().Add(jump);
+			group.GetChildren().Add(jump);
 			group.M();
 			return group;
 		}
@@ -1577,17 +1577,17 @@ namespace AnimationEngine
 			EffectGroup group = CreateGroup(startFrame, origin);
 			
 			AnimatedEffect appear = CreateLeonAppear(0, origin, position, mirrored);
-			group.l().Add(appear);
+			group.GetChildren().Add(appear);
 			// Each stage begins at the previous stage's end frame, so the three stages play back
 			// to back.
-			AnimatedEffect enter = CreateLeonEnter(appear.G(), origin, position, mirrored);
-			group.l().Add(enter);
-			AnimatedEffect enter2 = CreateLeonEnter2(enter.G(), origin, position, mirrored);
-			group.l().Add(enter2);
+			AnimatedEffect enter = CreateLeonEnter(appear.EndFrame(), origin, position, mirrored);
+			group.GetChildren().Add(enter);
+			AnimatedEffect enter2 = CreateLeonEnter2(enter.EndFrame(), origin, position, mirrored);
+			group.GetChildren().Add(enter2);
 			if (withSmoke)
 			{
-				AnimatedEffect smoke = CreateWoodBurst(enter2.M() + 12, origin, position + new Vector2(-528, 192), mirrored, mirrored);
-				group.l().Add(smoke);
+				AnimatedEffect smoke = CreateWoodBurst(enter2.StartFrame() + 12, origin, position + new Vector2(-528, 192), mirrored, mirrored);
+				group.GetChildren().Add(smoke);
 			}
 			group.M();
 			return group;
@@ -1596,7 +1596,7 @@ namespace AnimationEngine
 		internal AnimatedEffect CreateLeonAppear(int startFrame,Vector2 origin, Vector2 position, bool mirrored = false)
 		{
 			AnimatedEffect appear = CreateAnimation("leonMain", "appear", mirrored, startFrame, startFrame + 18, position, origin, mirrored);
-			appear.A(CreateTween(TweenProperty.f, 0,1,0,appear.m(),TweenType.Elastic));
+			appear.A(CreateTween(TweenProperty.f, 0,1,0,appear.FrameCount(),TweenType.Elastic));
 			PlaySound(appear,0,Sounds.Exit);
 			return appear;
 		}
@@ -1640,13 +1640,13 @@ namespace AnimationEngine
 			slice.A(CreateTween(TweenProperty.a,10,0.1,0+0+12,24,TweenType.Linear));
 			Vector2 chopPosition = PortraitController.A(new Vector2(position.x+180,position.y+62) - origin, mirrored);
 			AnimatedEffect chop = CreateAnimation("FireChopB","chop",!mirrored,18,42,chopPosition);
-			TweenEffect orbSound = Instance().CreateTween(TweenProperty.L,100,0.1,chop.M(),chop.M()+4,TweenType.Linear,Sounds.OrbLoop);
+			TweenEffect orbSound = Instance().CreateTween(TweenProperty.L,100,0.1,chop.StartFrame(),chop.StartFrame()+4,TweenType.Linear,Sounds.OrbLoop);
 			slice.A(orbSound);
-			TweenEffect flameSound = Instance().CreateTween(TweenProperty.L,100,0.1,chop.M(),chop.M()+4,TweenType.Linear,Sounds.Flame);
+			TweenEffect flameSound = Instance().CreateTween(TweenProperty.L,100,0.1,chop.StartFrame(),chop.StartFrame()+4,TweenType.Linear,Sounds.Flame);
 			slice.A(flameSound);
-			group.l().Add(chop);
-			group.l().Add(slice);
-			group.l().Add(CreateLeonStand(slice.G(), origin, position, mirrored));
+			group.GetChildren().Add(chop);
+			group.GetChildren().Add(slice);
+			group.GetChildren().Add(CreateLeonStand(slice.EndFrame(), origin, position, mirrored));
 			group.M();
 			return group;
 		}
@@ -1686,33 +1686,33 @@ namespace AnimationEngine
 			Vector2 topChopPosition = PortraitController.A(new Vector2(position.x+234,position.y+276) - origin, mirrored);
 
 			AnimatedEffect slice = CreateAnimation("leonMainB","slice",mirrored,0, 0+60,body);
-			((Effect)slice).a(new Vector2(1.1f,1.1f));
+			((Effect)slice).SetScale(new Vector2(1.1f,1.1f));
 			slice.A(CreateTween(TweenProperty.E,body.x+direction*-18,body.y+1,0,1,TweenType.Linear));
 			slice.A(CreateTween(TweenProperty.E,body.x+direction*182,body.y+1,20, 21,TweenType.Linear));
 			slice.A(CreateTween(TweenProperty.E,body.x+direction*96,body.y+1,25,26,TweenType.Linear));
 
 			AnimatedEffect chop = Instance().CreateAnimation("FireChop","chop", mirrored, 24, 44, chopPosition);
-			((Effect)chop).a(new Vector2(1.5f, 1.5f));
-			chop.b(180);
+			((Effect)chop).SetScale(new Vector2(1.5f, 1.5f));
+			chop.SetRotation(180);
 			PlaySound(chop, 0, Sounds.FlameBurst);
 
 			AnimatedEffect backChop = Instance().CreateAnimation("FireChopB","chop", mirrored, 12, 48, backChopPosition);
-			AnimatedEffect backSlash = Instance().CreateFullAnimation("slashBFire","all",!mirrored, chop.M()+3, new Vector2(1038, 652), origin, mirrored,0.9f);
-			((Effect)backSlash).a(new Vector2(2, 2));
-			AnimatedEffect frontSlash = Instance().CreateFullAnimation("slashBFire","all",mirrored, chop.M()+3, new Vector2(1156, 1072), origin, mirrored,0.9f);
-			frontSlash.b(-180);
+			AnimatedEffect backSlash = Instance().CreateFullAnimation("slashBFire","all",!mirrored, chop.StartFrame()+3, new Vector2(1038, 652), origin, mirrored,0.9f);
+			((Effect)backSlash).SetScale(new Vector2(2, 2));
+			AnimatedEffect frontSlash = Instance().CreateFullAnimation("slashBFire","all",mirrored, chop.StartFrame()+3, new Vector2(1156, 1072), origin, mirrored,0.9f);
+			frontSlash.SetRotation(-180);
 
-			group.l().Add(backChop);
-			group.l().Add(frontSlash);
-			group.l().Add(backSlash);
-			group.l().Add(chop);
-			group.l().Add(slice);
+			group.GetChildren().Add(backChop);
+			group.GetChildren().Add(frontSlash);
+			group.GetChildren().Add(backSlash);
+			group.GetChildren().Add(chop);
+			group.GetChildren().Add(slice);
 
 			AnimatedEffect topChop = Instance().CreateAnimation("FireChopB","chop", mirrored, 24, 60, topChopPosition);
-			((Effect)topChop).a(new Vector2(1.2f, 1.2f));
-			topChop.b(180);
+			((Effect)topChop).SetScale(new Vector2(1.2f, 1.2f));
+			topChop.SetRotation(180);
 
-			group.l().Add(topChop);
+			group.GetChildren().Add(topChop);
 			
 			group.M();
 			return group;
@@ -1742,11 +1742,11 @@ namespace AnimationEngine
 			}
 			AnimatedSprite sprite = Instance().CreatePooledMovable("leonMain", false);
 			sprite.A("idle");
-			((PortraitController)sprite).a(mirrored);
+			((PortraitController)sprite).FlipX(mirrored);
 			Vector2 offset = PortraitController.A(position - origin, mirrored);
 			offset.x = offset.x+direction*30;
 			offset.y = offset.y-6;
-			((PortraitController)sprite).a(offset);
+			((PortraitController)sprite).SetPosition(offset);
 			return sprite;
 		}
 
@@ -1759,11 +1759,11 @@ namespace AnimationEngine
 			}
 			AnimatedSprite sprite = Instance().CreatePooledMovable("leonMainC", false);
 			sprite.A("burn");
-			((PortraitController)sprite).a(mirrored);
+			((PortraitController)sprite).FlipX(mirrored);
 			Vector2 offset = PortraitController.A(position - origin, mirrored);
 			offset.x = offset.x+direction*-23;
 			offset.y = offset.y-29;
-			((PortraitController)sprite).a(offset);
+			((PortraitController)sprite).SetPosition(offset);
 			return sprite;
 		}
 
@@ -1778,7 +1778,7 @@ namespace AnimationEngine
 			offset.x = offset.x+direction*-23;
 			offset.y = offset.y-29;
 			AnimatedEffect finish = Instance().CreateAnimation("leonMainC", "burnFinish", mirrored, 0, 60, offset);
-			AddFade(finish,1,0,finish.m()-15,finish.m());
+			AddFade(finish,1,0,finish.FrameCount()-15,finish.FrameCount());
 
 			return finish;
 		}
@@ -1808,17 +1808,17 @@ namespace AnimationEngine
 		{
 			Vector2 position = new Vector2(624, 588);
 			ReadyGoSprite flash = Instance().CreateReadyGo("solidYellow", false, startFrame, endFrame, position, origin, mirrored);
-			flash.B(0.5f);
-			flash.a(new Vector2(864, 1936) );
+			flash.SetAlpha(0.5f);
+			flash.SetScale(new Vector2(864, 1936) );
 			return flash;
 		}
 		internal EffectGroup CreateLightsGrow(int startFrame, int endFrame, Vector2 origin, bool mirrored)
 		{
 			EffectGroup group = CreateLights(startFrame,endFrame,origin,false,mirrored);
-			for (int i = 0; i < group.l().Count; i++)
+			for (int i = 0; i < group.GetChildren().Count; i++)
 			{
-				Effect light = group.l()[i];
-				AddScale(light, new Vector2(light.H().x, light.H().y-0.4f), light.H(), 0, 0+12);
+				Effect light = group.GetChildren()[i];
+				AddScale(light, new Vector2(light.Scale().x, light.Scale().y-0.4f), light.Scale(), 0, 0+12);
 			}
 			return group;
 		}
@@ -1826,7 +1826,7 @@ namespace AnimationEngine
 		internal LoopingEffect CreateFireBack(int startFrame, int endFrame, Vector2 position, Vector2 origin, bool mirrored)
 		{
 			LoopingEffect fire = Instance().CreateLoop("fire", "back", mirrored, startFrame, endFrame, position, origin, mirrored);
-			fire.a(new Vector2(1.5f, 1.5f));
+			fire.SetScale(new Vector2(1.5f, 1.5f));
 
 			return fire;
 		}
@@ -1834,7 +1834,7 @@ namespace AnimationEngine
 		internal LoopingEffect CreateFireFront(int startFrame, int endFrame, Vector2 position, Vector2 origin, bool mirrored)
 		{
 			LoopingEffect fire = Instance().CreateLoop("fire", "front", mirrored, startFrame, endFrame, position, origin, mirrored);
-			fire.a(new Vector2(1.5f, 1.5f));
+			fire.SetScale(new Vector2(1.5f, 1.5f));
 
 			return fire;
 		}
@@ -1843,8 +1843,8 @@ namespace AnimationEngine
 		{
 			Vector2 position = new Vector2(636,958);
 			LoopingEffect fire = CreateFireBottom(startFrame, endFrame, position, origin,mirrored);
-			fire.a(new Vector2(2.5f, 2.5f));
-			fire.B(0.5f);
+			fire.SetScale(new Vector2(2.5f, 2.5f));
+			fire.SetAlpha(0.5f);
 			return fire;
 		}
 
@@ -1917,28 +1917,28 @@ namespace AnimationEngine
 			EffectGroup group = CreateGroup(startFrame, origin);
 
 			AnimatedEffect greenEighth = CreateNoteA("greenEighth", 0, 41, position, new Vector2(60,-124), new Vector2(2, -296), origin, mirrored);
-			group.l().Add(greenEighth);
+			group.GetChildren().Add(greenEighth);
 
 			AnimatedEffect yellowEighth = CreateNoteA("yellowEighth", 10, 52, position, new Vector2(-42, -166), new Vector2(26, -292), origin, mirrored);
-			group.l().Add(yellowEighth);
+			group.GetChildren().Add(yellowEighth);
 
 			AnimatedEffect blueHalf = CreateNoteA("blueHalf", 21, 62, position, new Vector2(60, -124), new Vector2(2, -322), origin, mirrored);
-			group.l().Add(blueHalf);
+			group.GetChildren().Add(blueHalf);
 
 			AnimatedEffect yellowBeam = CreateNoteA("yellowBeam", 21, 62, position, new Vector2(-88, -114), new Vector2(24, -330), origin, mirrored);
-			group.l().Add(yellowBeam);
+			group.GetChildren().Add(yellowBeam);
 			
 			AnimatedEffect greenBeam = CreateNoteA("greenBeam", 31, 72, position, new Vector2(-42, -166), new Vector2(26, -290), origin, mirrored);
-			group.l().Add(greenBeam);
+			group.GetChildren().Add(greenBeam);
 
 			AnimatedEffect redBeam = CreateNoteA("redBeam", 31, 72, position, new Vector2(26, -118), new Vector2(-8, -326), origin, mirrored);
-			group.l().Add(redBeam);
+			group.GetChildren().Add(redBeam);
 
 			AnimatedEffect redHalf = CreateNoteA("redHalf", 42, 83, position, new Vector2(-88, -114), new Vector2(22, -330), origin, mirrored);
-			group.l().Add(redHalf);
+			group.GetChildren().Add(redHalf);
 
 			AnimatedEffect greenHalf = CreateNoteA("greenHalf", 52, 93, position, new Vector2(26, -118), new Vector2(-8, -334), origin, mirrored);
-			group.l().Add(greenHalf);
+			group.GetChildren().Add(greenHalf);
 
 			group.M();
 			return group;
@@ -2013,7 +2013,7 @@ namespace AnimationEngine
 			Vector2 from = PortraitController.a(position, origin, mirrored);
 			Vector2 to = from+new Vector2(0,rise);
 			AnimatedEffect note = CreateAnimation("noteB",animation,false,startFrame,startFrame+length,from);
-			((Effect)note).a(new Vector2(1.4f,1.4f));
+			((Effect)note).SetScale(new Vector2(1.4f,1.4f));
 			AddMove(note,from,to,0,length);
 			return note;
 		}
@@ -2027,8 +2027,8 @@ namespace AnimationEngine
 			// The fade is pinned at 1 on frame 0, so the note is visible before the move begins.
 			AddFade(note,1,1,0,1);
 			AddMove(note,from,middle,0,21,TweenType.Linear,TweenType.Exponential);
-			AddMove(note,middle,to,22,note.m());
-			AddFade(note, 1, 0, note.m() - 12, note.m());
+			AddMove(note,middle,to,22,note.FrameCount());
+			AddFade(note, 1, 0, note.FrameCount() - 12, note.FrameCount());
 			return note;
 		}
 
@@ -2084,11 +2084,11 @@ namespace AnimationEngine
 		internal EffectGroup CreateLightsFadeIn(int startFrame, int endFrame, Vector2 origin, bool mirrored)
 		{
 			EffectGroup group = CreateLights(startFrame,endFrame,origin,true,mirrored);
-			for (int i = 0; i < group.l().Count; i++)
+			for (int i = 0; i < group.GetChildren().Count; i++)
 			{
-				Effect light = group.l()[i];
-				AddFade(light,0,light.J(),0,22);
-				AddScale(light, new Vector2(light.H().x, light.H().y - 0.4f), light.H(), 0, 22);
+				Effect light = group.GetChildren()[i];
+				AddFade(light,0,light.Alpha(),0,22);
+				AddScale(light, new Vector2(light.Scale().x, light.Scale().y - 0.4f), light.Scale(), 0, 22);
 			}
 			return group;
 		}
@@ -2098,37 +2098,37 @@ namespace AnimationEngine
 			EffectGroup group = CreateLights(startFrame, endFrame, origin, rightSide, mirrored);
 			Effect light;
 			int length = endFrame - startFrame;
-			for (int i = 0; i < group.l().Count; i++)
+			for (int i = 0; i < group.GetChildren().Count; i++)
 			{
-				light = group.l()[i];
-				AddFade(light, light.J(), 0, 0, length);
+				light = group.GetChildren()[i];
+				AddFade(light, light.Alpha(), 0, 0, length);
 			}
 			// These steps index entries 0–6 directly and depend on CreateLights always adding
 			// exactly 7 lights in this order.
-			light= group.l()[0];
-			AddScale(light, light.H(), new Vector2(light.H().x, 2.7f), 0, 0+length);
+			light= group.GetChildren()[0];
+			AddScale(light, light.Scale(), new Vector2(light.Scale().x, 2.7f), 0, 0+length);
 
-			light = group.l()[1];
-			AddScale(light,light.H(),new Vector2(light.H().x,3),0,0+length);
-			light = group.l()[2];
-			AddScale(light,light.H(),new Vector2(light.H().x,2.8f),0,0+length);
-			light = group.l()[3];
-			AddScale(light,light.H(),new Vector2(light.H().x,2.5f),0,0+length);
-			light = group.l()[4];
-			AddScale(light,light.H(),new Vector2(light.H().x,2.8f),0,0+length);
-			light = group.l()[5];
-			AddScale(light,light.H(),new Vector2(light.H().x,2.5f),0,0+length);
-			light = group.l()[6];
-			AddScale(light,light.H(),new Vector2(light.H().x,3),0,0+length);
+			light = group.GetChildren()[1];
+			AddScale(light,light.Scale(),new Vector2(light.Scale().x,3),0,0+length);
+			light = group.GetChildren()[2];
+			AddScale(light,light.Scale(),new Vector2(light.Scale().x,2.8f),0,0+length);
+			light = group.GetChildren()[3];
+			AddScale(light,light.Scale(),new Vector2(light.Scale().x,2.5f),0,0+length);
+			light = group.GetChildren()[4];
+			AddScale(light,light.Scale(),new Vector2(light.Scale().x,2.8f),0,0+length);
+			light = group.GetChildren()[5];
+			AddScale(light,light.Scale(),new Vector2(light.Scale().x,2.5f),0,0+length);
+			light = group.GetChildren()[6];
+			AddScale(light,light.Scale(),new Vector2(light.Scale().x,3),0,0+length);
 			return group;
 		}
 
 		internal ReadyGoSprite CreateLight(int startFrame, int endFrame, Vector2 position, Vector2 origin, bool mirrored, Vector2 scale)
 		{
 			ReadyGoSprite light = Instance().CreateReadyGo("light", mirrored, startFrame, endFrame, position, origin, mirrored);
-			light.a(scale);
+			light.SetScale(scale);
 			light.B(new Vector2(0,200));
-			light.B(0.8f);
+			light.SetAlpha(0.8f);
 			return light;
 		}
 
@@ -2145,24 +2145,24 @@ namespace AnimationEngine
 			// The lights use local frames 0..length, so the group's startFrame supplies the offset
 			// in time.
 			light = CreateLight(0,length,basePosition+new Vector2(0+0,0+0),origin,mirrored,new Vector2(10/10f,10/10f));
-			group.l().Add(light);
+			group.GetChildren().Add(light);
 			light = CreateLight(0,length,basePosition+new Vector2(1+59,0),origin,mirrored,new Vector2(5/10f,8/10f));
-			group.l().Add(light);
+			group.GetChildren().Add(light);
 			light = CreateLight(0,length,basePosition+new Vector2(1+119,0),origin,mirrored,new Vector2(10/10f,12/10f));
-			group.l().Add(light);
+			group.GetChildren().Add(light);
 			light = CreateLight(0,length, basePosition + new Vector2(1+119, 0), origin, mirrored,new Vector2(25/100f, 12/10f));
-			group.l().Add(light);
+			group.GetChildren().Add(light);
 			light = CreateLight(0,length,basePosition+new Vector2(0+200,0),origin,mirrored,new Vector2(10/10f,10/10f));
-			group.l().Add(light);
+			group.GetChildren().Add(light);
 			light = CreateLight(0,length,basePosition+new Vector2(1+269,0),origin,mirrored,new Vector2(12.5f/10f,10/10f));
-			group.l().Add(light);
+			group.GetChildren().Add(light);
 			light = CreateLight(0,length,basePosition+new Vector2(1+310, 0), origin, mirrored, new Vector2(12.5f/10f, 10/10f));
-			group.l().Add(light);
+			group.GetChildren().Add(light);
 
 			// Each light's earlier 0.8 value is overridden to 0.5.
-			for (int i = 0; i < group.l().Count; i++)
+			for (int i = 0; i < group.GetChildren().Count; i++)
 			{
-				group.l()[i].B(0.5f);
+				group.GetChildren()[i].SetAlpha(0.5f);
 			}
 			group.M();
 			return group;
@@ -2190,17 +2190,17 @@ namespace AnimationEngine
 			{
 				direction = -1;
 			}
-			first.b(direction*90);
+			first.SetRotation(direction*90);
 			AddMove(first,firstStart,firstEnd,0,79);
-			AddFade(first, 0, first.J(), 0, 0+26);
-			AddFade(first, first.J(), 0, 0+55, 0+79);
-			group.l().Add(first);
+			AddFade(first, 0, first.Alpha(), 0, 0+26);
+			AddFade(first, first.Alpha(), 0, 0+55, 0+79);
+			group.GetChildren().Add(first);
 			LoopingEffect second = CreateLoop("particleB","float", mirrored, 0, 79, secondStart, speed);
-			second.b(direction * 90);
+			second.SetRotation(direction * 90);
 			AddMove(second, secondStart, secondEnd, 0, 79);
-			AddFade(second, 0, second.J(), 0, 0 + 26);
-			AddFade(second, second.J(), 0, 0 + 55, 0 + 79);
-			group.l().Add(second);
+			AddFade(second, 0, second.Alpha(), 0, 0 + 26);
+			AddFade(second, second.Alpha(), 0, 0 + 55, 0 + 79);
+			group.GetChildren().Add(second);
 			group.M();
 			return group;
 		}
@@ -2225,9 +2225,9 @@ namespace AnimationEngine
 			double startScale = 0.63;
 			// The scale tweens run from 0.63 to 1 while alpha runs from 1 to 0, across the
 			// effect's whole span (G − M).
-			emblem.A(CreateTween(TweenProperty.g,startScale,1-startScale,0,emblem.G()-emblem.M(),TweenType.Linear));
-			emblem.A(CreateTween(TweenProperty.H,startScale,1-startScale,0,emblem.G()-emblem.M(),TweenType.Linear));
-			emblem.A(CreateTween(TweenProperty.f,1,-1,0,emblem.G()-emblem.M(),TweenType.Linear));
+			emblem.A(CreateTween(TweenProperty.g,startScale,1-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
+			emblem.A(CreateTween(TweenProperty.H,startScale,1-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
+			emblem.A(CreateTween(TweenProperty.f,1,-1,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
 
 			return emblem;
 		}
@@ -2237,9 +2237,9 @@ namespace AnimationEngine
 			ReadyGoSprite emblem = CreateReadyGo(spriteName, mirrored, startFrame, startFrame + 26, position, origin, mirrored);
 			double startScale = 0.6;
 			double endScale = 0.8;
-			emblem.A(CreateTween(TweenProperty.g,startScale,endScale-startScale,0,emblem.G()-emblem.M(),TweenType.QuadraticIn));
-			emblem.A(CreateTween(TweenProperty.H,startScale,endScale-startScale,0,emblem.G()-emblem.M(),TweenType.QuadraticIn));
-			emblem.A(CreateTween(TweenProperty.f,1,-1,0+0+6,emblem.G()-emblem.M(),TweenType.Linear));
+			emblem.A(CreateTween(TweenProperty.g,startScale,endScale-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.QuadraticIn));
+			emblem.A(CreateTween(TweenProperty.H,startScale,endScale-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.QuadraticIn));
+			emblem.A(CreateTween(TweenProperty.f,1,-1,0+0+6,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
 			return emblem;
 		}
 
@@ -2247,7 +2247,7 @@ namespace AnimationEngine
 		{
 			int length = 23;
 			ReadyGoSprite beam = CreateReadyGo("light", mirrored, startFrame, startFrame+length, position,origin, mirrored);
-			beam.a(new Vector2(6,0));
+			beam.SetScale(new Vector2(6,0));
 			beam.B(new Vector2(0,200));
 			beam.A(CreateTween(TweenProperty.H,0,2.5,0+10,length,TweenType.Linear));
 			beam.A(CreateTween(TweenProperty.f,1,-1,0+9,length,TweenType.Linear));
@@ -2267,17 +2267,17 @@ namespace AnimationEngine
 		internal EffectGroup CreateLightsFlicker(int startFrame, int endFrame, Vector2 origin, bool mirrored)
 		{
 			EffectGroup group = CreateLights(startFrame, endFrame, origin, false, mirrored);
-			for (int i = 0; i < group.l().Count; i++)
+			for (int i = 0; i < group.GetChildren().Count; i++)
 			{
-				Effect light = group.l()[i];
-				light.B(0.6f);
-				SetScale(light, light.H(),0);
-				AddFade(light,0,light.J(),0,12);
-				AddScale(light, new Vector2(light.H().x, light.H().y - 0.4f), light.H(), 0, 12);
+				Effect light = group.GetChildren()[i];
+				light.SetAlpha(0.6f);
+				SetScale(light, light.Scale(),0);
+				AddFade(light,0,light.Alpha(),0,12);
+				AddScale(light, new Vector2(light.Scale().x, light.Scale().y - 0.4f), light.Scale(), 0, 12);
 
-				AddFade(light,light.J(),0,light.m()-5,light.m());
+				AddFade(light,light.Alpha(),0,light.FrameCount()-5,light.FrameCount());
 				// The width shrinks to 0 in the last 5 frames while the light fades out.
-				AddScale(light, light.H(), new Vector2(0, light.H().y), light.m() - 5, light.m());
+				AddScale(light, light.Scale(), new Vector2(0, light.Scale().y), light.FrameCount() - 5, light.FrameCount());
 			}
 			return group;
 		}
@@ -2293,14 +2293,14 @@ namespace AnimationEngine
 		{
 			AnimatedEffect electric = CreateAnimation("electricity","short",!mirrored,startFrame,startFrame+20,position,origin,mirrored);
 			electric.A(angle,mirrored);
-			((Effect)electric).a(new Vector2((float) scale,(float) scale));
+			((Effect)electric).SetScale(new Vector2((float) scale,(float) scale));
 			return electric;
 		}
 		internal AnimatedEffect CreateElectricLong(Vector2 position, Vector2 origin,bool mirrored, int startFrame,float angle = 0,double scale=1)
 		{
 			AnimatedEffect electric = CreateAnimation("electricity","long",!mirrored,startFrame,startFrame+30,position,origin,mirrored);
 			electric.A(angle,mirrored);
-			((Effect)electric).a(new Vector2((float) scale,(float) scale));
+			((Effect)electric).SetScale(new Vector2((float) scale,(float) scale));
 			return electric;
 		}
 
@@ -2308,7 +2308,7 @@ namespace AnimationEngine
 		{
 			AnimatedEffect electric = CreateAnimation("electricity2","all",mirrored,startFrame,startFrame+11,position,origin,flip);
 			electric.A(angle,mirrored);
-			((Effect)electric).a(new Vector2((float) scale,(float)scale));
+			((Effect)electric).SetScale(new Vector2((float) scale,(float)scale));
 			return electric;
 		}
 
@@ -2321,9 +2321,9 @@ namespace AnimationEngine
 		internal ReadyGoSprite CreateWaterDrop(Vector2 from, Vector2 to, Vector2 origin, bool mirrored, int startFrame,bool flip)
 		{
 			ReadyGoSprite drop = Instance().CreateReadyGo("waterBa",flip,startFrame,startFrame+28,from,origin,mirrored);
-			drop.B(0.8f);
+			drop.SetAlpha(0.8f);
 
-			AddMove(drop,from,to,origin,mirrored,0,drop.m());
+			AddMove(drop,from,to,origin,mirrored,0,drop.FrameCount());
 			return drop;
 		}
 
@@ -2331,8 +2331,8 @@ namespace AnimationEngine
 		{
 			ReadyGoSprite cement = Instance().CreateReadyGo("cementA",flip,startFrame,startFrame+78,from,origin,mirrored);
 			AddMove(cement, from, middle, origin,mirrored, 0, 62);
-			AddMove(cement,middle,to,origin,mirrored,62,cement.m());
-			AddFade(cement,1,0,62,cement.m());
+			AddMove(cement,middle,to,origin,mirrored,62,cement.FrameCount());
+			AddFade(cement,1,0,62,cement.FrameCount());
 			return cement;
 		}
 
@@ -2340,11 +2340,11 @@ namespace AnimationEngine
 		{
 			EffectGroup group = CreateGroup(startFrame, origin);
 			AnimatedEffect start = CreateAnimation("smokeC", "smokeToolStart", mirrored, 0, 24, position, origin, mirrored);
-			group.l().Add(start);
+			group.GetChildren().Add(start);
 			PlaySound(start, 0, Sounds.Puff);
-			LoopingEffect tool = CreateLoop("smokeTool", "all", mirrored, start.G(), start.G() + 90, position, origin, mirrored);
-			AddFade(tool, 1, 0, tool.m() - 11, tool.m());
-			group.l().Add(tool);
+			LoopingEffect tool = CreateLoop("smokeTool", "all", mirrored, start.EndFrame(), start.EndFrame() + 90, position, origin, mirrored);
+			AddFade(tool, 1, 0, tool.FrameCount() - 11, tool.FrameCount());
+			group.GetChildren().Add(tool);
 			group.M();
 			return group;
 		}
@@ -2364,25 +2364,25 @@ namespace AnimationEngine
 			FramedEffect first = CreateFramed("blockTiles", grid.abm, false, delay + 6, endFrame, firstStart, origin, mirrored, 32f);
 			AddMove(first, firstStart, firstStart + new Vector2(spreadX, riseY), origin, mirrored, 0, half, TweenType.Linear, TweenType.Exponential);
 			AddMove(first, firstStart + new Vector2(spreadX, riseY), firstStart + new Vector2(2 * spreadX, -riseY), origin, mirrored, half, half * 2, TweenType.Linear, TweenType.QuadraticIn);
-			group.l().Add(first);
+			group.GetChildren().Add(first);
 
 			Vector2 secondStart = position + new Vector2(-150, 0);
 			FramedEffect second = CreateFramed("blockTiles", grid.abm, false, delay + 10, endFrame, secondStart, origin, mirrored, 32f);
 			AddMove(second, secondStart, secondStart + new Vector2(-spreadX, riseY), origin, mirrored, 0, half, TweenType.Linear, TweenType.Exponential);
 			AddMove(second, secondStart + new Vector2(-spreadX, riseY), secondStart + new Vector2(-2 * spreadX, -riseY), origin, mirrored, half, half * 2, TweenType.Linear, TweenType.QuadraticIn);
-			group.l().Add(second);
+			group.GetChildren().Add(second);
 
 			Vector2 thirdStart = position + new Vector2(-150, 0);
 			FramedEffect third = CreateFramed("blockTiles", grid.abm, false, delay + 24, endFrame, thirdStart, origin, mirrored, 32f);
 			AddMove(third, thirdStart, thirdStart + new Vector2(-spreadX, riseY), origin, mirrored, 0, half, TweenType.Linear, TweenType.Exponential);
 			AddMove(third, thirdStart + new Vector2(-spreadX, riseY), thirdStart + new Vector2(-2 * spreadX, -riseY), origin, mirrored, half, half * 2, TweenType.Linear, TweenType.QuadraticIn);
-			group.l().Add(third);
+			group.GetChildren().Add(third);
 
 			Vector2 fourthStart = position + new Vector2(150, 0);
 			FramedEffect fourth = CreateFramed("blockTiles", grid.abm, false, delay + 32, endFrame, fourthStart, origin, mirrored, 32f);
 			AddMove(fourth, fourthStart, fourthStart + new Vector2(spreadX, riseY), origin, mirrored, 0, half, TweenType.Linear, TweenType.Exponential);
 			AddMove(fourth, fourthStart + new Vector2(spreadX, riseY), fourthStart + new Vector2(2 * spreadX, -riseY), origin, mirrored, half, half * 2, TweenType.Linear, TweenType.QuadraticIn);
-			group.l().Add(fourth);
+			group.GetChildren().Add(fourth);
 
 			group.M();
 			return group;
@@ -2391,22 +2391,22 @@ namespace AnimationEngine
 		internal AnimatedEffect CreateHarlandStand(Vector2 position, Vector2 origin, bool mirrored, int startFrame, bool flip)
 		{
 			AnimatedEffect stand = Instance().CreateAnimation("harlandMain", "stand", flip, startFrame, startFrame + 40, position, origin, mirrored);
-			Instance().AddFade(stand, 0, 1, 0, stand.m(), TweenType.QuadraticIn);
+			Instance().AddFade(stand, 0, 1, 0, stand.FrameCount(), TweenType.QuadraticIn);
 			return stand;
 		}
 
 		internal ReadyGoSprite CreateShine(Vector2 position, Vector2 origin, bool mirrored, int startFrame, int endFrame, bool flip)
 		{
 			ReadyGoSprite shine = Instance().CreateReadyGo("shine2", flip, startFrame, endFrame, position, origin, mirrored);
-			Instance().AddFade(shine, 0.3f, 0, 0, shine.m());
-			AddScale(shine, 0.2f, 0.3f, 0, shine.m());
+			Instance().AddFade(shine, 0.3f, 0, 0, shine.FrameCount());
+			AddScale(shine, 0.2f, 0.3f, 0, shine.FrameCount());
 			return shine;
 		}
 
 		internal ReadyGoSprite CreateOrb(Vector2 position, Vector2 origin, bool mirrored, int startFrame, int endFrame, bool flip)
 		{
 			ReadyGoSprite orb = Instance().CreateReadyGo("Orb", flip, startFrame, endFrame, position, origin, mirrored);
-			orb.a(new Vector2(0.2f, 0.2f));
+			orb.SetScale(new Vector2(0.2f, 0.2f));
 			return orb;
 		}
 

@@ -77,11 +77,11 @@ namespace AnimationEngine
         {
             // The countdown is reset on each showing, so a retry needs both players to pick again.
             remainingSelections = PlayerCount;
-            var selectScene = GameScene.Create<CharacterSelectScene>();
+            var selectScene = GameScene.GetScene<CharacterSelectScene>();
             selectScene.SetSceneManager(sceneManager);
             selectScene.Configure(PlayerCount, 0, false, OnCharacterSelected);
 
-            LoadingScene.Load(sceneManager, true, selectScene);
+            LoadingScene.LoadScene(sceneManager, true, selectScene);
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace AnimationEngine
             }
             else
             {
-                LoadingScene.Load(sceneManager, true, GameScene.Create<MainMenuScene>());
+                LoadingScene.LoadScene(sceneManager, true, GameScene.GetScene<MainMenuScene>());
             }
         }
 

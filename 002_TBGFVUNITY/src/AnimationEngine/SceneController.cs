@@ -46,7 +46,7 @@ namespace AnimationEngine
 			}else{
 				StringBuilderUtil.getInstance().resetMR2Mode();
 				resetAmuletInfoAndCategoryInfoOnCurrentSave();
-				LoadingScene.doLoading(sceneManager, true, new GameScene[] {GameScene.Get<MainMenuScene>()});
+				LoadingScene.LoadScene(sceneManager, true, new GameScene[] {GameScene.GetScene<MainMenuScene>()});
 			}
 		}
 	}

@@ -17,7 +17,7 @@ namespace AnimationEngine
     /// Singleton that holds the fetched leaderboards and pages between the two leaderboard screens.
     /// Get it through GetInstance; a second construction throws.
     /// </summary>
-    public class StatsController
+    public partial class StatsController
     {
 		//QuickUpdate-Status
 		private static readonly TimeSpan RefreshInterval = TimeSpan.FromSeconds(30);
@@ -177,10 +177,10 @@ namespace AnimationEngine
             switch (screenIndex)
             {
                 case 0:
-                    LoadingScene.Load(sceneManager, true, GameScene.Create<LeaderboardScene>());
+                    LoadingScene.LoadScene(sceneManager, true, GameScene.GetScene<LeaderboardScene>());
                     break;
                 case 1:
-                    LoadingScene.Load(sceneManager, true, GameScene.Create<LeaderBoardPersonalScene>());
+                    LoadingScene.LoadScene(sceneManager, true, GameScene.GetScene<LeaderBoardPersonalScene>());
                     break;
                 default:
                     Debug.LogError("Invalid screen index for StatsController");
@@ -210,8 +210,8 @@ namespace AnimationEngine
         {
             // Reset so the leaderboards open on the global screen the next time.
             screenIndex = 0;
-            sceneManager.HintOverlay().SetVisible(false);          
-            LoadingScene.Load(sceneManager, true, GameScene.Create<MainMenuScene>());
+            sceneManager.HintOverlay.SetVisible(false);          
+            LoadingScene.LoadScene(sceneManager, true, GameScene.GetScene<MainMenuScene>());
         }
     }
 }

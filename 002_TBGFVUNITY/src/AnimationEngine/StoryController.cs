@@ -61,7 +61,7 @@ namespace AnimationEngine
             sceneManager = same;
         }
         //---------------PRIVATE METHODS---------------
-        private void StartStory()
+        public void StartStory()
         {
             // The first pick removes the player's own character from the opponent pool. Later
             // picks do not.
@@ -78,12 +78,12 @@ namespace AnimationEngine
 
             SetSelectionEnabled(true);
 
-            var selectScene = GameScene.Create<CharacterSelectScene>();
+            var selectScene = GameScene.GetScene<CharacterSelectScene>();
             selectScene.SetSceneManager(sceneManager);
             // One player is set up here, with the same values the retry path uses, so both loads
             // behave alike.
             selectScene.Configure(1, 0, false, OnCharacterSelected);
-            LoadingScene.Load(sceneManager, true, selectScene);
+            LoadingScene.LoadScene(sceneManager, true, selectScene);
         }
         private bool OnCharacterSelected(string name, int playerIndex)
         {
@@ -107,10 +107,10 @@ namespace AnimationEngine
             // story on.
             if (selectionPending && retry)
             {
-                var selectScene = GameScene.Create<CharacterSelectScene>();
+                var selectScene = GameScene.GetScene<CharacterSelectScene>();
                 selectScene.SetSceneManager(sceneManager);
                 selectScene.Configure(1, 0, false, OnCharacterSelected);
-                LoadingScene.Load(sceneManager, true, selectScene);
+                LoadingScene.LoadScene(sceneManager, true, selectScene);
             }
             else if (retry)
             {
@@ -123,7 +123,7 @@ namespace AnimationEngine
                     HudPanel.GetInstance().Hide();
                 }
 
-                LoadingScene.Load(sceneManager, true, GameScene.Create<MainMenuScene>());
+                LoadingScene.LoadScene(sceneManager, true, GameScene.GetScene<MainMenuScene>());
             }
         }
         //------------------PRIVATE CHARACTERS METHODS----------------

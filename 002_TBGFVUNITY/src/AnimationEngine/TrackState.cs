@@ -191,25 +191,25 @@ namespace AnimationEngine
 			{
 				for (int i_songLyricElement = 0; i_songLyricElement < songLyricElementList_Main.Count; i_songLyricElement++)
 				{
-					EffectFactory.Instance.Release (songLyricElementList_Main [i_songLyricElement]);
+					EffectFactory.Instance().Release (songLyricElementList_Main [i_songLyricElement]);
 				}
 				songLyricElementList_Main.Clear();
 				for (int i_songLyricElement = 0; i_songLyricElement < songMasterMainDisplaySongLineLyricElementList.Count; i_songLyricElement++)
 				{
-					EffectFactory.Instance.Release (songMasterMainDisplaySongLineLyricElementList [i_songLyricElement]);
+					EffectFactory.Instance().Release (songMasterMainDisplaySongLineLyricElementList [i_songLyricElement]);
 				}
 				songMasterMainDisplaySongLineLyricElementList.Clear();
 				for (int i_numberOfPlayers = 0; i_numberOfPlayers < songLyricElementList_Player.Length; i_numberOfPlayers++)
 				{
 					for (int i_songLyricElement = 0; i_songLyricElement < songLyricElementList_Player [i_numberOfPlayers].Count; i_songLyricElement++)
 					{
-						EffectFactory.Instance.Release (songLyricElementList_Player [i_numberOfPlayers] [i_songLyricElement]);
+						EffectFactory.Instance().Release (songLyricElementList_Player [i_numberOfPlayers] [i_songLyricElement]);
 					}
 					songLyricElementList_Player [i_numberOfPlayers].Clear();
 				}
 				for (int i_songLyricElement = 0; i_songLyricElement < songLyricElementList_ScreenHUD.Count; i_songLyricElement++)
 				{
-					EffectFactory.Instance.Release (songLyricElementList_ScreenHUD [i_songLyricElement]);
+					EffectFactory.Instance().Release (songLyricElementList_ScreenHUD [i_songLyricElement]);
 				}
 				songLyricElementList_ScreenHUD.Clear();
 				IsDirty = false;

@@ -35,7 +35,7 @@ namespace Audio {
         }
 
         /// <summary>
-        /// Does nothing for Songs.NONE. Calls B on any current track before replacing it, and looks
+        /// Does nothing for Songs.NONE. Calls Stop on any current track before replacing it, and looks
         /// the new song up by its enum name, so SetLoadingManager must have been called first.
         /// </summary>
         public void Play(Songs song,bool clearCrossfade=false,float level=1.0f) {
@@ -44,7 +44,7 @@ namespace Audio {
             }
 
             if(_currentTrack!=null) {
-                _currentTrack.B();
+                _currentTrack.Stop();
             }
 
             _currentTrack = _loadingManager.GetSongPlayer(song.ToString());
@@ -55,27 +55,27 @@ namespace Audio {
         }
 
         /// <summary>
-        /// Needs a current track, because _currentTrack is used without a null check. Calls B on
+        /// Needs a current track, because _currentTrack is used without a null check. Calls Stop on
         /// each occupied crossfade slot and empties it.
         /// </summary>
         public void ClearCrossfade(float level=1.0f) {
-            _currentTrack.A(level);
+            _currentTrack.SetPitch(level);
 
             for(var j=0;j<_crossfadeTracks.Length;j++) {
                 if(_crossfadeTracks[j]==null) {
                     continue;
                 }
 
-                _crossfadeTracks[j].B();
+                _crossfadeTracks[j].Stop();
                 _crossfadeTracks[j] = null;
             }
 
-            _currentTrack.a(_volume);
+            _currentTrack.Play(_volume);
         }
 
         /// <summary>
-        /// The back flag selects slot 1, otherwise slot 0. Calls B on the old track in that slot
-        /// and on the current track, and calls A on the opposite slot before the new song fills the
+        /// The back flag selects slot 1, otherwise slot 0. Calls Stop on the old track in that slot
+        /// and on the current track, and calls Pause on the opposite slot before the new song fills the
         /// chosen slot.
         /// </summary>
         public void Crossfade(Songs song,bool back) {
@@ -90,24 +90,24 @@ namespace Audio {
             }
 
             if(_crossfadeTracks[k]!=null) {
-                _crossfadeTracks[k].B();
+                _crossfadeTracks[k].Stop();
             }
 
             if(_currentTrack!=null) {
-                _currentTrack.B();
+                _currentTrack.Stop();
             }
 
             if(_crossfadeTracks[1-k]!=null) {
-                _crossfadeTracks[1-k].A();
+                _crossfadeTracks[1-k].Pause();
             }
 
             _crossfadeTracks[k] = _loadingManager.GetSongPlayer(song.ToString());
-            _crossfadeTracks[k].a(_volume);
+            _crossfadeTracks[k].Play(_volume);
         }
 
         /// <summary>
         /// Settles the slot chosen by back, which is then always emptied. When that slot's track
-        /// reports b(), control passes to the other slot if it is occupied, and otherwise to the
+        /// reports IsPlaying(), control passes to the other slot if it is occupied, and otherwise to the
         /// current track at the stored volume.
         /// </summary>
         public void ResolveCrossfade(bool back) {
@@ -118,17 +118,17 @@ namespace Audio {
 
             var k = 1-j;
 
-            if(_crossfadeTracks[j]!=null&&_crossfadeTracks[j].b()) {
+            if(_crossfadeTracks[j]!=null&&_crossfadeTracks[j].IsPlaying()) {
                 if(_crossfadeTracks[k]!=_crossfadeTracks[j]) {
-                    _crossfadeTracks[j].B();
+                    _crossfadeTracks[j].Stop();
                 }else {
                     _crossfadeTracks[k] = _crossfadeTracks[j];
                 }
 
                 if(_crossfadeTracks[k]!=null) {
-                    _crossfadeTracks[k].a();
+                    _crossfadeTracks[k].Resume();
                 }else if(_currentTrack!=null) {
-                    _currentTrack.a(_volume);
+                    _currentTrack.Play(_volume);
                 }
             }
 
@@ -140,21 +140,21 @@ namespace Audio {
         /// Resume and Pause both need a current track, because neither checks for null.
         /// </summary>
         public void Resume() {
-            _currentTrack.A();
+            _currentTrack.Resume();
         }
 
         public void Pause() {
-            _currentTrack.a();
+            _currentTrack.Pause();
         }
 
         public void Stop() {
             if(_currentTrack!=null) {
-                _currentTrack.B();
+                _currentTrack.Stop();
             }
         }
 
         /// <summary>
-        /// Calls Stop first, so B runs on the track before the reference is dropped. A second call
+        /// Calls Stop first, so the track is stopped before the reference is dropped. A second call
         /// does nothing.
         /// </summary>
         public void Unload() {
@@ -171,7 +171,7 @@ namespace Audio {
         public float SetTrackVolume {
             set {
                 if(_currentTrack!=null) {
-                    _currentTrack.A(value);
+                    _currentTrack.SetPitch(value);
                 }
             }
         }
@@ -189,12 +189,12 @@ namespace Audio {
                 _volume = value*_volumeScale;
 
                 if(_currentTrack!=null) {
-                    _currentTrack.B(_volume);
+                    _currentTrack.SetVolume(_volume);
                 }
 
                 for(var j=0;j<_crossfadeTracks.Length;j++) {
                     if(_crossfadeTracks[j]!=null) {
-                        _crossfadeTracks[j].B(_volume);
+                        _crossfadeTracks[j].SetVolume(_volume);
                     }
                 }
             }
@@ -202,7 +202,7 @@ namespace Audio {
 
         /// <summary>
         /// FadeEnd is 0.0, so any delta that leaves _fadeTime at zero or above clamps it to zero
-        /// and calls C on every loaded track. A negative delta that keeps _fadeTime below zero
+        /// and calls RescheduleLoop on every loaded track. A negative delta that keeps _fadeTime below zero
         /// skips that step.
         /// </summary>
         public void Fade(double delta) {
@@ -215,10 +215,10 @@ namespace Audio {
 
             if(_fadeTime>=FadeEnd) {
                 _fadeTime = FadeEnd;
-                _currentTrack.C();
+                _currentTrack.RescheduleLoop();
                 for(var j=0;j<_crossfadeTracks.Length;j++) {
                     if(_crossfadeTracks[j]!=null) {
-                        _crossfadeTracks[j].C();
+                        _crossfadeTracks[j].RescheduleLoop();
                     }
                 }
             }

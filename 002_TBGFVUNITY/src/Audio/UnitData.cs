@@ -10,15 +10,15 @@ namespace Audio
     /// </summary>
     public class UnitData
     {
-        protected int scaleSignX;
-        protected int scaleSignY;
+        protected int scaleSignX = 1;
+        protected int scaleSignY = 1;
         protected GameObject root;
         protected GameObject shadow;
         protected Transform visual;
         protected Sprite[] frames;
         private Vector2 targetPosition;
         protected int index;
-        private Notifier notifier;
+        private Notifier notifier = new Notifier();
         private float progress;
         private bool stateFlag;
         private int counter;
@@ -32,6 +32,10 @@ namespace Audio
         /// </summary>
         internal static readonly int[] ColorHashes = new int[] { Animator.StringToHash("white"), Animator.StringToHash("red"), Animator.StringToHash("blue"), Animator.StringToHash("yellow"), Animator.StringToHash("green"), Animator.StringToHash("purple") };
         internal static readonly int[] GlowHashes = new int[] { Animator.StringToHash("whiteGlow"), Animator.StringToHash("redGlow"), Animator.StringToHash("blueGlow"), Animator.StringToHash("yellowGlow"), Animator.StringToHash("greenGlow"), Animator.StringToHash("purpleGlow") };
+        /// <summary>
+        /// The unit marker animation of each player, indexed by player.
+        /// </summary>
+        internal static readonly int[] ama = new int[] { Animator.StringToHash("unitMarker1"), Animator.StringToHash("unitMarker2") };
 
         /// <summary>
         /// The scale is read before the sign changes and then written back, so only the mirroring

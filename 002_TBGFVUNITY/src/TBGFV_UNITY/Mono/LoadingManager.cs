@@ -452,7 +452,7 @@ namespace TBGFV_UNITY.Mono
                     MusicTrack ao;
                     if (SongBank.TryGetValue(item, out ao))
                     {
-                        ao.ClearTransform();
+                        ao.Release();
                         SongBank.Remove(item);
                     }
                     else
@@ -575,7 +575,7 @@ namespace TBGFV_UNITY.Mono
                 {
                     string item = ibd.Songs[j].Name;
                     MusicTrack ao = SongBank[item];
-                    ao.ClearTransform();
+                    ao.Release();
                     SongBank.Remove(item);
                 }
 
@@ -749,7 +749,7 @@ namespace TBGFV_UNITY.Mono
                     // Each track is attached under the transform given to SetSpawnRoot, so that
                     // method has to run before any bundle with songs is loaded.
                     MusicTrack ao = new MusicTrack(asIn, asLoop, false);
-                    ao.AddTransform(music_transform);
+                    ao.SetParent(music_transform);
 
                     string songName = bundle.Songs[i].Name;
                     try
@@ -856,7 +856,7 @@ namespace TBGFV_UNITY.Mono
                 b.AppendLine("Loading: " + (GetProgress()*100).ToString() + "%");
                 foreach (LoadTask task in Loads)
                 {
-                    b.AppendLine(task.Name + ":" + (task.Progress * 100).ToString() + "%");
+                    b.AppendLine(task.FilePath + ":" + (task.Progress * 100).ToString() + "%");
                 }
             }
 

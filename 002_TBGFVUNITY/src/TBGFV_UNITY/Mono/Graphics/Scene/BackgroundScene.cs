@@ -36,8 +36,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
         /// if that object is missing.
         /// </summary>
         protected virtual void Awake() {
-            if(c()==null) {
-                A(GameObject.FindGameObjectWithTag("GameController").GetComponent<SceneManager>());
+            if(GameSceneManager==null) {
+                SetSceneManager(GameObject.FindGameObjectWithTag("GameController").GetComponent<SceneManager>());
             }
 
             transform.position = Vector3.zero;

@@ -203,7 +203,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     public override void Unload()
     {
       Destroy(mGameObject);
-      this.SceneManager.TitleBar().SetVisible(false);
+      this.GameSceneManager.TitleBar().SetVisible(false);
       for (int i = 0; i < this.mPlayerBlankWindows.Length; i++)
       {
         Destroy(this.mPlayerBlankWindows[i].gameObject);
@@ -213,18 +213,18 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
     private void BackCallback()
     {
-      if (HudPanel.Instance().IsOpen())
+      if (HudPanel.GetInstance().IsVisible())
       {
-        HudPanel.Instance().Close();
+        HudPanel.GetInstance().Hide();
       }
-      SoundManager.Instance().PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
-      LoadingScene.Show(this.SceneManager, true, new GameScene[]
+      SoundManager.Instance.PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
+      LoadingScene.LoadScene(this.GameSceneManager, true, new GameScene[]
 						     { GameScene.GetScene<MainMenuScene>() });
     }
 
     private void OnButtonPressed(BButton btn)
     {
-      SoundManager.Instance().PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
+      SoundManager.Instance.PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
       btn.Press();
     }
 
@@ -519,7 +519,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     public override void MyUpdate(bool otherScreenHasFocus, bool coveredByOtherScreen)
     {
       base.MyUpdate(otherScreenHasFocus, coveredByOtherScreen);
-      this.SceneManager.TitleBar().MyUpdate();
+      this.GameSceneManager.TitleBar().MyUpdate();
       if (PathConfig.DemoModeEnabled)
       {
         mIdleTimer += Time.deltaTime;
@@ -527,7 +527,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         // scene is Active.
         if (!IsInMenu && mIdleTimer >= mGameResultsRandomCapTime && !mHasStartedDemo && GetState() == SceneState.Active)
         {
-          GameSession.Instance().StartDemo(true);
+          GameSession.GetInstance().StartDemo(true);
           mHasStartedDemo = true;
         }
       }
@@ -558,7 +558,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             mSelectingPlayer = 0;
             BButton charBtn = mPlayer1Selection[mPlayer1Point.Row][mPlayer1Point.Column];
             charBtn.Press();
-            SoundManager.Instance().PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
+            SoundManager.Instance.PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
           }
           else if (TurnOrder == 1 && !PlayerTwoHasSelected)
           {
@@ -566,7 +566,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             mSelectingPlayer = 1;
             BButton charBtn = mPlayer1Selection[mPlayer2Point.Row][mPlayer2Point.Column];
             charBtn.Press();
-            SoundManager.Instance().PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
+            SoundManager.Instance.PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
           }
         }
       }
@@ -589,29 +589,29 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       UpdatePlayerWindowFades();
       // The title moves up to 500 units off as the transition position goes from 0 to 1.
       mTitle.SetPosition(new Vector2(0f, GetTransitionPosition() * 500f), false);
-      mTitle.SetAlpha(GetTransition());
-      SpriteFader.SetAlpha(mBackgroundSpinner, GetTransition());
+      mTitle.SetAlpha(GetTransitionAlpha());
+      SpriteFader.SetAlpha(mBackgroundSpinner, GetTransitionAlpha());
       for (int i = 0; i < mCharIcons.Length; i++)
       {
         for (int j = 0; j < mCharIcons[i].Length; j++)
         {
-          mCharIcons[i][j].SetAlpha(GetTransition());
-          mCharIconShadows[i][j].SetAlpha(GetTransition());
-          mCharIconHovers[i][j].SetAlpha(GetTransition());
-          mCharNameLabels[i][j].SetAlpha(GetTransition());
+          mCharIcons[i][j].SetAlpha(GetTransitionAlpha());
+          mCharIconShadows[i][j].SetAlpha(GetTransitionAlpha());
+          mCharIconHovers[i][j].SetAlpha(GetTransitionAlpha());
+          mCharNameLabels[i][j].SetAlpha(GetTransitionAlpha());
         }
       }
-      mPlayerOneLabel.SetAlpha(GetTransition());
-      mPlayerTwoLabel.SetAlpha(GetTransition());
-      mPlayerOneCursorLabel.SetAlpha(GetTransition());
-      mPlayerTwoCursorLabel.SetAlpha(GetTransition());
-      mInstructionsLabel.SetAlpha(GetTransition());
-      mBackLabel.SetAlpha(GetTransition());
-      this.SceneManager.TitleBar().SetAlpha(GetTransition());
-      mCanvasGroup.alpha = GetTransition();
+      mPlayerOneLabel.SetAlpha(GetTransitionAlpha());
+      mPlayerTwoLabel.SetAlpha(GetTransitionAlpha());
+      mPlayerOneCursorLabel.SetAlpha(GetTransitionAlpha());
+      mPlayerTwoCursorLabel.SetAlpha(GetTransitionAlpha());
+      mInstructionsLabel.SetAlpha(GetTransitionAlpha());
+      mBackLabel.SetAlpha(GetTransitionAlpha());
+      this.GameSceneManager.TitleBar().SetAlpha(GetTransitionAlpha());
+      mCanvasGroup.alpha = GetTransitionAlpha();
       if (mPlayersWindowsCanvasGroup != null)
       {
-        mPlayersWindowsCanvasGroup.alpha = GetTransition();
+        mPlayersWindowsCanvasGroup.alpha = GetTransitionAlpha();
       }
     }
 
@@ -638,12 +638,12 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       mPlayerTwoPanel.SetAlpha(1f - mPlayerTwoSlideTimer);
       float playerOneOffset = 0f;
       float playerTwoOffset = 0f;
-      if (GetTransition() < TRANSITION_HALF)
+      if (GetTransitionAlpha() < TRANSITION_HALF)
       {
-        float alpha = GetTransition() / TRANSITION_HALF;
+        float alpha = GetTransitionAlpha() / TRANSITION_HALF;
         mPlayerOnePanel.SetAlpha(alpha);
         mPlayerTwoPanel.SetAlpha(alpha);
-        float remaining = (TRANSITION_HALF - GetTransition()) / TRANSITION_HALF;
+        float remaining = (TRANSITION_HALF - GetTransitionAlpha()) / TRANSITION_HALF;
         float playerOneRemaining = remaining;
         float playerTwoRemaining = remaining;
         // In single-player, only the turn player's panel gets the enter slide.
@@ -661,7 +661,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         playerOneOffset = WINDOW_SLIDE_DISTANCE * ((mPlayerOneSlideTimer + playerOneRemaining) / 2f) / TRANSITION_HALF;
         playerTwoOffset = WINDOW_SLIDE_DISTANCE * ((mPlayerTwoSlideTimer + playerTwoRemaining) / 2f) / TRANSITION_HALF;
       }
-      else if (GetTransition() == 1f)
+      else if (GetTransitionAlpha() == 1f)
       {
         playerOneOffset = WINDOW_SLIDE_DISTANCE * mPlayerOneSlideTimer / TRANSITION_HALF;
         playerTwoOffset = WINDOW_SLIDE_DISTANCE * mPlayerTwoSlideTimer / TRANSITION_HALF;

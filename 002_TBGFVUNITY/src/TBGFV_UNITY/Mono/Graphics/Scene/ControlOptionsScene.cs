@@ -15,14 +15,14 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
     public override void Load()
     {
-      LoadingManager manager = this.SceneManager.Manager();
+      LoadingManager manager = this.GameSceneManager.Loading;
       // The object named "Rewired Input Manager" must exist in the scene. Its Rewired.InputManager
       // is handed to the mapper before the mapper is activated.
       controlMapperObject = manager.ClonePrefab(null, "ControlMapperUI");
       GameObject inputManager = GameObject.Find("Rewired Input Manager");
       controlMapperObject.GetComponent<ControlMapper>().SetBackButtonAction(this.GiveControlMapperBackButtonFunctionality);
       // false keeps the prefab's local layout under the canvas instead of its world position.
-      controlMapperObject.transform.SetParent(this.SceneManager.GetCanvas().transform, false);
+      controlMapperObject.transform.SetParent(this.GameSceneManager.MainCanvas.transform, false);
 
       ControlMapper controlMapperScript = controlMapperObject.GetComponent<ControlMapper>();
       controlMapperScript.rewiredInputManager = inputManager.GetComponent<Rewired.InputManager>();

@@ -56,7 +56,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     }
     public override void Load()
     {
-      LoadingManager manager = this.SceneManager.Manager();
+      LoadingManager manager = this.GameSceneManager.Loading;
 
       // Make the mouse invisible //
       Cursor.visible = false;
@@ -101,10 +101,10 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       }
 
       // The theme comes from the player at index 1, so the session needs at least two players.
-      MusicManager.Instance().Play(gamePlayData.GetPlayers()[1].GetCharacter().GetThemeSong(), false, 1f);
-      MusicManager.Instance().ClearCrossfade(1f);
+      MusicManager.Instance.Play(gamePlayData.GetPlayers()[1].GetCharacter().GetThemeSong(), false, 1f);
+      MusicManager.Instance.ClearCrossfade(1f);
       UiHelpers.ActiveParent.SetActive(true);
-      this.SceneManager.Smanager.SetActive(true);
+      this.GameSceneManager.SceneRoot.SetActive(true);
 
       // The controller must be attached to the session before the engine begins it.
       EngineManager.GetInstance().Attach(randomPieceController, gamePlayData.CurrentSession());
@@ -113,30 +113,30 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
     public override void Unload()
     {
-      if (HudPanel.Instance().IsOpen())
+      if (HudPanel.GetInstance().IsVisible())
       {
-        HudPanel.Instance().Dismiss();
+        HudPanel.GetInstance().Hide();
       }
       // Shows the cursor again after Load hid it.
       Cursor.visible = true;
 
-      MusicManager.Instance().Unload();
-      GameSession.Instance().Stop();
+      MusicManager.Instance.Unload();
+      GameSession.GetInstance().Stop();
       UiHelpers.ActiveParent.transform.parent = null;
       UiHelpers.InactiveParent.transform.parent = null;
       UiHelpers.ActiveParent.SetActive(false);
-      this.SceneManager.Smanager.SetActive(false);
+      this.GameSceneManager.SceneRoot.SetActive(false);
       // Destroy is deferred to the end of the frame, so the fader calls below still run.
       Destroy(this);
 
-      this.SceneManager.Fader().SetTransition(1f, 0f, 0.8f);
-      this.SceneManager.Fader().TransitionToState(0f, 1f, 1f);
+      this.GameSceneManager.GetFader().TransitionAlpha(1f, 0f, 0.8f);
+      this.GameSceneManager.GetFader().TransitionColor(0f, 1f, 1f);
     }
 
     public override void HandleInput()
     {
       // Input is ignored until the session is ready and while a popup is open.
-      if (!GameSession.Instance().IsReady() || IsPopupActive())
+      if (!GameSession.GetInstance().IsReady() || IsPopupActive())
       {
         return;
       }
@@ -144,13 +144,13 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       if (Input.anyKeyDown)
       {
         UnityEngine.Debug.Log("QUITTING DEMO");
-        SoundManager.Instance().PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
+        SoundManager.Instance.PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
         var backgroundScene = GameScene.GetScene<BackgroundScene>();
         backgroundScene.SetSpriteBackground("background", 1920, 1920);
-        LoadingScene.Show(this.SceneManager, false, new GameScene[]
+        LoadingScene.LoadScene(this.GameSceneManager, false, new GameScene[]
                                                         { backgroundScene,
                                                           GameScene.GetScene<MainMenuScene>().SetVisible(true)});
-        GameSession.Instance().Stop();
+        GameSession.GetInstance().Stop();
         gamePlayData.Quit(true);
       }
     }
@@ -162,14 +162,14 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         return;
       }
       GamePauseScreen pauseScreen = GameScene.GetScene<GamePauseScreen>();
-      this.SceneManager.GoToScene(pauseScreen);
+      this.GameSceneManager.AddScene(pauseScreen);
     }
 
     public override void MyUpdate(bool otherScreenHasFocus, bool coveredByOtherScreen)
     {
       base.MyUpdate(otherScreenHasFocus, coveredByOtherScreen);
       // The pause state is synced every frame, even while this scene is covered.
-      this.SceneManager.ChangePauseGameState(gamePlayData.IsPaused());
+      this.GameSceneManager.ChangePauseGameState(gamePlayData.IsPaused());
 
       if (coveredByOtherScreen)
       {

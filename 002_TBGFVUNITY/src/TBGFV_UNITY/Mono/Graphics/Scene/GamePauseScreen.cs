@@ -68,16 +68,16 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         EventSystem.current.SetSelectedGameObject(resumeButton);
       }
       base.MyUpdate(otherScreenHasFocus, coveredByOtherScreen);
-      window.UpdateTransition(GetTransition());
+      window.UpdateTransition(GetTransitionAlpha());
     }
 
 
     private void GiveMainMenuButtonFunctionality()
     {
       UnityEngine.Debug.Log("Main Menu");
-      if (HudPanel.Instance().IsOpen())
+      if (HudPanel.GetInstance().IsVisible())
       {
-        HudPanel.Instance().Close();
+        HudPanel.GetInstance().Hide();
       }
       // ensure that background scene is still there
       var backgroundScene = GameScene.GetScene<BackgroundScene>();
@@ -87,11 +87,11 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       // The menu is made visible before the loading screen takes it.
       mainMenuScene.SetVisible(true);
 
-      LoadingScene.Show(this.SceneManager, false, new GameScene[]
+      LoadingScene.LoadScene(this.GameSceneManager, false, new GameScene[]
                                             { backgroundScene,
 				                      mainMenuScene
 						      });
-      SoundManager.Instance().PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
+      SoundManager.Instance.PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
     }
 
     private void GiveOptionsButtonFunctionality()
@@ -101,8 +101,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       // Coming from pause, the options scene shows its intro.
       mainOptionsScene.skipIntro = false;
 
-      this.SceneManager.GoToScene(mainOptionsScene);
-      SoundManager.Instance().PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
+      this.GameSceneManager.AddScene(mainOptionsScene);
+      SoundManager.Instance.PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
     }
   }
 }

@@ -101,7 +101,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         if (!hasShownError)
         {
           hasShownError = true;
-          this.SceneManager.GoToScene(GameScene.GetScene<MessageScene>().Show("Oops, something went wrong with that match.", 2f,
+          this.GameSceneManager.AddScene(GameScene.GetScene<MessageScene>().Show("Oops, something went wrong with that match.", 2f,
               new Action(() =>
               {
                 OnBackGameResultWatcherNotifCallBack(false);
@@ -119,7 +119,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         // only handle rank up if the result is retrieved and 
         // not being shown yet
         hasShownRankUpScreen = true;
-        this.SceneManager.GoToScene(GameScene.GetScene<RankUpScene>().Initialize(null, currentRank));
+        this.GameSceneManager.AddScene(GameScene.GetScene<RankUpScene>().Initialize(null, currentRank));
       }
       if (PathConfig.DemoModeEnabled)
       {
@@ -127,7 +127,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         // The demo starts at most once, and only while the scene is Active.
         if (demoTimer >= demoTimeLimit && !hasDemoChanged && GetState() == SceneState.Active)
         {
-          GameSession.Instance().StartDemo(true);
+          GameSession.GetInstance().StartDemo(true);
           hasDemoChanged = true;
         }
       }
@@ -142,12 +142,12 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       resultPanel.SetPosition(gameObjectStartPosition + new Vector2(Mathf.Max(0, windowTrnasition), 0), Vector2.zero, false);
 
       // update backdrop position 
-      float leftB = Mathf.Lerp(leftBoardStartPosition, 530f, (GetTransition() - 0.25f) / 0.45f);
+      float leftB = Mathf.Lerp(leftBoardStartPosition, 530f, (GetTransitionAlpha() - 0.25f) / 0.45f);
       Vector3 screenPos = backdropImage.transform.localPosition;
       backdropImage.rectTransform.localPosition = new Vector3(leftB, screenPos.y, screenPos.z);
 
       // update button positions 
-      float rightB = Mathf.Lerp(rightBoardStartPosition, 718.5f, (GetTransition() - 0.25f) / 0.45f);
+      float rightB = Mathf.Lerp(rightBoardStartPosition, 718.5f, (GetTransitionAlpha() - 0.25f) / 0.45f);
       Vector3 screenPos3 = threeResult.transform.localPosition;
       Vector3 screenPos4 = retryResult.transform.localPosition;
       threeResult.transform.localPosition = new Vector3(rightB, screenPos3.y, screenPos3.z);
@@ -165,18 +165,18 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       }
       else
       {
-        SpriteFader.SetAlpha(screenSaver, GetTransition());
+        SpriteFader.SetAlpha(screenSaver, GetTransitionAlpha());
       }
 
       if (scrollWindowController != null)
       {
-        scrollWindowController.UpdateTransition(GetTransition());
+        scrollWindowController.UpdateTransition(GetTransitionAlpha());
       }
-      this.backBWC.UpdateTransition(GetTransition());
+      this.backBWC.UpdateTransition(GetTransitionAlpha());
 
       if (this.randomPieceController != null)
       {
-        this.randomPieceController.SetTextTransition(GetTransition());
+        this.randomPieceController.SetTextTransition(GetTransitionAlpha());
       }
     }
 
@@ -198,7 +198,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
     private void OnBackButtonClick()
     {
-      SoundManager.Instance().PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
+      SoundManager.Instance.PlaySound(TBGFV.DataModel.Sounds.Cancel.ToString());
     }
   }
 }

@@ -75,7 +75,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
 		override public void Enter()
 		{
-			LoadingManager lManager = GetManager ().GetLoadingManager ();
+			LoadingManager lManager = GameSceneManager.Loading;
 
 			Cursor.visible = false;
 
@@ -96,14 +96,14 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 				playerNums [i] = (PlayerNum)i;
 			}
 
-            MusicManager.Instance().Play(mSceneOperator.GetSongForPlayer()[1].GetMusicData().GetSong(),
+            MusicManager.Instance.Play(mSceneOperator.GetSongForPlayer()[1].GetMusicData().GetSong(),
                 false, 1.0f);
 
-            MusicManager.Instance().ClearCrossfade(1.0f);
+            MusicManager.Instance.ClearCrossfade(1.0f);
 
             UiHelpers.ActiveParent.SetActive ( true );
 			
-			GetManager().GetLoadingScreen ().SetActive ( true );
+			GameSceneManager.SceneRoot.SetActive ( true );
 
 
 
@@ -123,13 +123,13 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
 		override public void Exit()
         {
-            if (HudPanel.GetInstance().GetHooked())
+            if (HudPanel.GetInstance().IsVisible())
             {
-                HudPanel.GetInstance().Unhook();
+                HudPanel.GetInstance().Hide();
             }
 
             Cursor.visible = true;
-			MusicManager.Instance ().Unload ();
+			MusicManager.Instance.Unload ();
 
             GameSession.GetInstance().Cleanup();
 
@@ -137,7 +137,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             UiHelpers.ActiveParent.transform.parent = null;
             UiHelpers.InactiveParent.transform.parent = null;
 			UiHelpers.ActiveParent.SetActive ( false );
-			GetManager ().GetLoadingScreen ().SetActive ( false );
+			GameSceneManager.SceneRoot.SetActive ( false );
 
 
 
@@ -145,8 +145,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             // below still run.
             UnityEngine.Object.Destroy(this);
 
-			GetManager ().GetFader ().TransitionAlpha (1f, 0f, 0.8f);
-			GetManager ().GetFader ().TransitionColor (0f, 1f, 1f);
+			GameSceneManager.GetFader ().TransitionAlpha (1f, 0f, 0.8f);
+			GameSceneManager.GetFader ().TransitionColor (0f, 1f, 1f);
 			EngineManager.GetInstance ().Setup ();
         }
 
@@ -159,20 +159,20 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
 				// The same drop axis yields shiftDown on its negative side and confirmDrop on its
 				// positive side.
-				lState.shiftLeft = inputManager.GetNegativeButton(mIDShift, lNum);
-				lState.shiftRight = inputManager.GetButton(mIDShift, lNum);
-				lState.shiftDown = inputManager.GetNegativeButton(mIDDrop, lNum);
-				lState.turnLeft = inputManager.GetButton(mIDTurnLeft, lNum);
-				lState.turnRight = inputManager.GetButton(mIDTurnRight, lNum);
-				lState.useMagic = inputManager.GetButton(mIDUseMagic, lNum);
+				lState.shiftLeft = inputManager.IsNegativeButtonHeld(mIDShift, lNum);
+				lState.shiftRight = inputManager.IsButtonHeld(mIDShift, lNum);
+				lState.shiftDown = inputManager.IsNegativeButtonHeld(mIDDrop, lNum);
+				lState.turnLeft = inputManager.IsButtonHeld(mIDTurnLeft, lNum);
+				lState.turnRight = inputManager.IsButtonHeld(mIDTurnRight, lNum);
+				lState.useMagic = inputManager.IsButtonHeld(mIDUseMagic, lNum);
 
-				lState.confirmDrop = inputManager.GetButton(mIDDrop, lNum);
+				lState.confirmDrop = inputManager.IsButtonHeld(mIDDrop, lNum);
 			}
 
 			// The second player's pause button counts only in multiplayer matches.
-			if (InputManager.GetButtonDown ( 4, PlayerNum.One )
-				|| this.multiPlayer && InputManager.GetButtonDown ( 4, PlayerNum.Two )
-                || InputManager.GetActionDown ( 12 ))
+			if (InputManager.CheckButtonDown ( 4, PlayerNum.One )
+				|| this.multiPlayer && InputManager.CheckButtonDown ( 4, PlayerNum.Two )
+                || InputManager.IsSystemButtonDown ( 12 ))
             {
                 Pause();
             }
@@ -194,7 +194,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 			}
 
 			GamePauseScreen lPauseScreen = GetScene<GamePauseScreen> ();
-			GetManager ().ChangeGameScene ( lPauseScreen );
+			GameSceneManager.AddScene ( lPauseScreen );
         }
 
 		public override void MyUpdate(bool otherScreenHasFocus, bool coveredByOtherScreen)
@@ -203,7 +203,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
             // Runs before the covered check so the manager tracks the match state even while the
             // pause screen is on top.
-            GetManager ().UpdateState (mSceneOperator.GetState ());
+            GameSceneManager.UpdateState (mSceneOperator.GetState ());
 
 			// The match is frozen while another screen covers it.
 			if (coveredByOtherScreen)

@@ -46,11 +46,11 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     public override void OnEnter()
     {
       //Grab LoadingManager
-      LoadingManager loadingManager = this.MyScreenManager.GetLoadingManager();
+      LoadingManager loadingManager = this.GameSceneManager.Loading;
       EffectFactory effectFactory = EffectFactory.Instance();
 
-      this.baseParent = this.MyScreenManager.GetCanvas().transform;
-      this.scenesParent = this.MyScreenManager.GetBehindCanvas().transform;
+      this.baseParent = this.GameSceneManager.MainCanvas.transform;
+      this.scenesParent = this.GameSceneManager.GetBehindCanvas().transform;
 
       //Instantiate Destroyable Component
       this.windowObj = loadingManager.ClonePrefab(null, "TextWindowUI").GetComponent<BlankWindowController>();
@@ -73,10 +73,10 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       this.windowObj.GetBackground().color = new Color(0f, 0f, 0f, 0.8f);
 
       //Set Window Position
-      this.windowObj.MoveTo(VectorExtensions.ToCenteredCanvasPosition(ScreenLayout.Origin));
+      this.windowObj.SetWindowPos(VectorExtensions.ToCenteredCanvasPosition(ScreenLayout.Origin));
 
       //Set Object Size
-      this.windowObj.SetSize(1920f, 1000f);
+      this.windowObj.SetTextWindowDim(1920f, 1000f);
 
       //Set Window Text
       this.mainTxt.text = this.subTitle;

@@ -57,16 +57,16 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
         private void OnBackClicked()
         {
-            GetManager().GetMenuInput().AllowInput(false);
-            SoundManager.Instance().PlaySound(
+            GameSceneManager.GetMenuInput().AllowInput(false);
+            SoundManager.Instance.PlaySound(
                 Sounds.ButtonClick.ToString());
             StatsController.GetInstance().PreviousScreen();
         }
 
         private void OnRetry()
         {
-            GetManager().GetMenuInput().AllowInput(false);
-            SoundManager.Instance().PlaySound(
+            GameSceneManager.GetMenuInput().AllowInput(false);
+            SoundManager.Instance.PlaySound(
                 Sounds.ButtonClick.ToString());
             StatsController.GetInstance().NextScreen();
         }
@@ -80,16 +80,16 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             mBackNav.SetActive(show);
             mBackNavText.SetActive(show);
             mDefaultText.SetActive(show);
-            GetManager().GetMenuInput().AllowInput(show);
-            GetManager().ShowLoading(!show);
+            GameSceneManager.GetMenuInput().AllowInput(show);
+            GameSceneManager.SetLoadingIndicator = !show;
         }
 
         private void SetStats(LeaderboardResponse obj)
         {
             Debug.Log("Setting Leaderboard");
-            GetManager().ShowLoading(false);
+            GameSceneManager.SetLoadingIndicator = false;
 			Transform lStats = mLadderWindow.GetComponent<ScrollWindowController>().GetWindow ().transform;
-			LoadingManager lManager = GetManager().GetLoadingManager();
+			LoadingManager lManager = GameSceneManager.Loading;
 
             var list = obj.List;
             // A null or empty list shows the retry button instead of rows.
@@ -132,7 +132,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
         private void OnContinue()
         {
-            SoundManager.Instance().PlaySound(
+            SoundManager.Instance.PlaySound(
                 Sounds.ButtonClick.ToString());
             StatsController.GetInstance().OpenMainMenu();
         }
@@ -218,9 +218,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             {
                 return;
             }
-            else if (InputManager.GetButtonDown(3, PlayerNum.One)
-                || InputManager.GetButtonDown(3, PlayerNum.Two)
-                || InputManager.GetActionDown(10))
+            else if (InputManager.CheckButtonDown(3, PlayerNum.One)
+                || InputManager.CheckButtonDown(3, PlayerNum.Two)
+                || InputManager.IsSystemButtonDown(10))
             {
                 OnContinue();
                 return;

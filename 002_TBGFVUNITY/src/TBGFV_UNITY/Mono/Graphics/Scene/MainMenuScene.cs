@@ -100,7 +100,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         private void IntegrityCheck ( ServerNews serverNews ) {
 
             // Builds a scrolling news window; Back from it restores the default selection.
-            ScrollWindowController lpNewsController = UiHelpers.CreateScrollWindow(GetManager ().GetLoadingManager (), GetManager ().GetCanvas ().transform);
+            ScrollWindowController lpNewsController = UiHelpers.CreateScrollWindow(GameSceneManager.Loading, GameSceneManager.MainCanvas.transform);
             lpNewsController.OnBack = SetSelection;
             lpNewsController.GetWindow ().gameObject.AddComponent < VerticalLayoutGroup> ();
             lpNewsController.mAutoSize = true;
@@ -169,8 +169,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         private void ResetTime()
         {
             TransitionHook -= ResetTime;
-            GetManager().ShowLoading(true);
-            LoadingScene.LoadScene(GetManager(), true, 0.1f, 0.1f, new GameScene[] { GetScene<OnlineModeSelectScene>() });
+            GameSceneManager.SetLoadingIndicator = true;
+            LoadingScene.LoadScene(GameSceneManager, true, 0.1f, 0.1f, new GameScene[] { GetScene<OnlineModeSelectScene>() });
 
         }
 
@@ -179,7 +179,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// </summary>
         private void QueueMenuIn(Action task)
         {
-            SoundManager.Instance().PlaySound(
+            SoundManager.Instance.PlaySound(
                 Sounds.ButtonClick.ToString());
             ButtonState(false);
 
@@ -223,7 +223,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         private void secondFunction()
         {
             TransitionHook -= secondFunction;
-            LoadingScene.LoadScene(GetManager(), true, new GameScene[] { GetScene<LeaderboardScene>() });
+            LoadingScene.LoadScene(GameSceneManager, true, new GameScene[] { GetScene<LeaderboardScene>() });
         }
 
 		public void RequestOptions()
@@ -238,12 +238,12 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             MainOptionsScene scene = GetScene<MainOptionsScene>();
             // The options screen opened from here skips its intro.
             scene.skipIntro = true;
-            LoadingScene.LoadScene(GetManager(), true, new GameScene[] { scene });
+            LoadingScene.LoadScene(GameSceneManager, true, new GameScene[] { scene });
         }
 
 		public void OpenFeedbackForm ()
 		{
-			SoundManager.Instance ().PlaySound (
+			SoundManager.Instance.PlaySound (
 				Sounds.ButtonClick.ToString());
 			Application.OpenURL ( "https://feedback.example/form" );
 		}
@@ -261,14 +261,14 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
 		public void Quit ()
 		{
-			SoundManager.Instance ().PlaySound (
+			SoundManager.Instance.PlaySound (
 				Sounds.ButtonClick.ToString());
 			Application.Quit ();
 		}
 
 		public void OpenDiscord ()
 		{
-			SoundManager.Instance ().PlaySound (
+			SoundManager.Instance.PlaySound (
 				Sounds.ButtonClick.ToString());
 			Application.OpenURL ( "https://chat.example/invite" );
 		}
@@ -280,7 +280,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         void OnExitCutscene()
         {
             // Reload the main menu with model checking on.
-            LoadingScene.LoadScene(GetManager(), true, new GameScene[] { GetScene<MainMenuScene>().SetVisible(true) });
+            LoadingScene.LoadScene(GameSceneManager, true, new GameScene[] { GetScene<MainMenuScene>().SetVisible(true) });
         }
 	}
 }

@@ -39,8 +39,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 		public MainOptionsScene () : base()
 		{
 			// Shorter fades than the default scene transitions.
-			SetFadeInDuration(0.3f);
-			SetFadeOutDuration(0.2f);
+			SetTransitionOnTime(0.3f);
+			SetTransitionOffTime(0.2f);
 		}
 
         override public void Exit()
@@ -55,9 +55,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
                 return;
             }
 			// Back moves focus to the options button rather than leaving the screen.
-			if ( InputManager.GetButtonDown ( 3, PlayerNum.One )
-				|| InputManager.GetButtonDown ( 3, PlayerNum.Two )
-                || InputManager.GetActionDown ( 10 ) )
+			if ( InputManager.CheckButtonDown ( 3, PlayerNum.One )
+				|| InputManager.CheckButtonDown ( 3, PlayerNum.Two )
+                || InputManager.IsSystemButtonDown ( 10 ) )
             {
             	EventSystem.current.SetSelectedGameObject ( optionsButton.gameObject );
 			}
@@ -105,7 +105,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 			// The preview sound plays at most once every 0.2 seconds of real time while dragging.
 			if ( Time.realtimeSinceStartup - mSFXTimer >= 200 * 0.001f )
 			{
-				SoundManager.Instance ().PlaySound (
+				SoundManager.Instance.PlaySound (
 					Sounds.RotatePop.ToString());
 				mSFXTimer = Time.realtimeSinceStartup;
 			}
@@ -139,13 +139,13 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
             Resolution r = mResolutions[choice];
             Debug.Log ("Resolution: " + r.ToString());
-            GetManager().GetDisplay().SetResolution(r.width, r.height, r.refreshRate);
+            GameSceneManager.GetDisplay().SetResolution(r.width, r.height, r.refreshRate);
         }
 		#endregion
 
 		private void OnControlsClick ()
         {
-            GetManager().ChangeGameScene(GetScene<ControlOptionsScene>());
+            GameSceneManager.AddScene(GetScene<ControlOptionsScene>());
         }
 
 		private void OnTutorialClick()
@@ -153,7 +153,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             BackgroundScene bg = GetScene<BackgroundScene>();
             bg.SetSpriteBackground("aquacity", 1920, 1920);
             // Loads the tutorial over a 1920x1920 background with a black fade.
-            LoadingScene.LoadScene(GetManager(), false, 1f, 0.5f, Color.black, new GameScene[] { bg, GetScene<TutorialScene>() });
+            LoadingScene.LoadScene(GameSceneManager, false, 1f, 0.5f, Color.black, new GameScene[] { bg, GetScene<TutorialScene>() });
         }
 	}
 }

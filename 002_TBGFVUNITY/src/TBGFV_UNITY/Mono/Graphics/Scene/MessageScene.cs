@@ -23,8 +23,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     public MessageScene()
     {
       // Minimum and maximum transition times are set independently: 0.5 and 0.3.
-      this.SetMinSceneTransitionsTimes(0.5f);
-      this.SetMaxSceneTransitionTimes(.3f);
+      this.SetTransitionOnTime(0.5f);
+      this.SetTransitionOffTime(.3f);
     }
 
     /**
@@ -49,13 +49,13 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     public override void OnEnter()
     {
       //Grab Loading Manager
-      LoadingManager loadingManager = this.MyScreenManager.GetLoadingManager();
+      LoadingManager loadingManager = this.GameSceneManager.Loading;
 
       //Instantiate Destroyable Component
       this.windowObj = loadingManager.ClonePrefab(null, "TextWindowUI").GetComponent<BlankWindowController>();
 
       //Set WindowUI As Child Of Canvas
-      this.windowObj.transform.SetParent(this.MyScreenManager.GetCanvas().transform, false);
+      this.windowObj.transform.SetParent(this.GameSceneManager.MainCanvas.transform, false);
 
       //Set Window Text
       this.windowObj.gameObject.GetComponentInChildren<Text>().text = this.msg;
@@ -72,8 +72,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       this.windowObj.GetBackground().color = new UnityEngine.Color(0f, 0f, 0f, 0.8f);
 
       //Set Window Size
-      this.windowObj.SetPosition(0f, 0f);
-      this.windowObj.SetSize(this.winW, this.winH);
+      this.windowObj.SetWindowPos(UnityEngine.Vector2.zero);
+      this.windowObj.SetTextWindowDim(this.winW, this.winH);
     }
 
     public override void OnExit()

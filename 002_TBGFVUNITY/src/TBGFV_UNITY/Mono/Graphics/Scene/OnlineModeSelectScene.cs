@@ -52,8 +52,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
 		private void OnReturnToMenu()
         {
-            LoadingScene.LoadScene(GetManager(), true, new GameScene[] { GetScene<MainMenuScene>() });
-			SoundManager.Instance().PlaySound(
+            LoadingScene.LoadScene(GameSceneManager, true, new GameScene[] { GetScene<MainMenuScene>() });
+			SoundManager.Instance.PlaySound(
                 Sounds.ButtonClick.ToString());
         }
 
@@ -71,9 +71,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 		#region game state IO
 		override public void HandleInput()
 		{
-			if ( InputManager.GetButtonDown ( 3, PlayerNum.One )
-				|| InputManager.GetButtonDown ( 3, PlayerNum.Two )
-                || InputManager.GetActionDown ( 10 ))
+			if ( InputManager.CheckButtonDown ( 3, PlayerNum.One )
+				|| InputManager.CheckButtonDown ( 3, PlayerNum.Two )
+                || InputManager.IsSystemButtonDown ( 10 ))
             {
 				OnReturnToMenu();
 				return;
@@ -114,7 +114,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         {
             // Each hook action removes itself so it runs once.
             TransitionHook -= GoOnline;
-            GetManager().ShowLoading(true);
+            GameSceneManager.SetLoadingIndicator = true;
 
             StoryController.GetInstance().StartStory();
        
@@ -127,7 +127,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
 		public void RequestPrivateMatch()
 		{
-            SoundManager.Instance().PlaySound(
+            SoundManager.Instance.PlaySound(
                 Sounds.ButtonClick.ToString());
             this.ButtonState(false);
 			// Runs once the menu's out transition completes.
@@ -138,14 +138,14 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
          private void privateMatchPlay()
          {
             TransitionHook -= privateMatchPlay;
-            LoadingScene.LoadScene(GetManager(), true, new GameScene[] { GetScene<PrivateMatchInviteScene>() });
+            LoadingScene.LoadScene(GameSceneManager, true, new GameScene[] { GetScene<PrivateMatchInviteScene>() });
             
 
         }
 
 		private void OnBackClick()
         {
-            LoadingScene.LoadScene(GetManager(), true, new GameScene[] { GetScene<MainMenuScene>().SetVisible(true) });
+            LoadingScene.LoadScene(GameSceneManager, true, new GameScene[] { GetScene<MainMenuScene>().SetVisible(true) });
         }
     }
 }

@@ -38,19 +38,19 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         override public void Enter ()
         {
-            LoadingManager lLoadingManager = GetManager ().GetLoadingManager ();
+            LoadingManager lLoadingManager = GameSceneManager.Loading;
             EffectFactory lMorpher = EffectFactory.Instance();
 
             // Story packs are looked up by protagonist name plus "-bundle".
             StoryDialoguePack lPack = lLoadingManager.GetStoryPack (mProtagonist + "-bundle");
             SpriteData lBlack = UiHelpers.CreateColorSprite(Color.black, lLoadingManager.GetMaterial("default"), "overlay");
-            PortraitController lOverlay = lMorpher.Morph(transform, lBlack, false);
+            PortraitController lOverlay = lMorpher.CreatePortrait(transform, lBlack, false);
 
             lOverlay.SetDimensions(new Vector2(1920, 1920));
             // Centers the overlay on a 1920x1080 screen: x is 960 and y is 540.
             lOverlay.SetPosition(new Vector2( 1920 *2f * 0.25f, 1080 * 2f * 0.25f));
             lOverlay.SetAlpha(0.8f);
-            lOverlay.SetLayerOrder(2);
+            lOverlay.SetSortingOrder(2);
 
             // The loaded pack must belong to the protagonist given to Setup.
             if(lPack.Character != mProtagonist)
@@ -61,50 +61,50 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             // Picks this protagonist's conversation against the given antagonist.
             mStory = lPack.Morph( mAntagonist );
 
-            mProtagParent = GetManager().GetProtagonistCanvas().transform;
-            mDeutParent = GetManager().GetDeutagonistCanvas().transform;
+            mProtagParent = GameSceneManager.GetProtagonistCanvas().transform;
+            mDeutParent = GameSceneManager.GetDeutagonistCanvas().transform;
 
             mProtagWindow = lLoadingManager.ClonePrefab(null, "TextWindowUI").GetComponent<BlankWindowController>();
             mProtagText = mProtagWindow.gameObject.GetComponentInChildren<Text>();
             mProtagWindow.mAutoSelect = false;
-            mProtagWindow.GetCanvas().interactable = false;
-            mProtagWindow.GetCanvas().blocksRaycasts = false;
-            mProtagWindow.GetCanvas().alpha = 1f;
+            mProtagWindow.GetCanvasGroup().interactable = false;
+            mProtagWindow.GetCanvasGroup().blocksRaycasts = false;
+            mProtagWindow.GetCanvasGroup().alpha = 1f;
             mProtagWindow.transform.SetParent(mProtagParent, false);
-            mProtagWindow.GetWindowOverlay().color = new Color(0,0,0,0.8f);
+            mProtagWindow.GetBackground().color = new Color(0,0,0,0.8f);
 
             mDeutWindow = lLoadingManager.ClonePrefab(null, "TextWindowUI").GetComponent<BlankWindowController>();
             mDeutText = mDeutWindow.gameObject.GetComponentInChildren<Text>();
             mDeutWindow.mAutoSelect = false;
-            mDeutWindow.GetCanvas().interactable = false;
-            mDeutWindow.GetCanvas().blocksRaycasts = false;
-            mDeutWindow.GetCanvas().alpha = 1f;
+            mDeutWindow.GetCanvasGroup().interactable = false;
+            mDeutWindow.GetCanvasGroup().blocksRaycasts = false;
+            mDeutWindow.GetCanvasGroup().alpha = 1f;
             mDeutWindow.transform.SetParent(mDeutParent, false);
-            mDeutWindow.GetWindowOverlay().color = new Color(0,0,0,0.7f);
+            mDeutWindow.GetBackground().color = new Color(0,0,0,0.7f);
 
-            mProtagWindow.Resize(VectorExtensions.ToCenteredCanvasPosition(new Vector2(900, 450)));
-            mProtagWindow.ResizeText(1800, 500);
+            mProtagWindow.SetWindowPos(VectorExtensions.ToCenteredCanvasPosition(new Vector2(900, 450)));
+            mProtagWindow.SetTextWindowDim(1800, 500);
 
-            mDeutWindow.Resize(VectorExtensions.ToCenteredCanvasPosition(new Vector2(1020, 500)));
-            mDeutWindow.ResizeText(1800, 500);
+            mDeutWindow.SetWindowPos(VectorExtensions.ToCenteredCanvasPosition(new Vector2(1020, 500)));
+            mDeutWindow.SetTextWindowDim(1800, 500);
 
             Vector2 lLeftFacePos = VectorExtensions.ToGridSpace(mProtagWindow.transform.position)
                 + new Vector3(-350 * 2,0);
-            mProtagFace = lMorpher.Morph(transform, mProtagonist + "face", 
+            mProtagFace = lMorpher.CreatePortrait(transform, mProtagonist + "face", 
                 lLeftFacePos, Vector2.zero, false, false);
 
             mProtagFace.SetDimensions(new Vector2(1.5f, 1.5f));
-            mProtagFace.SetLayerOrder(mActiveLayer);
+            mProtagFace.SetSortingOrder(mActiveLayer);
             mProtagFace.SetSprite(4);
 
             Vector2 lRightFacePos = VectorExtensions.ToGridSpace(mDeutWindow.transform.position)
                 + new Vector3(350 * 2,0);
-            mDeutFace = lMorpher.Morph(transform, mAntagonist + "face",
+            mDeutFace = lMorpher.CreatePortrait(transform, mAntagonist + "face",
                 lRightFacePos, Vector2.zero, false, false);
 
             mDeutFace.SetDimensions(new Vector2(1.5f, 1.5f));
             mDeutFace.FlipX(true);
-            mDeutFace.SetLayerOrder(mInactiveLayer);
+            mDeutFace.SetSortingOrder(mInactiveLayer);
             mDeutFace.SetSprite(4);
 
             // Shows the first line at once; mProtagonistSpeak starts true, so an opening
@@ -124,15 +124,15 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             {
                 return;
             }
-            else if (InputManager.GetButtonDown(4, PlayerNum.One)
-                || InputManager.GetActionDown(12))
+            else if (InputManager.CheckButtonDown(4, PlayerNum.One)
+                || InputManager.IsSystemButtonDown(12))
             {
-                EndScene();
+                ExitScene();
                 return;
             }
             else if(!GetNextDialogue() && IsIdle ())
             {
-                EndScene();
+                ExitScene();
                 return;
             }
         }
@@ -157,8 +157,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
                 {
                     mProtagWindow.transform.SetParent(mProtagParent, false);
                     mDeutWindow.transform.SetParent(mDeutParent, false);
-                    mProtagFace.SetLayerOrder(mActiveLayer);
-                    mDeutFace.SetLayerOrder(mInactiveLayer);
+                    mProtagFace.SetSortingOrder(mActiveLayer);
+                    mDeutFace.SetSortingOrder(mInactiveLayer);
 
                     mProtagText.color = Color.white;
                     // Grey at 100/255 for the listener's text.
@@ -169,8 +169,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
                 {
                     mProtagWindow.transform.SetParent(mDeutParent, false);
                     mDeutWindow.transform.SetParent(mProtagParent, false);
-                    mProtagFace.SetLayerOrder(mInactiveLayer);
-                    mDeutFace.SetLayerOrder(mActiveLayer);
+                    mProtagFace.SetSortingOrder(mInactiveLayer);
+                    mDeutFace.SetSortingOrder(mActiveLayer);
 
                     mProtagText.color = new Color(0.39215687f,0.39215687f,0.39215687f,1.000f);
                     mDeutText.color = Color.white;

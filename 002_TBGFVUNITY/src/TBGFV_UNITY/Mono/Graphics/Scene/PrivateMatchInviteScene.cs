@@ -61,8 +61,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         {
             // An exit already in progress is not started a second time.
             if(transitionState == TransitionState.Exiting) return;
-            LoadingScene.Load(GameSceneManager,true,GameScene.Get<OnlineModeSelectScene>());
-            SoundManager.Instance().PlaySound(Sounds.confirm.ToString());
+            LoadingScene.LoadScene(GameSceneManager,true,GameScene.GetScene<OnlineModeSelectScene>());
+            SoundManager.Instance.PlaySound(Sounds.confirm.ToString());
         }
 
         private void OnProceed(FriendEntry lobbies)
@@ -83,16 +83,16 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
             hasSelected = true;
 
-            GameSceneManager.Push(GameScene.Get<PrivateMatchWaitingScene>().SetInvitee(lobbies.GetName()));
+            GameSceneManager.AddScene(GameScene.GetScene<PrivateMatchWaitingScene>().SetInvitee(lobbies.GetName()));
 
-            SoundManager.Instance().PlaySound(Sounds.confirm.ToString());
+            SoundManager.Instance.PlaySound(Sounds.confirm.ToString());
         }
 
 
         public override void HandleInput()
         {
             if (InputManager.GetInput(NavAction.Cancel, PlayerNum.One) ||
-                InputManager.GetButtonDown(10))
+                InputManager.IsSystemButtonDown(10))
             {
                 HandleCancel();
                 return;

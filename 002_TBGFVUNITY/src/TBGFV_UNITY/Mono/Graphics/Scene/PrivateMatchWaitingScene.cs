@@ -46,7 +46,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         }
 
         /// <summary>
-        /// Returns this scene so the call can be chained into GameSceneManager.Push; it resets the
+        /// Returns this scene so the call can be chained into GameSceneManager.AddScene; it resets the
         /// wait timer for every new invite.
         /// </summary>
         public PrivateMatchWaitingScene SetInvitee(string name)
@@ -62,24 +62,24 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// </summary>
         public override void Load()
         {
-            LoadingManager lm = GameSceneManager.LoadingManager;
+            LoadingManager lm = GameSceneManager.Loading;
             EffectFactory effects = EffectFactory.Instance();
 
-            canvasTrans = GameSceneManager.Canvas.GetComponent<RectTransform>();
-            bufferTrans = GameSceneManager.GetBufferCanvas.GetComponent<RectTransform>();
+            canvasTrans = GameSceneManager.MainCanvas.GetComponent<RectTransform>();
+            bufferTrans = GameSceneManager.GetBehindCanvas().GetComponent<RectTransform>();
             window = lm.ClonePrefab(null, "TextWindowUI").GetComponent<BlankWindowController>();
             text = window.gameObject.GetComponentInChildren<Text>();
             // The window is shown at full alpha and neither takes clicks nor blocks raycasts, so
             // it stays display-only.
             window.isfading = false;
-            window.csGroup.interactable = false;
-            window.csGroup.blocksRaycasts = false;
-            window.csGroup.alpha = 1;
+            window.GetCanvasGroup().interactable = false;
+            window.GetCanvasGroup().blocksRaycasts = false;
+            window.GetCanvasGroup().alpha = 1;
 
             window.transform.SetParent(canvasTrans, false);
             // The background is black at 80 percent opacity so the scene behind it shows through
             // faintly.
-            window.rectImage.color = new Color(0, 0, 0, 0.8f);
+            window.GetBackground().color = new Color(0, 0, 0, 0.8f);
 
             window.SetWindowPos(VectorExtensions.ToCenteredCanvasPosition(ScreenLayout.Origin));
             window.SetTextWindowDim(1920, 1000);
@@ -90,7 +90,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             GameObject g = lm.GetTextObject(transform, GameFont.BlueText);
             // The label is created with empty text so nothing shows until the wait is over.
             pressAnyKeyToContinue = new LabelElement();
-            pressAnyKeyToContinue.SetText(
+            pressAnyKeyToContinue.Create(
                 "",
                 g,
                 Color.white,
@@ -100,11 +100,11 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
                 false,
                 1f
             );
-            pressAnyKeyToContinue.SetZ(1300);
-            pressAnyKeyToContinue.SetPivot(new Vector2(1, 1));
-            pressAnyKeyToContinue.SetLayer(8);
-            pressAnyKeyToContinue.SetFadeInTime(1);
-            pressAnyKeyToContinue.SetEnable(true);
+            pressAnyKeyToContinue.SetSortingOrder(1300);
+            pressAnyKeyToContinue.SetScale(new Vector2(1, 1));
+            pressAnyKeyToContinue.SetCharacterSpacing(8);
+            pressAnyKeyToContinue.SetAlignment(1);
+            pressAnyKeyToContinue.SetVisible(true);
 
         }
 

@@ -34,7 +34,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         public override void Load()
         {
-            LoadingManager lm = GameSceneManager.LoadingManager;
+            LoadingManager lm = GameSceneManager.Loading;
             combatMap = replay.CreateMap();
 
             // Two input states are always created, one per side, whatever PlayerCount is.
@@ -45,11 +45,11 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             playerNums = new PlayerNum[PlayerCount];
 
             // Plays the looping track at index 1, so the replay must hold at least two songs.
-            MusicManager.Instance().Play(replay.Songs()[1].Loop().Song(),false,1);
-            MusicManager.Instance().ClearCrossfade(1);
+            MusicManager.Instance.Play(replay.Songs()[1].Loop().Song(),false,1);
+            MusicManager.Instance.ClearCrossfade(1);
 
             UiHelpers.ActiveParent.SetActive(true);
-            GameSceneManager.SceneCanvas.SetActive(true);
+            GameSceneManager.SceneRoot.SetActive(true);
 
 
             EngineManager.GetInstance().UpdateMap(combatMap,replay.Stage());
@@ -87,18 +87,18 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         public override void Unload()
         {
-            MusicManager.Instance().Unload();
+            MusicManager.Instance.Unload();
 
             // The shared UI parents are detached and hidden before this component is destroyed, so
             // the next scene starts from a bare canvas.
             UiHelpers.ActiveParent.transform.parent = null;
             UiHelpers.InactiveParent.transform.parent = null;
             UiHelpers.ActiveParent.SetActive(false);
-            GameSceneManager.SceneCanvas.SetActive(false);
+            GameSceneManager.SceneRoot.SetActive(false);
             Destroy(this);
 
-            GameSceneManager.FadeScreen.SetFade(1, 0, 0.8f);
-            GameSceneManager.FadeScreen.BlankScreen(0, 1, 1);
+            GameSceneManager.GetFader().TransitionAlpha(1, 0, 0.8f);
+            GameSceneManager.GetFader().TransitionColor(0, 1, 1);
 
             // The engine is set up again after the fade has been queued.
             EngineManager.GetInstance().Setup();
@@ -107,17 +107,17 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         public override void HandleInput()
         {
             // Tab held feeds live input through replay.Play; releasing Tab turns that off.
-            if(InputManager.GetKey(KeyCode.Tab))
+            if(InputManager.IsKeyHeld(KeyCode.Tab))
             {
                 enableInput = true;
             }
-            else if (InputManager.GetKeyUp(KeyCode.Tab))
+            else if (InputManager.IsKeyUp(KeyCode.Tab))
             {
                 enableInput = false;
             }
 
             // Slow down motion
-            if(InputManager.GetKey(KeyCode.Minus))
+            if(InputManager.IsKeyHeld(KeyCode.Minus))
             {
                 // Each held frame changes the step by 1/240 second. A higher modifier shortens the
                 // step interval and so speeds playback up.
@@ -125,20 +125,20 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             }
 
             // Speed up motion
-            if(InputManager.GetKey(KeyCode.Equals))
+            if(InputManager.IsKeyHeld(KeyCode.Equals))
             {
                 ReplaySpeedModifier += 1f / 240f;
             }
 
             // Reset motion speed to normal
-            if(InputManager.GetKey(KeyCode.Alpha0))
+            if(InputManager.IsKeyHeld(KeyCode.Alpha0))
             {
                 // Resets the step interval to the base 1/30 second.
                 ReplaySpeedModifier = 0f;
             }
 
             // Edge detection: the overlay toggles once per press of 9, not once per frame held.
-            if(InputManager.GetKey(KeyCode.Alpha9) && !lastState)
+            if(InputManager.IsKeyHeld(KeyCode.Alpha9) && !lastState)
             {
                 lastState = true;
                 showText = !showText;

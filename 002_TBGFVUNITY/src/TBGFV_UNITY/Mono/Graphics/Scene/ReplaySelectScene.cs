@@ -52,16 +52,16 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         private void ReturnToMenu()
         {
-            SoundManager.Instance().PlaySound(Sounds.confirm.ToString());
-            BackgroundScene background = GameScene.Get<BackgroundScene>();
+            SoundManager.Instance.PlaySound(Sounds.confirm.ToString());
+            BackgroundScene background = GameScene.GetScene<BackgroundScene>();
             // The 1920 by 1920 size is passed as given to the background.
-            background.SetSpriteBackground(GameSession.Instance().MenuBackground(), 1920, 1920);
-            LoadingScene.Load(GameSceneManager, false, background, GameScene.Get<MainMenuScene>());
+            background.SetSpriteBackground(GameSession.GetInstance().MenuBackground(), 1920, 1920);
+            LoadingScene.LoadScene(GameSceneManager, false, background, GameScene.GetScene<MainMenuScene>());
         }
 
         private void SelectReplay(string folderPath, string replayName)
         {
-            GameSession.Instance().PlayReplay(folderPath + "/" + replayName);
+            GameSession.GetInstance().PlayReplay(folderPath + "/" + replayName);
         }
 
         /// <summary>

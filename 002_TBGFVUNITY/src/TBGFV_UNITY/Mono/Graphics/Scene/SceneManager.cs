@@ -16,7 +16,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
     /// Keeps the scene stack in _transitionStack. SceneCount and GetScenes report that stack, and
     /// scenes are added to it in order.
     /// </summary>
-    public class SceneManager:MonoBehaviour {
+    public partial class SceneManager:MonoBehaviour {
         private List<GameScene> _transitionStack = new List<GameScene>(5);
         private List<GameScene> _fadeInStack = new List<GameScene>(5);
         private List<GameScene> _fadeOutStack = new List<GameScene>(5);
@@ -97,7 +97,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
         /// <summary>
         /// Only active children are scanned. A child without a GameScene component is still added
-        /// as null, so LoadingScene.A can receive null entries.
+        /// as null, so LoadingScene.LoadScene can receive null entries.
         /// </summary>
         private void Start() {
             _focused = true;
@@ -125,7 +125,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             }
 
             if(gsList.Count>0) {
-                LoadingScene.A(this,false,gsList.ToArray());
+                LoadingScene.LoadScene(this,false,gsList.ToArray());
             }
 
             _ui = new GameObject("Overlays");
@@ -139,8 +139,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             _screenOverlayRenderer.sortingOrder = 4;
 
             _screenOverlay.SetActive(false);
-            // These overlays use _loadingManager and _debugCanvas, which nothing in this class
-            // assigns, so they must be set before Start runs.
+            // These overlays use _loadingManager and _debugCanvas, which Awake sets.
             _hintTextOverlay = new HintTextOverlay(_ui.transform,_loadingManager,7,4);
             _inviteOverlay = new InviteOverlay(_debugCanvas.transform,_loadingManager,7,4);
 
@@ -164,17 +163,17 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
             UnityEngine.Debug.Log("Boot Strapping Spaera...");
 
-            var background = GameScene.J<BackgroundScene>();
+            var background = GameScene.GetScene<BackgroundScene>();
             background.SetSpriteBackground("background",1920,1920);
 
 
-            var titleScreen = GameScene.J<TitleScene>();
+            var titleScreen = GameScene.GetScene<TitleScene>();
             titleScreen.SetOnStart(NavigateToMainMenuScene);
 
             AddScene(background);
             AddScene(titleScreen);
 
-            _letterboxManager.A(titleScreen.FadeAlpha,1f);
+            _letterboxManager.FadeActiveBorders(titleScreen.FadeAlpha,1f);
         }
 
         /// <summary>
@@ -196,19 +195,19 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             }
 
             if(Input.GetKey(KeyCode.Y)) {
-                _cameraManager.A(new Vector3(0.0f,5.0f*Time.deltaTime,0.0f));
+                _cameraManager.Move(new Vector3(0.0f,5.0f*Time.deltaTime,0.0f));
             }
 
             if(Input.GetKey(KeyCode.H)) {
-                _cameraManager.A(new Vector3(0.0f,-5.0f*Time.deltaTime,0.0f));
+                _cameraManager.Move(new Vector3(0.0f,-5.0f*Time.deltaTime,0.0f));
             }
 
             if(Input.GetKey(KeyCode.G)) {
-                _cameraManager.A(new Vector3(-5.0f*Time.deltaTime,0.0f,0.0f));
+                _cameraManager.Move(new Vector3(-5.0f*Time.deltaTime,0.0f,0.0f));
             }
 
             if(Input.GetKey(KeyCode.J)) {
-                _cameraManager.A(new Vector3(5.0f*Time.deltaTime,0.0f,0.0f));
+                _cameraManager.Move(new Vector3(5.0f*Time.deltaTime,0.0f,0.0f));
             }
         }
 
@@ -224,7 +223,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             gameSceneGO.SetActive(true);
             gameSceneGO.transform.SetParent(transform);
 
-            newGameScene.A(this);
+            newGameScene.SetSceneManager(this);
             newGameScene.A();
             _transitionStack.Add(newGameScene);
         }
@@ -238,7 +237,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             gameSceneGO.SetActive(true);
             gameSceneGO.transform.SetParent(transform);
 
-            newGameScene.A(this);
+            newGameScene.SetSceneManager(this);
             _transitionStack.Add(newGameScene);
         }
 
@@ -251,7 +250,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             gameSceneGO.SetActive(true);
             gameSceneGO.transform.SetParent(transform);
 
-            newGameScene.A(this);
+            newGameScene.SetSceneManager(this);
             newGameScene.A();
             yield return timer;
             _transitionStack.Add(newGameScene);
@@ -360,12 +359,12 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
         }
 
         private void NavigateToMainMenuScene() {
-            var mainMenuScene = GameScene.J<MainMenuScene>();
+            var mainMenuScene = GameScene.GetScene<MainMenuScene>();
             mainMenuScene.SetVisible(false);
 
-            // The main menu starts hidden. LoadingScene.A receives .5f and .3f along with white as
+            // The main menu starts hidden. LoadingScene.LoadScene receives .5f and .3f along with white as
             // the fade color.
-            LoadingScene.A(this,true,.5f,.3f,Color.white,new GameScene[] { mainMenuScene });
+            LoadingScene.LoadScene(this,true,.5f,.3f,Color.white,new GameScene[] { mainMenuScene });
         }
 
         private void EndTransition() {

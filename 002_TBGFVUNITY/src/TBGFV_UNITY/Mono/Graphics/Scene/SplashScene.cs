@@ -45,7 +45,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
         /// <summary>
         /// Every child renderer starts fully transparent. From then on MyUpdate sets their alpha to
-        /// g() each frame.
+        /// GetTransitionAlpha() each frame.
         /// </summary>
         public override void Build() {
             base.Build();
@@ -53,7 +53,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             GetComponentsInChildren<SpriteRenderer>(splashRenderers);
 
             for(var i = 0;i<splashRenderers.Count;i++) {
-                SpriteFader.A(splashRenderers[i],0.0f);
+                SpriteFader.SetAlpha(splashRenderers[i],0.0f);
             }
         }
 
@@ -63,7 +63,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
         public override void MyUpdate(bool otherScreenHasFocus,bool coveredByOtherScreen) {
             base.MyUpdate(otherScreenHasFocus,coveredByOtherScreen);
             for(var i = 0;i<splashRenderers.Count;i++) {
-                SpriteFader.A(splashRenderers[i],g());
+                SpriteFader.SetAlpha(splashRenderers[i],GetTransitionAlpha());
             }
 
             if(i()) {

@@ -72,7 +72,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
             string cs = characterName.ToString();
 
-            LoadingManager lm = GameSceneManager.LoadingManager;
+            LoadingManager lm = GameSceneManager.Loading;
             EffectFactory effects = EffectFactory.Instance();
 
             // If no pack is found, four filler lines are used so the scene can still run through.
@@ -94,19 +94,19 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
             SpriteData bgSprite = UiHelpers.CreateResourceSprite("Endings/" + cs + "Ending", lm.GetMaterial("default"), cs + "-endingBackground");
             PortraitController bgGroup = effects.CreatePortrait(this.transform, bgSprite, false);
-            bgGroup.SetPos(new Vector2(960, 540));
-            bgGroup.SetLayer(3);
+            bgGroup.SetPosition(new Vector2(960, 540));
+            bgGroup.SetSortingLayer(3);
 
             window = lm.ClonePrefab(null,"TextWindowUI").GetComponent<BlankWindowController>();
             text = window.gameObject.GetComponentInChildren<Text>();
             window.isfading = false;
 
-            window.csGroup.interactable = false;
-            window.csGroup.blocksRaycasts = false;
-            window.csGroup.alpha = 1;
+            window.GetCanvasGroup().interactable = false;
+            window.GetCanvasGroup().blocksRaycasts = false;
+            window.GetCanvasGroup().alpha = 1;
 
-            window.transform.SetParent(GameSceneManager.Canvas.transform, false);
-            window.rectImage.color = new Color(0, 0, 0, 0.4f);
+            window.transform.SetParent(GameSceneManager.MainCanvas.transform, false);
+            window.GetBackground().color = new Color(0, 0, 0, 0.4f);
 
             window.SetWindowPos(VectorExtensions.ToCenteredCanvasPosition(new Vector2(960, 800)));
             window.SetTextWindowDim(1800, 500);
@@ -138,7 +138,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
                 // During Entering, Fire3 or button 12 skips the remaining dialogue.
                 if( transitionState == TransitionState.Entering )
                 {
-                    if( InputManager.GetInput( NavAction.Fire3, PlayerNum.One ) || InputManager.GetButtonDown( 12 ) )
+                    if( InputManager.GetInput( NavAction.Fire3, PlayerNum.One ) || InputManager.IsSystemButtonDown( 12 ) )
                     {
                         OnProceed();
                         return;
@@ -166,7 +166,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             }
 
             CameraPan c = camPan[currentPan];
-            CameraManager cm = GameSceneManager.CamManager;
+            CameraManager cm = GameSceneManager.Cameras;
 
             if( sequenceTimer < c.StartDelay )
             {

@@ -28,8 +28,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
         }
 
         private void Awake() {
-            A(1.0f);
-            a(.7f);
+            SetTransitionOnTime(1.0f);
+            SetTransitionOffTime(.7f);
         }
 
         /// <summary>
@@ -43,30 +43,30 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
                       1.0f);
             MusicManager.Instance.ClearCrossfade(1.0f);
 
-            _pressKeyRenderer = SpriteFactory.a(gameObject,"Graphics/Screens/pressKeyStart","pressKeyMessage",true);
+            _pressKeyRenderer = SpriteFactory.CreateSprite(gameObject,"Graphics/Screens/pressKeyStart","pressKeyMessage",true);
             _pressKeyRenderer.transform.localPosition = new Vector2(0.0f,-4.0f);
             _pressKeyRenderer.sortingOrder = 0;
             _renderers.Add(_pressKeyRenderer);
 
-            _logoRenderer = SpriteFactory.a(gameObject,"Graphics/Screens/logo2","logo",true);
+            _logoRenderer = SpriteFactory.CreateSprite(gameObject,"Graphics/Screens/logo2","logo",true);
             _logoRenderer.sortingOrder = 0;
             _renderers.Add(_logoRenderer);
 
-            _wheelRenderer = SpriteFactory.a(gameObject,"Graphics/Screens/elementWheelFlat2","wheel",true);
+            _wheelRenderer = SpriteFactory.CreateSprite(gameObject,"Graphics/Screens/elementWheelFlat2","wheel",true);
             _renderers.Add(_wheelRenderer);
-            SpriteFader.A(_wheelRenderer,0.8f);
+            SpriteFader.SetAlpha(_wheelRenderer,0.8f);
 
             _wheelRenderer.sortingLayerID = 1;
             _wheelRenderer.sortingOrder = 0;
 
-            // A black screen-sized cover whose alpha is 1 - g(), so it lifts as the scene fades
+            // A black screen-sized cover whose alpha is 1 - GetTransitionAlpha(), so it lifts as the scene fades
             // in.
             _foregroundRenderer = SpriteFactory.A(gameObject,Color.black,new Vector3(1920,1920,1),"Foreground","Default");
             _foregroundRenderer.sortingOrder = 2;
 
         }
         public float FadeAlpha() {
-            return g();
+            return GetTransitionAlpha();
         }
         public override void Teardown() {
 
@@ -87,8 +87,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
         public override void MyUpdate(bool otherScreenHasFocus,bool coveredByOtherScreen) {
             base.MyUpdate(otherScreenHasFocus,coveredByOtherScreen);
-            if(h()==SceneState.Active||h()==SceneState.TransitionOn) {
-                SpriteFader.A(_foregroundRenderer,1.0f-g());
+            if(GetState()==SceneState.Active||GetState()==SceneState.TransitionOn) {
+                SpriteFader.SetAlpha(_foregroundRenderer,1.0f-GetTransitionAlpha());
             }
 
             // Pulses by about plus or minus 2.5% at 3.5 radians per second.
@@ -97,7 +97,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             // cycle.
             var startKeyAlpha = 1 + Mathf.Sin(Time.time*3.5f) +0.4f;
 
-            SpriteFader.A(_pressKeyRenderer,startKeyAlpha);
+            SpriteFader.SetAlpha(_pressKeyRenderer,startKeyAlpha);
             _pressKeyRenderer.transform.localScale = new Vector2(logoScale,logoScale);
 
             // Spins about 2 degrees per second, and the +360 % 360 keeps the angle between 0 and

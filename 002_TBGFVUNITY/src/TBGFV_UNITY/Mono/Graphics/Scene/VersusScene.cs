@@ -49,9 +49,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       UnityEngine.Debug.Log("Versus Scene Exiting, Finished Load?: " + this.finishedLoading);
 
       //Closing This Scene, Should Set Active Back To False
-      this.MyScreenManager.SetActive(false);
+      this.GameSceneManager.SetActive(false);
 
-      if (HudPanel.GetInstance().IsShown())
+      if (HudPanel.GetInstance().IsVisible())
       {
         HudPanel.GetInstance().Hide();
       }
@@ -70,8 +70,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
           this.StopCoroutine(this.MULTI_LOAD);
           // No bundle is marked in use between these two calls, so every bundle marked here is
           // unloaded.
-          this.MyScreenManager.GetLoadingManager().MarkBundlesForUnload();
-          this.MyScreenManager.GetLoadingManager().UnloadUnusedBundles();
+          this.GameSceneManager.Loading.MarkBundlesForUnload();
+          this.GameSceneManager.Loading.UnloadUnusedBundles();
           this.loadingMan.ReleaseUnusedMemory();       //Just To Make Sure
         }
 
@@ -120,7 +120,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         // manager now owns.
         this.scenesAdded = true;
 
-        GameScene[] scenes = this.MyScreenManager.GetScenes();
+        GameScene[] scenes = this.GameSceneManager.GetScenes();
 
         //Remove All Current Scenes
         for (int i = 0; i < scenes.Length; i++)
@@ -133,7 +133,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         for (int i = 0; i < this.scenesToAdd.Length; i++)
         {
           GameScene ptrScene = this.scenesToAdd[i];
-          this.MyScreenManager.AddScene(ptrScene);
+          this.GameSceneManager.AddScene(ptrScene);
         }
 
         //Authorize Disconnection Packet If Called
@@ -151,7 +151,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     {
       // Progress 0 gives offset 0 and progress 1 gives -1500. The first group slides left and the
       // inverse group slides right by the same amount.
-      float offsetX = -1500f * this.GetTransitionProgress();
+      float offsetX = -1500f * this.GetTransitionPosition();
       float offsetInverse = -offsetX;
 
       //Overall BG Images
@@ -196,7 +196,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       Transform activeTransform = UiHelpers.ActiveParent.transform;
 
       //Set As Active For Use
-      this.MyScreenManager.SetActive(true);
+      this.GameSceneManager.SetActive(true);
 
       UnityEngine.Debug.LogWarning("Previously Used GameObjects\n\tInActiveParent Children: " + inActiveTransform.childCount + "\n\tActiveParent Children: " 
         + activeTransform.childCount + "\n\tTotal GameObjects: " + (activeTransform.childCount + inActiveTransform.childCount));
@@ -278,8 +278,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
       //Init Versus Mode
       EngineManager.GetInstance().InitVersusMode(connectionManager.GetGameClientType(), this.matchEntries,
-        this.MyScreenManager.GetTransitionBackground(), this.loadingMan,
-        activeTransform, this.MyScreenManager.GetScenePointers().transform);
+        this.GameSceneManager.GetTransitionBackground(), this.loadingMan,
+        activeTransform, this.GameSceneManager.GetScenePointers().transform);
 
       activeTransform.gameObject.SetActive(false);
 
@@ -297,11 +297,11 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         this.evCallback = null;
       }
 
-      this.MyScreenManager.GetTransitionComponent().InitialTransitions(1f, 0f, 1.1f);
-      this.MyScreenManager.GetTransitionComponent().SceneTransitions(0f, 1f, 1f);
+      this.GameSceneManager.GetFader().TransitionAlpha(1f, 0f, 1.1f);
+      this.GameSceneManager.GetFader().TransitionColor(0f, 1f, 1f);
 
       //Set Active Back To False, To Allow For FPS Boost
-      this.MyScreenManager.SetActive(false);
+      this.GameSceneManager.SetActive(false);
     }
 
     public override string ToString()
@@ -310,7 +310,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       System.Text.StringBuilder builder = new System.Text.StringBuilder(30);
       builder.AppendLine(this.GetType().Name);
       builder.AppendLine("State: " + this.GetState().ToString());
-      builder.AppendLine("Transition: " + this.GetTransitionProgress());
+      builder.AppendLine("Transition: " + this.GetTransitionPosition());
       builder.AppendLine("TransitionAlpha: " + this.GetTransitionAlpha());
       builder.AppendLine("Scenes To Load: " + this.scenesToAdd.Length);
       builder.AppendLine("Loading Content: " + !this.finishedLoading);

@@ -390,6 +390,15 @@ namespace TBGFV_UNITY.Mono.Serialized.InputWrapper
         }
 
         /// <summary>
+        /// True on the frame that slot's player presses the menu action (the NavAction value is
+        /// its action ID).
+        /// </summary>
+        public static bool GetInput(NavAction action, PlayerNum player)
+        {
+            return CheckButtonDown((int)action, player);
+        }
+
+        /// <summary>
         /// Gets the name of the element bound to an Action
         /// </summary>
         /// <param name="actionid">The ID of the input action</param>

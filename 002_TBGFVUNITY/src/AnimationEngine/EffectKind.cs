@@ -1,0 +1,8 @@
+namespace AnimationEngine
+{
+	internal enum EffectKind
+	{
+		Sprite2,
+		Movable
+	}
+}

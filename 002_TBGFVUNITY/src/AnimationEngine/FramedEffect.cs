@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace AnimationEngine
+{
+	/// <summary>
+	/// An effect whose local time wraps every loopLength frames, so its tweens repeat. The speed
+	/// is not used.
+	/// </summary>
+	internal class FramedEffect : Effect
+	{
+		private float loopLength;
+
+		internal void A(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, float loopLength, float speed)
+		{
+			A(sprite, startFrame, endFrame, position, Vector2.zero, false, loopLength, speed);
+		}
+
+		internal void A(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float loopLength, float speed)
+		{
+			A(sprite, startFrame, endFrame, position, origin, flip);
+			this.loopLength = loopLength;
+		}
+
+		protected override double LocalTime(double time)
+		{
+			return time % loopLength;
+		}
+
+		internal AnimatedSprite GetRenderer()
+		{
+			return (AnimatedSprite)sprite;
+		}
+	}
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AnimationEngine
+{
+	/// <summary>
+	/// An effect anchored to a game board, with a list of indicator time windows. The style, row,
+	/// column and layer are not used.
+	/// </summary>
+	internal class GridEffect : Effect
+	{
+		private List<Indicator> indicators = new List<Indicator>();
+		private bool persistent;
+
+		internal void A(GridBase grid, Vector2 position, int startFrame, int endFrame, int style, int row, int column, int layer)
+		{
+			A(startFrame, endFrame, position, Vector2.zero, false, false, 1f);
+			indicators.Clear();
+			persistent = false;
+		}
+
+		internal void A(Indicator indicator)
+		{
+			indicators.Add(indicator);
+		}
+
+		internal List<Indicator> M()
+		{
+			return indicators;
+		}
+
+		internal void m()
+		{
+			persistent = false;
+		}
+
+		/// <summary>
+		/// Set on the markers that stay for the whole match.
+		/// </summary>
+		internal void a(bool persistent)
+		{
+			this.persistent = persistent;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+namespace AnimationEngine
+{
+	/// <summary>
+	/// A time window shown on a grid effect.
+	/// </summary>
+	internal class Indicator
+	{
+		private int startFrame;
+		private int endFrame;
+
+		internal void A(int startFrame, int endFrame)
+		{
+			this.startFrame = startFrame;
+			this.endFrame = endFrame;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Audio
+{
+    /// <summary>
+    /// Element type of ChannelBuffers' views; no member is used.
+    /// </summary>
+    internal class UnitView
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace TBGFV.DataModel
+{
+    public enum GameMode
+    {
+        Story,
+        Versus,
+        Online,
+        Demo,
+        Replay
+    }
+}

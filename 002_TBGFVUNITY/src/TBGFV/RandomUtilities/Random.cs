@@ -1,0 +1,6 @@
+namespace TBGFV.RandomUtilities
+{
+    public class Random
+    {
+    }
+}

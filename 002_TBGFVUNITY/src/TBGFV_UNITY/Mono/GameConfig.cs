@@ -1,0 +1,9 @@
+namespace TBGFV_UNITY.Mono
+{
+    /// <summary>
+    /// The loaded game configuration.
+    /// </summary>
+    public class GameConfig
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace TBGFV_UNITY.Mono.Graphics.Scene
+{
+    public class TutorialScene : GameScene
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace TBGFV_UNITY.Mono.MainMenu
+{
+    public class ProfileController
+    {
+    }
+}

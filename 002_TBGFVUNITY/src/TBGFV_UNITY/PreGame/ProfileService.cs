@@ -1,0 +1,10 @@
+namespace TBGFV_UNITY.PreGame
+{
+    /// <summary>
+    /// Where the player's profile is kept.
+    /// </summary>
+    public enum ProfileService
+    {
+        LOCAL
+    }
+}

@@ -1,0 +1,4 @@
+// Only named by using directives.
+namespace WelteLor.GraphicsLib.ImageEffects
+{
+}

@@ -1,0 +1,6 @@
+namespace WelteLor.TBGFV
+{
+    public class FileWriterBase
+    {
+    }
+}

@@ -1,0 +1,90 @@
+// Stand-in for the Unity engine: WWW, real HTTP through HttpClient, with the WWW_HOSTMAP host redirection.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine {
+    /// <summary>
+    /// GET, or POST when postData is given. The result becomes visible (isDone) at the start of a frame, so
+    /// game code only sees it on the frame loop. error is null on a 2xx answer, else "status reason" or the
+    /// connection failure. WWW_HOSTMAP="host=ip:port[,host2=ip:port]" rewrites a url naming that host to
+    /// the address (so the request's Host header is the address).
+    /// </summary>
+    public class WWW {
+        static readonly List<WWW> s_pending = new List<WWW>();
+        readonly Task<Tuple<byte[], string>> m_task;
+        bool m_done;
+
+        public WWW(string url) : this(url, null, null) {
+        }
+
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers) {
+            m_task = Send(url, postData, headers);
+            s_pending.Add(this);
+        }
+
+        internal static void Poll() {
+            foreach (var w in s_pending) w.m_done = w.m_task.IsCompleted;
+            s_pending.RemoveAll(w => w.m_done);
+        }
+
+        public bool isDone {
+            get { return m_done; }
+        }
+
+        public string error {
+            get { return m_done ? m_task.Result.Item2 : null; }
+        }
+
+        public byte[] bytes {
+            get { return m_done ? m_task.Result.Item1 : new byte[0]; }
+        }
+
+        public string text {
+            get { return Encoding.UTF8.GetString(bytes); }
+        }
+
+        static async Task<Tuple<byte[], string>> Send(string url, byte[] postData, Dictionary<string, string> headers) {
+            try {
+                using (var client = new HttpClient())
+                using (var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, Redirect(url))) {
+                    client.Timeout = TimeSpan.FromSeconds(30);
+                    if (postData != null) {
+                        request.Content = new ByteArrayContent(postData);
+                        request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
+                    }
+                    if (headers != null) {
+                        foreach (var kv in headers) {
+                            if (request.Headers.TryAddWithoutValidation(kv.Key, kv.Value) || request.Content == null) continue;
+                            request.Content.Headers.Remove(kv.Key);
+                            request.Content.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
+                        }
+                    }
+                    using (var response = await client.SendAsync(request).ConfigureAwait(false)) {
+                        var body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                        string error = response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase;
+                        return Tuple.Create(body, error);
+                    }
+                }
+            } catch (Exception e) {
+                return Tuple.Create(new byte[0], e.GetBaseException().Message);
+            }
+        }
+
+        /// <summary>The url with its host and port replaced when WWW_HOSTMAP names its host.</summary>
+        static string Redirect(string url) {
+            var uri = new UriBuilder(url);
+            foreach (var entry in (Environment.GetEnvironmentVariable("WWW_HOSTMAP") ?? "").Split(',')) {
+                int eq = entry.IndexOf('='), colon = entry.LastIndexOf(':');
+                if (eq > 0 && colon > eq && string.Equals(entry.Substring(0, eq).Trim(), uri.Host, StringComparison.OrdinalIgnoreCase)) {
+                    uri.Host = entry.Substring(eq + 1, colon - eq - 1).Trim();
+                    uri.Port = int.Parse(entry.Substring(colon + 1));
+                    return uri.Uri.ToString();
+                }
+            }
+            return url;
+        }
+    }
+}
