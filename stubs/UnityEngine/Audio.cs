@@ -45,6 +45,7 @@ namespace UnityEngine {
             m_playing = true;
             m_paused = false;
             m_start = time;
+            Host.OnAudioPlayed(clip, volume);
         }
 
         public void Stop() {
@@ -66,6 +67,7 @@ namespace UnityEngine {
 
         /// <summary>Fire and forget; a null clip is ignored.</summary>
         public void PlayOneShot(AudioClip clip, float volumeScale) {
+            Host.OnAudioPlayed(clip, volume * volumeScale);
         }
     }
 

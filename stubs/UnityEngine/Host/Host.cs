@@ -30,6 +30,13 @@ namespace UnityHost {
             Input.SetMouse(position);
         }
 
+        /// <summary>Raised when an AudioSource starts a clip (Play, PlayScheduled, PlayOneShot): the clip's name and the volume.</summary>
+        public static event Action<string, float> AudioPlayed;
+
+        internal static void OnAudioPlayed(AudioClip clip, float volume) {
+            if (clip != null && AudioPlayed != null) AudioPlayed(clip.name, volume);
+        }
+
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested {
             get { return Engine.QuitRequested; }

@@ -214,8 +214,12 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             this.doneLoading = doneLoading;
         }
 
+        /// <summary>
+        /// Leaves the scene and tells it it was dismissed.
+        /// </summary>
         public void j()
         {
+            ExitScene();
             Dismiss();
         }
 

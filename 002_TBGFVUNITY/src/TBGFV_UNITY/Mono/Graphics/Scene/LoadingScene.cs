@@ -3,13 +3,15 @@ using UnityEngine;
 namespace TBGFV_UNITY.Mono.Graphics.Scene
 {
     /// <summary>
-    /// Replaces the whole stack, after XNA's LoadingScreen: every scene is told to exit, and once
-    /// they are gone and nothing is loading, the new scenes are added in order, the first at the
-    /// bottom. The two times fade the screen overlay in before the switch and out after it.
+    /// Replaces the stack, after XNA's LoadingScreen: every scene is told to exit, and once they
+    /// are gone and nothing is loading, the new scenes are added in order, the first at the bottom.
+    /// The menu background stays under the new scenes unless they bring a background of their own.
+    /// The two times fade the screen overlay in before the switch and out after it.
     /// </summary>
     public class LoadingScene : GameScene
     {
         private GameScene[] scenesToLoad;
+        private int keptScenes;
         private bool loadingIsSlow;
         private float fadeOutTime;
         private TransitionPositionDelegate fadeIn;
@@ -31,12 +33,20 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         private static void Load(SceneManager manager, bool loadingIsSlow, float fadeInTime, float fadeOutTime, Color? fadeColor, GameScene[] scenes)
         {
+            bool keepBackground = System.Array.Find(scenes, s => s is BackgroundScene) == null;
+            int kept = 0;
             foreach (GameScene scene in manager.GetScenes())
             {
+                if (keepBackground && scene.GetType() == typeof(BackgroundScene))
+                {
+                    kept++;
+                    continue;
+                }
                 scene.ExitScene();
             }
 
             LoadingScene loading = GetScene<LoadingScene>();
+            loading.keptScenes = kept;
             loading.scenesToLoad = scenes;
             loading.loadingIsSlow = loadingIsSlow;
             loading.fadeOutTime = fadeOutTime;
@@ -76,7 +86,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         {
             base.MyUpdate(otherScreenHasFocus, coveredByOtherScreen);
 
-            if (GameSceneManager.SceneCount > 1 || GameSceneManager.Loading.IsLoading || fadeIn != null && fadeIn() < 1f)
+            if (GameSceneManager.SceneCount > keptScenes + 1 || GameSceneManager.Loading.IsLoading || fadeIn != null && fadeIn() < 1f)
             {
                 return;
             }

@@ -51,6 +51,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             MusicManager.Instance.SetLoadingManager(_loadingManager);
             SoundManager.Instance.Initialize(_loadingManager,transform);
             _loadingManager.SetSpawnRoot(transform);
+            // The permanent bundle with the title song and the menu sounds.
+            StartCoroutine(_loadingManager.LoadBundleAsync("menu-bundle"));
             EffectFactory.Instance().Initialize(_loadingManager);
             PathConfig.GetInstance().RefreshAudioMixer();
 

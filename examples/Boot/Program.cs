@@ -1,0 +1,55 @@
+// The start of the game: plays Unity's part. It builds the boot scene's objects from boot.json, then runs
+// frames from the lines on standard input:
+//   N [KEY...]   run N frames holding those keys (UnityEngine.KeyCode names)
+//   show         print the scene stack ([show]) and the texts of the active Text and TextMesh objects ([text])
+// The scene stack is printed ([stack]) whenever it changes, and every clip an audio source starts ([audio]
+// name and volume), since nothing is heard.
+using System;
+using System.IO;
+using System.Linq;
+using TBGFV_UNITY.Mono.Graphics.Scene;
+using UnityEngine;
+using UnityHost;
+
+namespace Boot {
+    public static class Program {
+        public static int Main(string[] args) {
+            var bootFile = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "boot.json");
+            Host.AudioPlayed += (clip, volume) => Console.WriteLine("[audio] " + clip + " " + volume.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+            Host.LoadObject(bootFile);
+            var sceneManager = GameObject.FindGameObjectWithTag("GameController").GetComponent<SceneManager>();
+            var lastStack = "";
+
+            string line;
+            while (!Host.QuitRequested && (line = Console.ReadLine()) != null) {
+                var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0) continue;
+                if (words[0] == "show") {
+                    Console.WriteLine("[show] " + Stack(sceneManager));
+                    foreach (var text in Host.ActiveTexts()) Console.WriteLine("[text] " + text);
+                    continue;
+                }
+                int frames;
+                if (!int.TryParse(words[0], out frames)) {
+                    Console.WriteLine("[boot] unknown command: " + line);
+                    continue;
+                }
+                Host.SetKeys(words.Skip(1).Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)));
+                for (var i = 0; i < frames && !Host.QuitRequested; i++) {
+                    Host.Frame();
+                    var stack = Stack(sceneManager);
+                    if (stack != lastStack) {
+                        Console.WriteLine("[stack] " + stack);
+                        lastStack = stack;
+                    }
+                }
+            }
+            Console.WriteLine(Host.QuitRequested ? "[boot] quit" : "[boot] end of input");
+            return 0;
+        }
+
+        private static string Stack(SceneManager sceneManager) {
+            return string.Join(", ", sceneManager.GetScenes().Select(s => s.GetType().Name));
+        }
+    }
+}
