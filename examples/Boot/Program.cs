@@ -2,6 +2,7 @@
 // frames from the lines on standard input:
 //   N [KEY...]   run N frames holding those keys (UnityEngine.KeyCode names)
 //   show         print the scene stack ([show]) and the texts of the active Text and TextMesh objects ([text])
+//   overlay on|off   the Steam overlay opens or closes (GameOverlayActivated_t)
 // The scene stack is printed ([stack]) whenever it changes, and every clip an audio source starts ([audio]
 // name and volume), since nothing is heard.
 using System;
@@ -27,6 +28,10 @@ namespace Boot {
                 if (words[0] == "show") {
                     Console.WriteLine("[show] " + Stack(sceneManager));
                     foreach (var text in Host.ActiveTexts()) Console.WriteLine("[text] " + text);
+                    continue;
+                }
+                if (words[0] == "overlay" && words.Length > 1) {
+                    Host.RaiseSteamOverlay(words[1] == "on");
                     continue;
                 }
                 int frames;

@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET: Steam ids, callbacks raised by the host (UnityHost.Host.RaiseSteamOverlay) and the friend list from STEAM_FRIENDS_FILE.
+// Stand-in for Steamworks.NET: Steam ids, callbacks raised by the host (UnityHost.Host.RaiseSteamOverlay), the friend list from STEAM_FRIENDS_FILE and game invites answered as that file says.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +28,32 @@ namespace Steamworks {
 
     public struct GameOverlayActivated_t {
         public byte m_bActive;
+    }
+
+    /// <summary>A user wants a P2P session with us: here, an invited friend who accepted and joins.</summary>
+    public struct P2PSessionRequest_t {
+        public CSteamID m_steamIDRemote;
+    }
+
+    /// <summary>A P2P session with the user failed: here, an invited friend who declined.</summary>
+    public struct P2PSessionConnectFail_t {
+        public CSteamID m_steamIDRemote;
+        public byte m_eP2PSessionError;
+    }
+
+    /// <summary>Callbacks the stand-in queues (invite answers) are raised by RunCallbacks, as Steam's are.</summary>
+    public static class SteamAPI {
+        static readonly List<Action> s_queued = new List<Action>();
+
+        public static void RunCallbacks() {
+            var queued = s_queued.ToArray();
+            s_queued.Clear();
+            foreach (var raise in queued) raise();
+        }
+
+        internal static void Queue(Action raise) {
+            s_queued.Add(raise);
+        }
     }
 
     /// <summary>
@@ -65,7 +91,8 @@ namespace Steamworks {
 
     /// <summary>
     /// Friends come from the JSON file named by STEAM_FRIENDS_FILE: [{"name": "Alice", "id": 76561197960287931,
-    /// "accepts": true}, ...]; without the file the list is empty. Every friend counts as immediate.
+    /// "accepts": true}, ...]; without the file the list is empty. Every friend counts as immediate. An invited
+    /// friend answers as "accepts" says.
     /// </summary>
     public static class SteamFriends {
         static string s_file;
@@ -83,6 +110,21 @@ namespace Steamworks {
         public static string GetFriendPersonaName(CSteamID steamIDFriend) {
             var friend = Find(steamIDFriend);
             return friend == null ? "[unknown]" : friend.Name;
+        }
+
+        /// <summary>
+        /// Invites the friend; the answer is queued for SteamAPI.RunCallbacks: P2PSessionRequest_t when the friend
+        /// accepts (the "accepts" entry), else P2PSessionConnectFail_t with k_EP2PSessionErrorNotRunningApp (1).
+        /// False for someone not in the list.
+        /// </summary>
+        public static bool InviteUserToGame(CSteamID steamIDFriend, string pchConnectString) {
+            if (Find(steamIDFriend) == null) return false;
+            if (Accepts(steamIDFriend)) {
+                SteamAPI.Queue(() => Callback<P2PSessionRequest_t>.Dispatch(new P2PSessionRequest_t { m_steamIDRemote = steamIDFriend }));
+            } else {
+                SteamAPI.Queue(() => Callback<P2PSessionConnectFail_t>.Dispatch(new P2PSessionConnectFail_t { m_steamIDRemote = steamIDFriend, m_eP2PSessionError = 1 }));
+            }
+            return true;
         }
 
         /// <summary>Whether the friend accepts an invite (the "accepts" entry).</summary>

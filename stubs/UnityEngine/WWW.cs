@@ -7,8 +7,9 @@ using System.Threading.Tasks;
 
 namespace UnityEngine {
     /// <summary>
-    /// GET, or POST when postData is given. The result becomes visible (isDone) at the start of a frame, so
-    /// game code only sees it on the frame loop. error is null on a 2xx answer, else "status reason" or the
+    /// GET, or POST when postData is given. The next frame waits for the answer and shows it (isDone) at its
+    /// start, so a request takes one frame of game time whatever it takes in real time, and game code only
+    /// sees it on the frame loop. error is null on a 2xx answer, else "status reason" or the
     /// connection failure. WWW_HOSTMAP="host=ip:port[,host2=ip:port]" rewrites a url naming that host to
     /// the address (so the request's Host header is the address).
     /// </summary>
@@ -26,8 +27,11 @@ namespace UnityEngine {
         }
 
         internal static void Poll() {
-            foreach (var w in s_pending) w.m_done = w.m_task.IsCompleted;
-            s_pending.RemoveAll(w => w.m_done);
+            foreach (var w in s_pending) {
+                w.m_task.Wait();
+                w.m_done = true;
+            }
+            s_pending.Clear();
         }
 
         public bool isDone {

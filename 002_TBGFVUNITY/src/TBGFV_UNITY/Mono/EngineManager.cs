@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TBGFV.DataModel;
 using TBGFV_UNITY.Mono.Graphics.Scene;
 using UnityEngine;
@@ -10,6 +11,18 @@ namespace TBGFV_UNITY.Mono
     public class EngineManager
     {
         private static EngineManager _instance;
+
+        /// <summary>
+        /// The piece set: the tetrad prefabs LoadingManager registers.
+        /// </summary>
+        private static readonly string[] ShapeNames =
+        {
+            "Shape_Cr", "Shape_IL", "Shape_IS", "Shape_LS", "Shape_LSM", "Shape_P", "Shape_Q", "Shape_Tee",
+            "Shape_U", "Shape_V", "Shape_W", "Shape_Zee", "Shape_SL", "Shape_R", "Shape_RM", "Shape_LL",
+            "Shape_FL", "Shape_N", "Shape_NM", "Shape_Y", "Shape_YM"
+        };
+
+        private Gameboards mGameboards;
 
         public static EngineManager GetInstance()
         {
@@ -28,8 +41,12 @@ namespace TBGFV_UNITY.Mono
         {
         }
 
+        /// <summary>
+        /// Lets the session's steps run.
+        /// </summary>
         public void Begin(MatchSession session, bool networked)
         {
+            session.Begin();
         }
 
         /// <summary>
@@ -37,10 +54,15 @@ namespace TBGFV_UNITY.Mono
         /// </summary>
         public void SyncPlayers(Gameboards boards, PlayerAttributes attributes)
         {
+            boards.Sync(attributes);
         }
 
+        /// <summary>
+        /// Builds the boards of the match InitVersusMode set up.
+        /// </summary>
         public void CreateGameboards(PlayerAttributes attributes, bool visible)
         {
+            mGameboards.Create(attributes, visible);
         }
 
         /// <summary>
@@ -48,6 +70,7 @@ namespace TBGFV_UNITY.Mono
         /// </summary>
         public void Setup()
         {
+            mGameboards = null;
         }
 
         /// <summary>
@@ -68,6 +91,41 @@ namespace TBGFV_UNITY.Mono
         public void InitVersusMode(GameClientType clientType, MatchEntry[] entries, TransitionBackground background,
             LoadingManager loadingManager, Transform activeParent, Transform scenePointers)
         {
+            string[] characters = new string[entries.Length];
+            for (int i = 0; i < entries.Length; i++)
+            {
+                characters[i] = entries[i].GetInfo().GetName();
+            }
+            int seed = (int)(UnityEngine.Random.value * int.MaxValue);
+            Debug.Log("Versus: " + string.Join(" vs ", characters) + ", seed " + seed);
+
+            mGameboards = new Gameboards(activeParent);
+            MatchSession session = new MatchSession(characters, LoadShapes(loadingManager), seed);
+            GameSession.GetInstance().BeginMatch(new Match(GameMode.Versus, session, mGameboards));
+        }
+
+        /// <summary>
+        /// Reads each shape's cells from its prefab: one child per cell, at the cell's offset.
+        /// </summary>
+        private static List<PieceShape> LoadShapes(LoadingManager loadingManager)
+        {
+            List<PieceShape> shapes = new List<PieceShape>();
+            for (int i = 0; i < ShapeNames.Length; i++)
+            {
+                GameObject prefab = loadingManager.ClonePrefab(null, ShapeNames[i]);
+                Transform cells = prefab.transform;
+                int[] x = new int[cells.childCount];
+                int[] y = new int[cells.childCount];
+                for (int c = 0; c < cells.childCount; c++)
+                {
+                    Vector3 position = cells.GetChild(c).localPosition;
+                    x[c] = (int)System.Math.Round(position.x);
+                    y[c] = (int)System.Math.Round(position.y);
+                }
+                shapes.Add(new PieceShape(ShapeNames[i], x, y));
+                Object.Destroy(prefab);
+            }
+            return shapes;
         }
     }
 }

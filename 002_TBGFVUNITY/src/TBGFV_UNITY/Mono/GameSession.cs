@@ -11,6 +11,10 @@ namespace TBGFV_UNITY.Mono
         private Match mCurrentMatch = new Match();
         private ConnectionManager mConnectionManager = new ConnectionManager();
         private string mMenuBackground = "background";
+        /// <summary>
+        /// Each local player's rank; every win raises the winner's by one.
+        /// </summary>
+        private int[] mRanks = { 1, 1 };
 
         public static GameSession GetInstance()
         {
@@ -46,10 +50,40 @@ namespace TBGFV_UNITY.Mono
         /// </summary>
         public void Cleanup()
         {
+            if (mCurrentMatch.Boards() != null)
+            {
+                mCurrentMatch.Boards().Release();
+            }
+            mCurrentMatch = new Match();
+            mRunning = false;
         }
 
+        /// <summary>
+        /// Makes the match the current one, loaded and running.
+        /// </summary>
+        public void BeginMatch(Match match)
+        {
+            mCurrentMatch = match;
+            mRunning = true;
+        }
+
+        public int GetRank(int player)
+        {
+            return mRanks[player];
+        }
+
+        public void RaiseRank(int player)
+        {
+            mRanks[player]++;
+        }
+
+        /// <summary>
+        /// The main menu's dismiss (its button or F11): ends the session.
+        /// </summary>
         public void Dismiss()
         {
+            UnityEngine.Debug.Log("Session dismissed");
+            Stop();
         }
 
         public ConnectionManager GetConnectionManager()

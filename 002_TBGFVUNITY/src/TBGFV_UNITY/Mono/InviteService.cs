@@ -1,7 +1,9 @@
+using Steamworks;
+
 namespace TBGFV_UNITY.Mono
 {
     /// <summary>
-    /// Private-match invites: records the friend who was challenged.
+    /// Private-match invites: records the friend who was challenged and invites them through Steam.
     /// </summary>
     public class InviteService
     {
@@ -18,9 +20,14 @@ namespace TBGFV_UNITY.Mono
             return _instance;
         }
 
+        /// <summary>
+        /// The friend's answer comes back as a Steam callback: P2PSessionRequest_t when they accept and
+        /// join, P2PSessionConnectFail_t when they decline.
+        /// </summary>
         public void SetChallengedFriend(FriendEntry friend)
         {
             mChallengedFriend = friend;
+            SteamFriends.InviteUserToGame(friend.GetSteamIDFriend(), "privatematch");
         }
     }
 }

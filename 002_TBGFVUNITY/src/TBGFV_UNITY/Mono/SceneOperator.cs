@@ -1,20 +1,43 @@
+using AnimationEngine;
 using TBGFV.DataModel;
 using TBGFV.GameEngine.Input;
+using TBGFV_UNITY.Mono.Graphics.Scene;
 
 namespace TBGFV_UNITY.Mono
 {
     /// <summary>
     /// Runs the match a gameplay scene shows: the players' inputs, songs and attributes, and any
-    /// story cut-scene.
+    /// story cut-scene. Whatever drives a player writes its PlayerInputState (the scene polls the
+    /// local players); Update runs the session in fixed steps while it plays and, when it is over,
+    /// ranks the winner up and hands the result to the result screen.
     /// </summary>
     public class SceneOperator
     {
+        /// <summary>
+        /// The session always advances in steps of this much match time.
+        /// </summary>
+        public const float StepSeconds = 1f / 60f;
+
+        private readonly MatchSession mSession;
+        private readonly MatchClock mClock;
         private int mP1ID;
         private PlayerInputState[] mPlayerInputs = { new PlayerInputState(), new PlayerInputState() };
-        private PlayerSong[] mSongs = { new PlayerSong(new MusicData(Songs.NONE)), new PlayerSong(new MusicData(Songs.NONE)) };
-        private PlayerAttributes mPlayerAttributes = new PlayerAttributes();
+        /// <summary>
+        /// The gameplay scene plays player two's song and needs one loaded: LAKE, the one song
+        /// the bundles hold, for both.
+        /// </summary>
+        private PlayerSong[] mSongs = { new PlayerSong(new MusicData(Songs.LAKE)), new PlayerSong(new MusicData(Songs.LAKE)) };
+        private PlayerAttributes mPlayerAttributes;
         private bool mCutScene;
-        private MatchState mState = MatchState.Starting;
+        private float mPendingTime;
+        private bool mResultSent;
+
+        public SceneOperator(MatchSession session, MatchClock clock)
+        {
+            mSession = session;
+            mClock = clock;
+            mPlayerAttributes = new PlayerAttributes(session.GetPlayers());
+        }
 
         /// <summary>
         /// The input index, 0 or 1, of player one.
@@ -24,6 +47,9 @@ namespace TBGFV_UNITY.Mono
             return mP1ID;
         }
 
+        /// <summary>
+        /// One input state per player, indexed like the session's players.
+        /// </summary>
         public PlayerInputState[] GetPlayerInputs()
         {
             return mPlayerInputs;
@@ -52,21 +78,50 @@ namespace TBGFV_UNITY.Mono
             mCutScene = false;
         }
 
+        /// <summary>
+        /// Starting until the session begins (after the READY ... GO intro), then Playing until it
+        /// is over.
+        /// </summary>
         public MatchState GetState()
         {
-            return mState;
+            if (!mSession.IsRunning())
+            {
+                return MatchState.Starting;
+            }
+            return mSession.IsOver() ? MatchState.Ended : MatchState.Playing;
         }
 
         /// <summary>
-        /// Advances the match by dt seconds.
+        /// Advances the match clock by dt seconds and runs the session steps that time holds, one
+        /// step per 1/60 s.
         /// </summary>
         public void Update(float dt)
         {
+            mClock.Advance(dt);
+            if (GetState() == MatchState.Playing)
+            {
+                mPendingTime += dt;
+                // Half a step of slack keeps one step per 1/60 s frame despite float rounding.
+                while (mPendingTime > StepSeconds / 2f && !mSession.IsOver())
+                {
+                    mPendingTime -= StepSeconds;
+                    mSession.Step(mPlayerInputs);
+                }
+            }
+            if (mSession.IsOver() && !mResultSent)
+            {
+                mResultSent = true;
+                int winner = mSession.GetWinner();
+                GameSession session = GameSession.GetInstance();
+                ResultModel result = new ResultModel(winner, mSession.GetPlayers(), session.GetRank(winner));
+                session.RaiseRank(winner);
+                SceneController.GetInstance().EndMatch(result);
+            }
         }
 
         public override string ToString()
         {
-            return "SceneOperator: " + mState + (mCutScene ? " (cut-scene)" : "");
+            return "SceneOperator: " + GetState() + ", step " + mSession.GetStep() + (mCutScene ? " (cut-scene)" : "");
         }
     }
 

@@ -115,8 +115,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
     public CharacterSelectScene()
     {
-      Columns = 2;
-      Rows = 3;
+      Columns = 4;
+      Rows = 2;
     }
 
     public CharacterSelectScene Configure(int aGameMode, int aTurnOrder, bool isInMenu, CharacterSelectDelegate aCharacterSelectDelegate)

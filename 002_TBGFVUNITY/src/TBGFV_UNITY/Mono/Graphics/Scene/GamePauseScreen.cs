@@ -52,7 +52,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     {
       //the input manager checks if the player pressed start, esc during pause menu
       if (InputManager.CheckButtonDown(4, PlayerNum.One) ||
-        ((this.isSinglePlayerMode && InputManager.CheckButtonDown(4, PlayerNum.Two)) || InputManager.IsSystemButtonDown(12)))
+        ((!this.isSinglePlayerMode && InputManager.CheckButtonDown(4, PlayerNum.Two)) || InputManager.IsSystemButtonDown(12)))
       {
         CheckPauseCallBack();
       }

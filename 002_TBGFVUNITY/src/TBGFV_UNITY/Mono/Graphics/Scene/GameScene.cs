@@ -68,11 +68,12 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         public bool FirstUpdate { get; private set; }
 
         /// <summary>
-        /// Pause, message, rank-up and ready-go scenes sit over the scene below without covering it.
+        /// Message, rank-up and ready-go scenes sit over the scene below without covering it. The
+        /// pause screen covers the match below it, which freezes the match (GameplayScene).
         /// </summary>
         public bool IsPopup
         {
-            get { return this is GamePauseScreen || this is MessageScene || this is RankUpScene || this is ReadyGoPopup; }
+            get { return this is MessageScene || this is RankUpScene || this is ReadyGoPopup; }
         }
 
         protected TransitionState transitionState

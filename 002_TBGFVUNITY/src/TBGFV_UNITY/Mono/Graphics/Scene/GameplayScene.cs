@@ -25,7 +25,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 	/// Match screen that polls per-player controls each frame and opens the pause screen on request
 	/// or when the Steam overlay opens.
 	/// </summary>
-	public class GameplayScene : GameScene
+	public partial class GameplayScene : GameScene
 	{
 
 		/// <summary>

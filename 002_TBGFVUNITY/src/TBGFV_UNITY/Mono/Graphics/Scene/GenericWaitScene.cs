@@ -139,10 +139,10 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         //Display Whole Seconds Left
         float deltatier = this.timedThreshold.GetRemainingTime();
 
-        // The cast truncates, so 3.7 seconds shows "3". Zero or negative remaining time shows "0".
+        // Rounded up, so a 3 second wait counts 3, 2, 1. Zero or negative remaining time shows "0".
         if (deltatier > 0f)
         {
-          this.remainTimeTxt.SetText(((int)deltatier).ToString());
+          this.remainTimeTxt.SetText(((int)Math.Ceiling(deltatier)).ToString());
         }
         else
         {

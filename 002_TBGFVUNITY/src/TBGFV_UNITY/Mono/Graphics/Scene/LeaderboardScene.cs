@@ -16,7 +16,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
     /// Leaderboard screen: waits for the stats controller to deliver a board, fills the list, and
     /// falls back to a retry button on timeout or an empty result.
     /// </summary>
-    public class LeaderboardScene : GameScene
+    public partial class LeaderboardScene : GameScene
     {
 
         private const float kRankDisplayTimeout = 15f;
@@ -68,7 +68,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             GameSceneManager.GetMenuInput().AllowInput(false);
             SoundManager.Instance.PlaySound(
                 Sounds.ButtonClick.ToString());
-            StatsController.GetInstance().NextScreen();
+            StatsController.GetInstance().ShowCurrentScreen();
         }
 
         /// <summary>
@@ -224,6 +224,15 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             {
                 OnContinue();
                 return;
+            }
+            // Left and right page between the global and the personal board.
+            else if (InputManager.IsSystemNegativeButtonDown(0))
+            {
+                StatsController.GetInstance().PreviousScreen();
+            }
+            else if (InputManager.IsSystemButtonDown(0))
+            {
+                StatsController.GetInstance().NextScreen();
             }
         }
 

@@ -16,7 +16,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 	/// Main menu: each button queues its action on TransitionHook, which runs when the menu's out
 	/// transition finishes.
 	/// </summary>
-	public class MainMenuScene : GameScene
+	public partial class MainMenuScene : GameScene
 	{
 		private const float kScoreboardWaitTimeout = 15f;
 		private GameObject mMenu;

@@ -16,7 +16,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 	/// Options screen: audio sliders, piece shadow, fullscreen and resolution; every change marks
 	/// the options as needing a save.
 	/// </summary>
-	public class MainOptionsScene : GameScene 
+	public partial class MainOptionsScene : GameScene 
 	{
 
         private GameOptions mOptions;

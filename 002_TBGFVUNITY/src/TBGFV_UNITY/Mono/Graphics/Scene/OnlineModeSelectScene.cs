@@ -12,7 +12,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 	/// Online mode menu: private match goes to the invite screen, and Back returns to the main
 	/// menu.
 	/// </summary>
-	public class OnlineModeSelectScene : GameScene
+	public partial class OnlineModeSelectScene : GameScene
 	{
         private GameObject mMenu;
 		private const float kRankDisplayTimeout = 15f;

@@ -15,7 +15,7 @@ using Random = TBGFV.RandomUtilities.Random;
 
 namespace TBGFV_UNITY.Mono.Graphics.Scene
 {
-    public class PrivateMatchInviteScene : GameScene
+    public partial class PrivateMatchInviteScene : GameScene
     {
         #region Fields
         private const float SelectTime = 15.0f;

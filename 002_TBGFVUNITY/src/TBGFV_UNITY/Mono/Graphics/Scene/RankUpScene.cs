@@ -14,7 +14,7 @@ using TBGFV.DataModel;
 
 namespace TBGFV_UNITY.Mono.Graphics.Scene
 {
-    public class RankUpScene:GameScene
+    public partial class RankUpScene:GameScene
     {
         #region constructor
         /// <summary>

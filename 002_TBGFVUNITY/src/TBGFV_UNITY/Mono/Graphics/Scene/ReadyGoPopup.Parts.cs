@@ -10,8 +10,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         private bool sequenceDone;
 
         /// <summary>
-        /// Plays the sequence at 60 frames per second and leaves the popup once its last frame
-        /// has passed, so the match can begin.
+        /// Plays the sequence at 60 frames per second; once its last frame has passed, the popup
+        /// leaves and the current match begins.
         /// </summary>
         public override void MyUpdate(bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
@@ -27,6 +27,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             {
                 sequenceDone = true;
                 ExitScene();
+                EngineManager.GetInstance().Begin(GameSession.GetInstance().CurrentMatch().Session(), false);
             }
         }
     }

@@ -114,7 +114,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       }
 
       //Will Perform Hand Over Here
-      if (this.finishedLoading && this.ReadyToProceed)
+      if (this.finishedLoading && this.ReadyToProceed && !this.scenesAdded)
       {
         // This must be set before the handover so that OnExit does not destroy scenes the screen
         // manager now owns.

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using TBGFV_UNITY.Mono.Serialized.DataModel;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TBGFV_UNITY.Mono.Graphics.Scene
+{
+    public partial class MainOptionsScene
+    {
+        /// <summary>
+        /// Clones "MainOptionsUI" into a scroll window and shows the stored options on its controls
+        /// before listening to them, so showing them is not a change.
+        /// </summary>
+        public override void Load()
+        {
+            mOptions = GameOptions.Current;
+            mOptionsWindowController = AnimationEngine.UiHelpers.CreateScrollWindow(GameSceneManager.Loading, GameSceneManager.MainCanvas.transform);
+            mElement = GameSceneManager.Loading.ClonePrefab(null, "MainOptionsUI");
+            mElement.transform.SetParent(mOptionsWindowController.GetWindow(), false);
+            Transform ui = mElement.transform;
+
+            volumeSlider = ui.Find("MasterVolume").GetComponent<Scrollbar>();
+            musicSlider = ui.Find("MusicVolume").GetComponent<Scrollbar>();
+            sfxSlider = ui.Find("SFXVolume").GetComponent<Scrollbar>();
+            txt1 = ui.Find("MasterVolume/Value").GetComponent<Text>();
+            txt2 = ui.Find("MusicVolume/Value").GetComponent<Text>();
+            txt3 = ui.Find("SFXVolume/Value").GetComponent<Text>();
+            pieceShadowToggle = ui.Find("PieceShadow").GetComponent<Toggle>();
+            resolutionDropdown = ui.Find("Resolution").GetComponent<Dropdown>();
+            Toggle fullscreenToggle = ui.Find("Fullscreen").GetComponent<Toggle>();
+            controlsButton = ui.Find("Controls").GetComponent<Button>();
+            tutorialButton = ui.Find("Tutorial").GetComponent<Button>();
+            optionsButton = ui.Find("Options").GetComponent<Button>();
+            mFirstSelected = volumeSlider.gameObject;
+
+            volumeSlider.value = mOptions.MasterVolume;
+            musicSlider.value = mOptions.MusicVolume;
+            sfxSlider.value = mOptions.SFXVolume;
+            txt1.text = ((int)(mOptions.MasterVolume * 100)).ToString();
+            txt2.text = ((int)(mOptions.MusicVolume * 100)).ToString();
+            txt3.text = ((int)(mOptions.SFXVolume * 100)).ToString();
+            pieceShadowToggle.isOn = !mOptions.DisablePieceShadow;
+            fullscreenToggle.isOn = mOptions.UseFullScreen;
+
+            mResolutions = new List<Resolution>(Screen.resolutions);
+            List<string> choices = new List<string>();
+            foreach (Resolution r in mResolutions)
+            {
+                choices.Add(r.width + " x " + r.height);
+            }
+            resolutionDropdown.AddOptions(choices);
+            resolutionDropdown.value = mResolutions.FindIndex(r => r.width == Screen.width && r.height == Screen.height);
+
+            volumeSlider.onValueChanged.AddListener(OnVolumeSliderValueChanged);
+            musicSlider.onValueChanged.AddListener(OnMusicSliderValueChanged);
+            sfxSlider.onValueChanged.AddListener(OnSoundSliderValueChanged);
+            pieceShadowToggle.onValueChanged.AddListener(OnPieceShadowToggleValueChanged);
+            fullscreenToggle.onValueChanged.AddListener(OnFullscreenToggleValueChanged);
+            resolutionDropdown.onValueChanged.AddListener(OnResolutionValueChanged);
+            controlsButton.onClick.AddListener(OnControlsClick);
+            tutorialButton.onClick.AddListener(OnTutorialClick);
+        }
+
+        /// <summary>
+        /// Saves the options when the screen closes, if anything changed.
+        /// </summary>
+        public override void OnExit()
+        {
+            if (mSave)
+            {
+                mOptions.Save();
+            }
+        }
+    }
+}
