@@ -21,6 +21,11 @@ namespace TBGFV_UNITY
         public static readonly string OPTIONS_FILE_PATH = Application.persistentDataPath + "/options.json";
 
         /// <summary>
+        /// Every match played is saved here as a replay.
+        /// </summary>
+        public static readonly string REPLAY_DIRECTORY = Application.persistentDataPath + "/Replays";
+
+        /// <summary>
         /// Kiosk builds: idle screens start the attract demo. On when TBGFV_DEMO_MODE is 1.
         /// </summary>
         public static bool DemoModeEnabled = Environment.GetEnvironmentVariable("TBGFV_DEMO_MODE") == "1";

@@ -23,6 +23,7 @@ namespace TBGFV_UNITY.Mono
         };
 
         private Gameboards mGameboards;
+        private ReplayMap mDrawnMap;
 
         public static EngineManager GetInstance()
         {
@@ -34,11 +35,12 @@ namespace TBGFV_UNITY.Mono
         }
 
         /// <summary>
-        /// Attaches a random piece feed to the session; attaching the same pair again changes
+        /// Attaches the demo's computer players to the session; attaching the same pair again changes
         /// nothing.
         /// </summary>
         public void Attach(RandomPieceController controller, MatchSession session)
         {
+            controller.Attach(session);
         }
 
         /// <summary>
@@ -70,14 +72,28 @@ namespace TBGFV_UNITY.Mono
         /// </summary>
         public void Setup()
         {
+            if (mGameboards != null)
+            {
+                mGameboards.Release();
+            }
             mGameboards = null;
+            mDrawnMap = null;
         }
 
         /// <summary>
-        /// Draws the replayed board state.
+        /// Draws the replayed board state, on boards made for the map the first time.
         /// </summary>
         public void UpdateMap(ReplayMap map, ReplayStage stage)
         {
+            PlayerAttributes attributes = new PlayerAttributes(map.Session().GetPlayers());
+            if (mDrawnMap != map)
+            {
+                Setup();
+                mDrawnMap = map;
+                mGameboards = new Gameboards(AnimationEngine.UiHelpers.ActiveParent.transform);
+                mGameboards.Create(attributes, true);
+            }
+            mGameboards.Sync(attributes);
         }
 
         public void ScaleMap(ReplayStage stage, bool animate)
@@ -107,7 +123,7 @@ namespace TBGFV_UNITY.Mono
         /// <summary>
         /// Reads each shape's cells from its prefab: one child per cell, at the cell's offset.
         /// </summary>
-        private static List<PieceShape> LoadShapes(LoadingManager loadingManager)
+        internal static List<PieceShape> LoadShapes(LoadingManager loadingManager)
         {
             List<PieceShape> shapes = new List<PieceShape>();
             for (int i = 0; i < ShapeNames.Length; i++)

@@ -1,3 +1,8 @@
+using System.IO;
+using TBGFV.DataModel;
+using TBGFV_UNITY.Mono.Graphics.Scene;
+using WelteLor.Serialization;
+
 namespace TBGFV_UNITY.Mono
 {
     /// <summary>
@@ -39,10 +44,13 @@ namespace TBGFV_UNITY.Mono
         }
 
         /// <summary>
-        /// Starts the attract-mode demo.
+        /// Starts the attract-mode demo: the versus screen loads its two computer players'
+        /// characters, then the demo plays.
         /// </summary>
         public void StartDemo(bool fromIdle)
         {
+            DemoGameplayScene demo = GameScene.GetScene<DemoGameplayScene>().Setup(new GameConfig(Manager().Loading));
+            LoadThroughVersus(demo.GetCharacters(), demo);
         }
 
         /// <summary>
@@ -109,6 +117,31 @@ namespace TBGFV_UNITY.Mono
         /// </summary>
         public void PlayReplay(string path)
         {
+            Replay replay = JsonIO.Deserialize<Replay>(File.ReadAllText(path));
+            LoadThroughVersus(replay.Characters, GameScene.GetScene<ReplayScene>().SetReplay(replay));
+        }
+
+        /// <summary>
+        /// The versus screen loads the characters' bundles and then hands over to the scene.
+        /// </summary>
+        private static void LoadThroughVersus(string[] characters, GameScene scene)
+        {
+            MatchEntry[] entries = new MatchEntry[characters.Length];
+            for (int i = 0; i < characters.Length; i++)
+            {
+                entries[i] = new MatchEntry(new MatchEntryInfo(characters[i]));
+            }
+            VersusScene versusScene = GameScene.GetScene<VersusScene>().Setup(entries, scene);
+            versusScene.ReadyToProceed = true;
+            LoadingScene.LoadScene(Manager(), true, versusScene);
+        }
+
+        /// <summary>
+        /// The scene manager on the boot object.
+        /// </summary>
+        private static SceneManager Manager()
+        {
+            return UnityEngine.GameObject.FindGameObjectWithTag("GameController").GetComponent<SceneManager>();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TBGFV.DataModel;
 using TBGFV.GameEngine.Input;
 using UnityEngine;
 
@@ -13,6 +14,7 @@ namespace TBGFV_UNITY.Mono
     public class MatchSession
     {
         private readonly MatchPlayer[] mPlayers;
+        private readonly Replay mReplay;
         private bool mRunning;
         private int mStep;
         private int mWinner = -1;
@@ -31,11 +33,20 @@ namespace TBGFV_UNITY.Mono
             {
                 mPlayers[i] = new MatchPlayer(i, characters[i], shapes, seed);
             }
+            mReplay = new Replay(characters, shapes, seed);
         }
 
         public MatchPlayer[] GetPlayers()
         {
             return mPlayers;
+        }
+
+        /// <summary>
+        /// The match so far: each player's input and HP at every step.
+        /// </summary>
+        public Replay GetReplay()
+        {
+            return mReplay;
         }
 
         /// <summary>
@@ -87,6 +98,7 @@ namespace TBGFV_UNITY.Mono
             {
                 mPlayers[i].Step(inputs[i], mPlayers[1 - i]);
             }
+            mReplay.Record(inputs, mPlayers);
             for (int i = 0; i < mPlayers.Length; i++)
             {
                 if (mPlayers[i].GetHp() <= 0 || mPlayers[i].IsToppedOut())

@@ -23,10 +23,13 @@ namespace TBGFV_UNITY.Mono
         private int mP1ID;
         private PlayerInputState[] mPlayerInputs = { new PlayerInputState(), new PlayerInputState() };
         /// <summary>
-        /// The gameplay scene plays player two's song and needs one loaded: LAKE, the one song
-        /// the bundles hold, for both.
+        /// Each player's character's theme: the song its bundle holds, named as the character.
         /// </summary>
-        private PlayerSong[] mSongs = { new PlayerSong(new MusicData(Songs.LAKE)), new PlayerSong(new MusicData(Songs.LAKE)) };
+        private PlayerSong[] mSongs;
+        /// <summary>
+        /// The computer playing each player, or null for one whose input is written elsewhere.
+        /// </summary>
+        private ComputerPlayer[] mComputers = new ComputerPlayer[2];
         private PlayerAttributes mPlayerAttributes;
         private bool mCutScene;
         private float mPendingTime;
@@ -37,6 +40,19 @@ namespace TBGFV_UNITY.Mono
             mSession = session;
             mClock = clock;
             mPlayerAttributes = new PlayerAttributes(session.GetPlayers());
+            mSongs = new PlayerSong[session.GetPlayers().Length];
+            for (int i = 0; i < mSongs.Length; i++)
+            {
+                mSongs[i] = new PlayerSong(new MusicData((Songs)System.Enum.Parse(typeof(Songs), session.GetPlayers()[i].GetCharacter(), true)));
+            }
+        }
+
+        /// <summary>
+        /// Lets the computer play the player with that index from the next step on.
+        /// </summary>
+        public void SetComputer(int player, ComputerPlayer computer)
+        {
+            mComputers[player] = computer;
         }
 
         /// <summary>
@@ -105,12 +121,20 @@ namespace TBGFV_UNITY.Mono
                 while (mPendingTime > StepSeconds / 2f && !mSession.IsOver())
                 {
                     mPendingTime -= StepSeconds;
+                    for (int i = 0; i < mComputers.Length; i++)
+                    {
+                        if (mComputers[i] != null)
+                        {
+                            mComputers[i].Fill(mSession.GetPlayers()[i], mPlayerInputs[i]);
+                        }
+                    }
                     mSession.Step(mPlayerInputs);
                 }
             }
             if (mSession.IsOver() && !mResultSent)
             {
                 mResultSent = true;
+                mSession.GetReplay().Save(PathConfig.REPLAY_DIRECTORY, mSongs);
                 int winner = mSession.GetWinner();
                 GameSession session = GameSession.GetInstance();
                 ResultModel result = new ResultModel(winner, mSession.GetPlayers(), session.GetRank(winner));

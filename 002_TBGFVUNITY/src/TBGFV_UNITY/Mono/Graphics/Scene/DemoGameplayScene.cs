@@ -91,7 +91,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         // Random games are added before the session is prepared, and the piece controller is set
         // up with the same count.
         int numGames = 50;
-        for (int i = 0; i <= numGames; i++)
+        for (int i = 0; i < numGames; i++)
         {
           gamePlayData.AddRandomGame(gamePlayData.Settings().RandomGame);
         }

@@ -2,6 +2,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 {
 	public partial class GameplayScene
 	{
+		private ComputerPlayer computer;
+
 		/// <summary>
 		/// How many local players' controls are polled; any other player is driven through its
 		/// input state by something else.
@@ -13,6 +15,15 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 		}
 
 		/// <summary>
+		/// The computer that plays player two.
+		/// </summary>
+		public GameplayScene SetComputer(ComputerPlayer computer)
+		{
+			this.computer = computer;
+			return this;
+		}
+
+		/// <summary>
 		/// Takes the operator and boards of the session's current match.
 		/// </summary>
 		public override void Load()
@@ -20,6 +31,10 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 			Match match = GameSession.GetInstance().CurrentMatch();
 			mSceneOperator = match.Operator();
 			mActiveGameboards = match.Boards();
+			if (computer != null)
+			{
+				mSceneOperator.SetComputer(1, computer);
+			}
 		}
 	}
 }

@@ -143,7 +143,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
                 lastState = true;
                 showText = !showText;
             }
-            else
+            else if(!InputManager.IsKeyHeld(KeyCode.Alpha9))
             {
                 lastState = false;
             }

@@ -13,7 +13,7 @@ using TBGFV.RandomUtilities;
 
 namespace TBGFV_UNITY.Mono.Graphics.Scene
 {
-    public class ReplaySelectScene : GameScene
+    public partial class ReplaySelectScene : GameScene
     {
         #region Fields
 

@@ -35,7 +35,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         }
     }
 
-    public class StoryEndingScene : GameScene
+    public partial class StoryEndingScene : GameScene
     {
         #region Fields
         private CharacterName characterName = CharacterName.Neosapien_Red_female;
@@ -174,14 +174,13 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             }
             else
             {
-                // Each frame moves by fromPoint times deltaTime over the duration in frames. At 60
-                // frames per second and a 180 frame pan, 100 units moves about 0.0093 per frame,
-                // so the pan runs for well over 3 seconds before it gets within 0.2 of the target.
+                // Each frame moves by fromPoint times deltaTime over the duration in seconds (the
+                // frames stored, over 60), so a 3 second pan reaches its target in 3 seconds.
                 if( !VectorExtensions.IsNearlyEqual(cm.GetPos(), c.EndPosition, 0.2f) )
                 {
                     Vector2 fromPoint = c.EndPosition - c.StartPosition;
 
-                    cm.Move(Vector2.Lerp(Vector2.zero, fromPoint, Time.deltaTime / c.Duration));
+                    cm.Move(Vector2.Lerp(Vector2.zero, fromPoint, Time.deltaTime / (c.Duration / 60f)));
                 }
                 else
                 {

@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using TBGFV.DataModel;
+using TBGFV_UNITY.Mono.Graphics.Scene;
+using UnityEngine;
+using UnityHost;
+using WelteLor.Serialization;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Replays: a Boot run plays a match, which saves its replay; nothing in the game opens the replay list
+    /// yet, so this process boots the game and opens ReplaySelectScene on the run's replay folder.
+    /// </summary>
+    [Collection("Engine")]
+    public class ReplayTests
+    {
+        /// <summary>
+        /// The match of VersusTests.ToMatch in which player one clears two rows and casts magic (MatchTests'
+        /// played match), then player two drops until it tops out.
+        /// </summary>
+        private static string PlayedMatch()
+        {
+            int[][] moves = { new[] { 0, -6 }, new[] { 2, -1 }, new[] { 0, 2 }, new[] { 0, -1 }, new[] { 1, 4 }, new[] { 3, 4 }, new[] { 1, -6 } };
+            var input = new StringBuilder(VersusTests.ToMatch);
+            foreach (var move in moves)
+            {
+                input.Append("10\n1 A\n9\n1 W\n49\n");
+                input.Append(move[0] == 3 ? "1 Z\n1\n" : string.Concat(Enumerable.Repeat("1 X\n1\n", move[0])));
+                input.Append(string.Concat(Enumerable.Repeat(move[1] < 0 ? "1 LeftArrow\n1\n" : "1 RightArrow\n1\n", Math.Abs(move[1]))));
+                input.Append("1 UpArrow\n1\n");
+            }
+            return input.Append("1 C W\n1\n").Append(string.Concat(Enumerable.Repeat("1 W\n1\n", 29))).ToString();
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static string Stack(SceneManager manager)
+        {
+            return string.Join(", ", manager.GetScenes().Select(s => s.GetType().Name));
+        }
+
+        [Fact]
+        public void TheSavedMatchIsListedAndPlaysToItsEndWithTheSameHpPerStep()
+        {
+            var runner = new BootRunner();
+            var lines = runner.Run(PlayedMatch());
+            VersusTests.NoExceptions(lines);
+            Assert.Contains("P1 used magic: P2 HP 60", lines);
+            var folder = Path.Combine(runner.TempDir, "TBGFV", "PersistentData", "Replays");
+            var file = Directory.GetFiles(folder).Single();
+
+            if (GameObject.FindGameObjectWithTag("GameController") == null)
+            {
+                var root = new DirectoryInfo(AppContext.BaseDirectory);
+                while (!Directory.Exists(Path.Combine(root.FullName, "examples"))) root = root.Parent;
+                Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "tbgfv-test-" + Guid.NewGuid().ToString("N"));
+                Host.LoadObject(Path.Combine(root.FullName, "examples", "Boot", "boot.json"));
+            }
+            Host.Run(300);
+            var manager = GameObject.FindGameObjectWithTag("GameController").GetComponent<SceneManager>();
+            LoadingScene.LoadScene(manager, false, GameScene.GetScene<ReplaySelectScene>().SetFolder(folder));
+            Host.Run(120);
+            Assert.Contains(Path.GetFileName(file), Host.ActiveTexts());
+
+            Host.SetKeys(new[] { KeyCode.Return });
+            Host.Frame();
+            Host.SetKeys(new KeyCode[0]);
+            ReplayScene scene = null;
+            for (int i = 0; i < 600 && scene == null; i++)
+            {
+                Host.Frame();
+                scene = manager.GetScenes().OfType<ReplayScene>().FirstOrDefault();
+            }
+            Assert.NotNull(scene);
+            // TEMP: the 9 toggle
+            Host.SetKeys(new[] { KeyCode.Alpha9 });
+            for (int i = 0; i < 6; i++) { Host.Frame(); Console.WriteLine("showText " + Field<bool>(scene, "showText")); }
+            Host.SetKeys(new KeyCode[0]);
+            for (int i = 0; i < 6000 && Stack(manager) != "BackgroundScene, MainMenuScene"; i++) Host.Frame();
+
+            Assert.Equal("BackgroundScene, MainMenuScene", Stack(manager));
+            var saved = JsonIO.Deserialize<Replay>(File.ReadAllText(file));
+            var played = Field<ReplayMap>(scene, "combatMap").Session().GetReplay();
+            var differences = new StringBuilder();
+            var compare = typeof(ReplaySelectScene).GetMethod("CompareReplays", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal(0, compare.Invoke(null, new object[] { saved, played, differences }));
+            Assert.Equal("", differences.ToString());
+            Assert.Equal(saved._playerStates2.Count, played._playerStates2.Count);
+            Assert.Contains(saved._playerStates2, s => s.Hp == 60);
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}
