@@ -80,13 +80,16 @@ namespace Tests
                 scene = manager.GetScenes().OfType<ReplayScene>().FirstOrDefault();
             }
             Assert.NotNull(scene);
-            // TEMP: the 9 toggle
+            // Holding 9 shows the state text once, not every other frame.
             Host.SetKeys(new[] { KeyCode.Alpha9 });
-            for (int i = 0; i < 6; i++) { Host.Frame(); Console.WriteLine("showText " + Field<bool>(scene, "showText")); }
+            Host.Run(4);
             Host.SetKeys(new KeyCode[0]);
+            Assert.True(Field<bool>(scene, "showText"));
+            Assert.Contains(Host.ActiveTexts(), t => t.StartsWith("P2 Bartley  HP "));
             for (int i = 0; i < 6000 && Stack(manager) != "BackgroundScene, MainMenuScene"; i++) Host.Frame();
 
             Assert.Equal("BackgroundScene, MainMenuScene", Stack(manager));
+            Assert.DoesNotContain(Host.ActiveTexts(), t => t.StartsWith("P2 Bartley  HP "));
             var saved = JsonIO.Deserialize<Replay>(File.ReadAllText(file));
             var played = Field<ReplayMap>(scene, "combatMap").Session().GetReplay();
             var differences = new StringBuilder();

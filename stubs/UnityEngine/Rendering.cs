@@ -88,9 +88,5 @@ namespace UnityEngine {
         public void SetAlpha(float alpha) {
             m_alpha = alpha;
         }
-
-        public float GetAlpha() {
-            return m_alpha;
-        }
     }
 }

@@ -108,11 +108,6 @@ namespace UnityEngine.UI {
             foreach (var text in options) this.options.Add(new OptionData(text));
         }
 
-        public void ClearOptions() {
-            options.Clear();
-            m_value = 0;
-        }
-
         public class OptionData {
             public OptionData() {
             }
