@@ -48,15 +48,17 @@ namespace Tests
         }
 
         [Fact]
-        public void ChangedOptionsReachTheAudioAndAreLoadedAtTheNextStart()
+        public void ChangedOptionsReachTheAudioAreSavedOnLeavingAndLoadedAtTheNextStart()
         {
             var runner = new BootRunner();
             var first = runner.Run(ToOptions + Press("LeftArrow") + Press("DownArrow", 2) + Press("LeftArrow") + "show\n"
-                + Press("DownArrow", 5) + "1 Return\n200\n");
+                + Press("Backspace") + "1 Return\n200\n");
             var second = runner.Run(ToOptions + "show\n");
 
             NoExceptions(first);
             NoExceptions(second);
+            // Back puts the selection on the options button, which leaves for the main menu.
+            Assert.Equal("BackgroundScene, MainMenuScene", BootRunner.Stacks(first).Last());
             Assert.Contains("[audio] RotatePop(Clone) 0.81", first);
             Assert.Equal(new[] { "[text] 90", "[text] 100", "[text] 90" }, first.SkipWhile(l => !l.StartsWith("[show]")).Skip(1).Take(3));
             Assert.Contains("[audio] lake_intro 0.45", second);

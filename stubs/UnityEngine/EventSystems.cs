@@ -72,7 +72,9 @@ namespace UnityEngine.EventSystems {
             int h = system.GetButtonDown(0) ? 1 : system.GetNegativeButtonDown(0) ? -1 : 0;
             int v = system.GetButtonDown(1) ? 1 : system.GetNegativeButtonDown(1) ? -1 : 0;
             if (h != 0 && usable && selectable is Scrollbar) {
-                ((Scrollbar)selectable).value += 0.1f * h;
+                // Keyboard steps of a tenth, snapped as a scrollbar with 11 steps snaps its value.
+                var scrollbar = (Scrollbar)selectable;
+                scrollbar.value = (float)Math.Round(scrollbar.value * 10f + h) / 10f;
             } else if (h != 0 && usable && selectable is Dropdown) {
                 ((Dropdown)selectable).value += h;
             } else if (h != 0 || v != 0) {

@@ -59,6 +59,24 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             resolutionDropdown.onValueChanged.AddListener(OnResolutionValueChanged);
             controlsButton.onClick.AddListener(OnControlsClick);
             tutorialButton.onClick.AddListener(OnTutorialClick);
+            optionsButton.onClick.AddListener(OnOptionsClick);
+        }
+
+        /// <summary>
+        /// The options button, where Back puts the selection, leaves the screen: back to the screen it
+        /// was pushed over (the pause screen), or to the main menu it replaced.
+        /// </summary>
+        private void OnOptionsClick()
+        {
+            GameScene[] scenes = GameSceneManager.GetScenes();
+            if (scenes.Length > 1 && !(scenes[scenes.Length - 2] is BackgroundScene))
+            {
+                ExitScene();
+            }
+            else
+            {
+                LoadingScene.LoadScene(GameSceneManager, true, GetScene<MainMenuScene>().SetVisible(true));
+            }
         }
 
         /// <summary>
