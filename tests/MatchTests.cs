@@ -15,7 +15,7 @@ namespace Tests
         /// one places seven pieces (turns, shift) and clears two rows while player two shifts and drops one
         /// piece a turn; then player one casts magic and player two drops until it tops out.
         /// </summary>
-        private static string PlayedMatch()
+        internal static string PlayedMatch()
         {
             int[][] moves = { new[] { 0, -6 }, new[] { 2, -1 }, new[] { 0, 2 }, new[] { 0, -1 }, new[] { 1, 4 }, new[] { 3, 4 }, new[] { 1, -6 } };
             var input = new StringBuilder(VersusTests.ToMatch);

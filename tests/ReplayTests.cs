@@ -19,24 +19,6 @@ namespace Tests
     [Collection("Engine")]
     public class ReplayTests
     {
-        /// <summary>
-        /// The match of VersusTests.ToMatch in which player one clears two rows and casts magic (MatchTests'
-        /// played match), then player two drops until it tops out.
-        /// </summary>
-        private static string PlayedMatch()
-        {
-            int[][] moves = { new[] { 0, -6 }, new[] { 2, -1 }, new[] { 0, 2 }, new[] { 0, -1 }, new[] { 1, 4 }, new[] { 3, 4 }, new[] { 1, -6 } };
-            var input = new StringBuilder(VersusTests.ToMatch);
-            foreach (var move in moves)
-            {
-                input.Append("10\n1 A\n9\n1 W\n49\n");
-                input.Append(move[0] == 3 ? "1 Z\n1\n" : string.Concat(Enumerable.Repeat("1 X\n1\n", move[0])));
-                input.Append(string.Concat(Enumerable.Repeat(move[1] < 0 ? "1 LeftArrow\n1\n" : "1 RightArrow\n1\n", Math.Abs(move[1]))));
-                input.Append("1 UpArrow\n1\n");
-            }
-            return input.Append("1 C W\n1\n").Append(string.Concat(Enumerable.Repeat("1 W\n1\n", 29))).ToString();
-        }
-
         private static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
@@ -51,7 +33,7 @@ namespace Tests
         public void TheSavedMatchIsListedAndPlaysToItsEndWithTheSameHpPerStep()
         {
             var runner = new BootRunner();
-            var lines = runner.Run(PlayedMatch());
+            var lines = runner.Run(MatchTests.PlayedMatch());
             VersusTests.NoExceptions(lines);
             Assert.Contains("P1 used magic: P2 HP 60", lines);
             var folder = Path.Combine(runner.TempDir, "TBGFV", "PersistentData", "Replays");
