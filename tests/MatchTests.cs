@@ -68,7 +68,7 @@ namespace Tests
             var shows = lines.Where(l => l.StartsWith("[show]")).Skip(1).ToList();
             Assert.Equal(new[] { "[show] BackgroundScene, GameResultScene, RankUpScene", "[show] BackgroundScene, GameResultScene" }, shows);
             Assert.Contains("[text] Player 1 wins! (GeminiBlack)", lines);
-            Assert.Contains("[text] Congratulations", lines);
+            Assert.Contains("[text] Congratulations\\nYou have ranked up!", lines);
             Assert.Contains("Rank up: 1 -> 2", lines);
             Assert.Equal("BackgroundScene, MainMenuScene", BootRunner.Stacks(lines).Last());
         }

@@ -38,8 +38,8 @@ namespace Tests
             Assert.Equal("[show] BackgroundScene, PrivateMatchInviteScene", shows[0]);
             Assert.Equal(new[] { "[text] Dora", "[text] Emil" }, lines.SkipWhile(l => l != shows[0]).Skip(1).Take(2));
             Assert.Equal(new[] { "Selected Dora with ID: 22203", "Selected Emil with ID: 22204" }, lines.Where(l => l.StartsWith("Selected ")));
-            // The waiting text, "Invite sent to \n<name>\n Awaiting response", prints on three lines.
-            Assert.Equal(new[] { "Dora", "Emil" }, lines.Where(l => l == "Dora" || l == "Emil"));
+            Assert.Equal(new[] { "[text] Invite sent to \\nDora\\n Awaiting response", "[text] Invite sent to \\nEmil\\n Awaiting response" },
+                lines.Where(l => l.StartsWith("[text] Invite sent to ")));
             Assert.Equal(2, lines.Count(l => l == "[text] Press any key to continue"));
             Assert.Equal(new[] {
                 "BackgroundScene, PrivateMatchInviteScene, PrivateMatchWaitingScene",

@@ -1,7 +1,7 @@
 // The start of the game: plays Unity's part. It builds the boot scene's objects from boot.json, then runs
 // frames from the lines on standard input:
 //   N [KEY...]   run N frames holding those keys (UnityEngine.KeyCode names)
-//   show         print the scene stack ([show]) and the texts of the active Text and TextMesh objects ([text])
+//   show         print the scene stack ([show]) and the texts of the active Text and TextMesh objects ([text], line breaks as \n)
 //   overlay on|off   the Steam overlay opens or closes (GameOverlayActivated_t)
 // The scene stack is printed ([stack]) whenever it changes, and every clip an audio source starts ([audio]
 // name and volume), since nothing is heard.
@@ -27,7 +27,7 @@ namespace Boot {
                 if (words.Length == 0) continue;
                 if (words[0] == "show") {
                     Console.WriteLine("[show] " + Stack(sceneManager));
-                    foreach (var text in Host.ActiveTexts()) Console.WriteLine("[text] " + text);
+                    foreach (var text in Host.ActiveTexts()) Console.WriteLine("[text] " + text.Replace("\n", "\\n"));
                     continue;
                 }
                 if (words[0] == "overlay" && words.Length > 1) {
