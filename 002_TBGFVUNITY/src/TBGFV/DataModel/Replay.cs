@@ -184,13 +184,7 @@ namespace TBGFV.DataModel
         {
             Hp = hp;
             Input = new PlayerInputState();
-            Input.shiftLeft = input.shiftLeft;
-            Input.shiftRight = input.shiftRight;
-            Input.shiftDown = input.shiftDown;
-            Input.turnLeft = input.turnLeft;
-            Input.turnRight = input.turnRight;
-            Input.useMagic = input.useMagic;
-            Input.confirmDrop = input.confirmDrop;
+            Input.CopyFrom(input);
         }
     }
 

@@ -148,12 +148,7 @@ namespace TBGFV_UNITY.Mono
                 }
             }
 
-            mLastInput.shiftLeft = input.shiftLeft;
-            mLastInput.shiftRight = input.shiftRight;
-            mLastInput.turnLeft = input.turnLeft;
-            mLastInput.turnRight = input.turnRight;
-            mLastInput.useMagic = input.useMagic;
-            mLastInput.confirmDrop = input.confirmDrop;
+            mLastInput.CopyFrom(input);
         }
 
         private static bool Pressed(bool now, bool before)

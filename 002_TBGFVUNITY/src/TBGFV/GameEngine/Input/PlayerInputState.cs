@@ -12,5 +12,16 @@ namespace TBGFV.GameEngine.Input
         public bool turnRight;
         public bool useMagic;
         public bool confirmDrop;
+
+        public void CopyFrom(PlayerInputState other)
+        {
+            shiftLeft = other.shiftLeft;
+            shiftRight = other.shiftRight;
+            shiftDown = other.shiftDown;
+            turnLeft = other.turnLeft;
+            turnRight = other.turnRight;
+            useMagic = other.useMagic;
+            confirmDrop = other.confirmDrop;
+        }
     }
 }
