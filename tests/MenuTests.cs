@@ -27,15 +27,19 @@ namespace Tests
         }
 
         [Fact]
-        public void MenuButtonsClickAndRunTheirQueuedActionOnce()
+        public void MenuButtonsClickAndDismissReturnsToTheTitle()
         {
+            // Feedback, Discord, Dismiss; a key on the title; F11; a key on the title; Feedback again.
             var lines = new BootRunner().Run(ToMainMenu + Press("DownArrow", 5) + Press("Return") + Press("DownArrow")
-                + Press("Return") + Press("DownArrow") + Press("Return") + "5\n" + Press("Return") + "5\n");
+                + Press("Return") + Press("DownArrow") + Press("Return") + "100\n" + ToMainMenu.Substring(4)
+                + "1 F11\n100\n" + ToMainMenu.Substring(4) + Press("DownArrow", 5) + Press("Return") + "5\n");
 
             NoExceptions(lines);
-            var events = lines.Where(l => l.StartsWith("OpenURL") || l == "Session dismissed").ToList();
-            Assert.Equal(new[] { "OpenURL: https://feedback.example/form", "OpenURL: https://chat.example/invite", "Session dismissed" }, events);
-            Assert.Equal(3, lines.Count(l => l == "[audio] ButtonClick(Clone) 1.00"));
+            var events = lines.Where(l => l.StartsWith("OpenURL") || l == "Session dismissed" || l == "[stack] BackgroundScene, TitleScene").ToList();
+            Assert.Equal(new[] { "[stack] BackgroundScene, TitleScene", "OpenURL: https://feedback.example/form", "OpenURL: https://chat.example/invite",
+                "Session dismissed", "[stack] BackgroundScene, TitleScene", "Session dismissed", "[stack] BackgroundScene, TitleScene",
+                "OpenURL: https://feedback.example/form" }, events);
+            Assert.Equal(5, lines.Count(l => l == "[audio] ButtonClick(Clone) 1.00"));
         }
 
         [Fact]

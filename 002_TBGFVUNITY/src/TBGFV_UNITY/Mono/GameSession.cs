@@ -86,12 +86,13 @@ namespace TBGFV_UNITY.Mono
         }
 
         /// <summary>
-        /// The main menu's dismiss (its button or F11): ends the session.
+        /// The main menu's dismiss (its button or F11): ends the session and returns to the title.
         /// </summary>
         public void Dismiss()
         {
             UnityEngine.Debug.Log("Session dismissed");
             Stop();
+            Manager().RestartTitle();
         }
 
         public ConnectionManager GetConnectionManager()

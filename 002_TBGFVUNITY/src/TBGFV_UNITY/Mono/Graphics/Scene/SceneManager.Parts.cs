@@ -102,6 +102,17 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             UpdateInput();
         }
 
+        /// <summary>
+        /// Back to the session's start: every scene exits and the title comes in over the menu
+        /// background, as it does when the splash is dismissed.
+        /// </summary>
+        public void RestartTitle() {
+            foreach(var scene in GetScenes()) {
+                scene.ExitScene();
+            }
+            BootstrapTitle();
+        }
+
         public ScreenFader GetFader() {
             return _fader;
         }
