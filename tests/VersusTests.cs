@@ -38,6 +38,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheOverlayOpenedWhileTheMatchLoadsIsHarmlessAndPausesTheStartedMatch()
+        {
+            var overlay = "overlay on\n1\noverlay off\n";
+            var lines = new BootRunner().Run(ToCharacterSelect + "1 RightArrow\n1\n1 RightArrow\n1\n1 Return\n1\n1 A\n1\n1 Space\n5\n"
+                + overlay + "54\n" + overlay + "94\n" + overlay + "400\noverlay on\n5\n");
+
+            Assert.Equal("[boot] end of input", lines.Last(l => l.Length > 0));
+            Assert.Equal(new[] { "GameplayScene", "GameplayScene, GamePauseScreen" }, BootRunner.Stacks(lines).TakeLast(2));
+        }
+
+        [Fact]
         public void BackFromCharacterSelectReturnsToTheMainMenu()
         {
             var lines = new BootRunner().Run(ToCharacterSelect + "1 LeftShift\n200\n");

@@ -86,9 +86,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// </summary>
         public static T GetScene<T>() where T : GameScene
         {
-            T scene = new GameObject(typeof(T).Name).AddComponent<T>();
-            scene.gameObject.SetActive(false);
-            return scene;
+            GameObject sceneGO = new GameObject(typeof(T).Name);
+            sceneGO.SetActive(false);
+            return sceneGO.AddComponent<T>();
         }
 
         public void SetSceneManager(SceneManager manager)
