@@ -57,6 +57,26 @@ namespace Tests
         }
 
         [Fact]
+        public void OptionsFromThePauseReturnToTheFrozenPauseThenResumeRunsTheMatch()
+        {
+            // Escape pauses, Return on Options opens them, Left turns the master volume down, Backspace and
+            // Return leave; the match stays frozen until Return resumes it.
+            var lines = new BootRunner().Run(VersusTests.ToMatch + "1 Escape\n60\n1 DownArrow\n1\n1 Return\n60\n1 LeftArrow\n1\nshow\n"
+                + "1 Backspace\n1\n1 Return\n60\nshow\n60\nshow\n1 Return\n60\nshow\n");
+
+            VersusTests.NoExceptions(lines);
+            Assert.Equal(new[] { "GameplayScene", "GameplayScene, GamePauseScreen", "GameplayScene, GamePauseScreen, MainOptionsScene",
+                "GameplayScene, GamePauseScreen", "GameplayScene" }, BootRunner.Stacks(lines).SkipWhile(s => s != "GameplayScene"));
+            var shows = Enumerable.Range(0, lines.Count).Where(i => lines[i].StartsWith("[show]")).Skip(1).ToList();
+            Assert.Equal(new[] { "[show] GameplayScene, GamePauseScreen, MainOptionsScene", "[show] GameplayScene, GamePauseScreen",
+                "[show] GameplayScene, GamePauseScreen", "[show] GameplayScene" }, shows.Select(i => lines[i]));
+            Assert.Equal("[text] 90", lines[shows[0] + 5]);
+            var boards = shows.Select(i => string.Join("|", lines.Skip(i + 1).TakeWhile(l => l.StartsWith("[text]")).Where(l => l.Contains("..........")))).ToList();
+            Assert.Equal(boards[1], boards[2]);
+            Assert.NotEqual(boards[2], boards[3]);
+        }
+
+        [Fact]
         public void TheResultShowsTheWinnerThenTheRankUpAndContinueLeadsToTheMainMenu()
         {
             // Player two drops twelve pieces, enough to top out with the pieces dealt; any key closes the

@@ -41,18 +41,21 @@ namespace Steamworks {
         public byte m_eP2PSessionError;
     }
 
-    /// <summary>Callbacks the stand-in queues (invite answers) are raised by RunCallbacks, as Steam's are.</summary>
+    /// <summary>
+    /// Callbacks the stand-in queues (invite answers) are raised by RunCallbacks, as Steam's are, from the frame
+    /// after the one that queued them: an answer comes over the network, never in the frame that asked.
+    /// </summary>
     public static class SteamAPI {
-        static readonly List<Action> s_queued = new List<Action>();
+        static readonly List<KeyValuePair<int, Action>> s_queued = new List<KeyValuePair<int, Action>>();
 
         public static void RunCallbacks() {
-            var queued = s_queued.ToArray();
-            s_queued.Clear();
-            foreach (var raise in queued) raise();
+            var due = s_queued.FindAll(q => q.Key < UnityHost.Engine.FrameCount);
+            s_queued.RemoveAll(q => q.Key < UnityHost.Engine.FrameCount);
+            foreach (var raise in due) raise.Value();
         }
 
         internal static void Queue(Action raise) {
-            s_queued.Add(raise);
+            s_queued.Add(new KeyValuePair<int, Action>(UnityHost.Engine.FrameCount, raise));
         }
     }
 

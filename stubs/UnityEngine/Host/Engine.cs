@@ -23,7 +23,7 @@ namespace UnityHost {
         internal static double Now;
         internal static bool QuitRequested;
 
-        /// <summary>Input edges, clock, Start, Update, coroutines, end-of-frame coroutines, destroys.</summary>
+        /// <summary>Input edges, clock, Start, the event system's Update, Update, coroutines, end-of-frame coroutines, destroys.</summary>
         internal static void Frame() {
             Input.BeginFrame();
             FrameCount++;
@@ -36,8 +36,13 @@ namespace UnityHost {
                     Send(b, "Start");
                 }
             }
+            // The event system's Update goes first, as an input module runs before the scripts: a key that
+            // submits a button has done so before the scripts read the same key.
             foreach (var b in behaviours) {
-                if (Live(b) && b.m_started) Send(b, "Update");
+                if (Live(b) && b.m_started && b is EventSystem) Send(b, "Update");
+            }
+            foreach (var b in behaviours) {
+                if (Live(b) && b.m_started && !(b is EventSystem)) Send(b, "Update");
             }
             RunCoroutines(false);
             RunCoroutines(true);
