@@ -1,11 +1,5 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using AnimationEngine;
-using TBGFV_UNITY.Mono.Graphics.Scene;
-using UnityEngine;
-using UnityHost;
 using Xunit;
 
 namespace Tests
@@ -63,44 +57,20 @@ namespace Tests
         }
     }
 
-    /// <summary>GenericWaitScene, which nothing in the game opens yet, configured in this process on the booted game.</summary>
-    [Collection("Engine")]
     public class GenericWaitSceneTests
     {
-        /// <summary>A timer effect lasting the given frames (60 a second).</summary>
-        private sealed class Timer : Effect
-        {
-            public Timer(int frames)
-            {
-                A(0, frames, Vector2.zero, Vector2.zero, false, false, 1f);
-            }
-        }
-
         [Fact]
-        public void ConfiguredWithThreeSecondsItCountsThreeTwoOneAndTimesOut()
+        public void WaitCountsThreeTwoOneThenTimesOutAndTheMainMenuAnswersAgain()
         {
-            var root = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(root.FullName, "examples"))) root = root.Parent;
-            Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "tbgfv-test-" + Guid.NewGuid().ToString("N"));
-            Host.LoadObject(Path.Combine(root.FullName, "examples", "Boot", "boot.json"));
-            Host.Frame();
-            var manager = GameObject.FindGameObjectWithTag("GameController").GetComponent<SceneManager>();
+            var lines = new BootRunner().Run(MenuTests.ToMainMenu + "wait 3 Waiting\n45\nshow\n60\nshow\n60\nshow\n80\n"
+                + MenuTests.Press("DownArrow", 5) + "1 Return\n5\n");
 
-            bool timedOut = false, returned = false;
-            manager.AddScene(GameScene.GetScene<GenericWaitScene>().Configure(new Timer(180), () => timedOut = true, () => returned = true, "Waiting for the other player"));
-            var counts = new List<string>();
-            for (int i = 0; i < 600 && !timedOut; i++)
-            {
-                Host.Frame();
-                var count = Host.ActiveTexts().FirstOrDefault(t => t.Length == 1 && char.IsDigit(t[0]));
-                if (count != null && (counts.Count == 0 || counts.Last() != count)) counts.Add(count);
-            }
-
-            Assert.Empty(Host.Exceptions);
-            Assert.Equal(new[] { "3", "2", "1" }, counts);
-            Assert.True(timedOut);
-            Assert.False(returned);
-            Assert.Contains("Waiting for the other player", Host.ActiveTexts());
+            Assert.DoesNotContain(lines, l => l.StartsWith("[Exception]"));
+            var shows = Enumerable.Range(0, lines.Count).Where(i => lines[i].StartsWith("[show]")).ToList();
+            Assert.Equal(new[] { "[text] 3", "[text] 2", "[text] 1" }, shows.Select(i => lines[i + 1]));
+            Assert.All(shows, i => Assert.Equal("[text] Waiting", lines[i + 2]));
+            Assert.Equal(new[] { "[wait] timed out", "OpenURL: https://feedback.example/form" },
+                lines.Where(l => l.StartsWith("[wait]") || l.StartsWith("OpenURL")));
         }
     }
 }

@@ -3,11 +3,15 @@
 //   N [KEY...]   run N frames holding those keys (UnityEngine.KeyCode names)
 //   show         print the scene stack ([show]) and the texts of the active Text and TextMesh objects ([text], line breaks as \n)
 //   overlay on|off   the Steam overlay opens or closes (GameOverlayActivated_t)
+//   replays      open the replay list on the saved replays folder (Return plays one, Back returns to the main menu)
+//   wait N TEXT  open the wait screen with TEXT and an N-second timer; it prints [wait] timed out or [wait] returned
 // The scene stack is printed ([stack]) whenever it changes, and every clip an audio source starts ([audio]
 // name and volume), since nothing is heard.
 using System;
 using System.IO;
 using System.Linq;
+using AnimationEngine;
+using TBGFV_UNITY;
 using TBGFV_UNITY.Mono.Graphics.Scene;
 using UnityEngine;
 using UnityHost;
@@ -32,6 +36,17 @@ namespace Boot {
                 }
                 if (words[0] == "overlay" && words.Length > 1) {
                     Host.RaiseSteamOverlay(words[1] == "on");
+                    continue;
+                }
+                if (words[0] == "replays") {
+                    LoadingScene.LoadScene(sceneManager, false, GameScene.GetScene<ReplaySelectScene>().SetFolder(PathConfig.REPLAY_DIRECTORY));
+                    continue;
+                }
+                if (words[0] == "wait" && words.Length > 1) {
+                    var timer = new Effect();
+                    timer.A(0, int.Parse(words[1]) * 60, Vector2.zero, Vector2.zero, false, false, 1f);
+                    sceneManager.AddScene(GameScene.GetScene<GenericWaitScene>().Configure(timer, () => Console.WriteLine("[wait] timed out"),
+                        () => Console.WriteLine("[wait] returned"), string.Join(" ", words.Skip(2))));
                     continue;
                 }
                 int frames;

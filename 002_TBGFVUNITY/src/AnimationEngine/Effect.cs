@@ -33,7 +33,7 @@ namespace AnimationEngine
 		/// Every init method of a pooled effect ends here, so old tweens and state are dropped.
 		/// The flag is not used.
 		/// </summary>
-		protected void A(int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, bool flag, float speed)
+		protected internal void A(int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, bool flag, float speed)
 		{
 			ajz = startFrame;
 			aka = endFrame;
