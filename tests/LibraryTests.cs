@@ -95,7 +95,9 @@ namespace Tests
             {
                 Assert.Equal(hash.HashInts(x), hash.HashInt(x));
             }
-            Assert.Equal(new XXHash(42).HashInts(1, 2, 3, 4, 5), new XXHash(42).HashInts(1, 2, 3, 4, 5));
+            // HashInts hashes the ints' little-endian bytes.
+            Assert.Equal(0xF3BB7693u, hash.HashInts(1));
+            Assert.Equal(0x690B83DBu, hash.HashInts(1, 2));
             Assert.NotEqual(new XXHash(1).HashInt(5), new XXHash(2).HashInt(5));
         }
     }
