@@ -38,7 +38,6 @@ namespace Steamworks {
     /// <summary>A P2P session with the user failed: here, an invited friend who declined.</summary>
     public struct P2PSessionConnectFail_t {
         public CSteamID m_steamIDRemote;
-        public byte m_eP2PSessionError;
     }
 
     /// <summary>
@@ -117,7 +116,7 @@ namespace Steamworks {
 
         /// <summary>
         /// Invites the friend; the answer is queued for SteamAPI.RunCallbacks: P2PSessionRequest_t when the friend
-        /// accepts (the "accepts" entry), else P2PSessionConnectFail_t with k_EP2PSessionErrorNotRunningApp (1).
+        /// accepts (the "accepts" entry), else P2PSessionConnectFail_t.
         /// False for someone not in the list.
         /// </summary>
         public static bool InviteUserToGame(CSteamID steamIDFriend, string pchConnectString) {
@@ -125,7 +124,7 @@ namespace Steamworks {
             if (Accepts(steamIDFriend)) {
                 SteamAPI.Queue(() => Callback<P2PSessionRequest_t>.Dispatch(new P2PSessionRequest_t { m_steamIDRemote = steamIDFriend }));
             } else {
-                SteamAPI.Queue(() => Callback<P2PSessionConnectFail_t>.Dispatch(new P2PSessionConnectFail_t { m_steamIDRemote = steamIDFriend, m_eP2PSessionError = 1 }));
+                SteamAPI.Queue(() => Callback<P2PSessionConnectFail_t>.Dispatch(new P2PSessionConnectFail_t { m_steamIDRemote = steamIDFriend }));
             }
             return true;
         }

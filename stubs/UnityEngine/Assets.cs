@@ -4,7 +4,7 @@ using System.IO;
 using UnityHost;
 
 namespace UnityEngine {
-    /// <summary>Reads 002_TBGFVUNITY/Resources (see /work/plan/HOST_API.md for the file forms). Missing non-art assets are null.</summary>
+    /// <summary>Reads 002_TBGFVUNITY/Resources (the file forms are in UnityHost.Assets). Missing non-art assets are null.</summary>
     public static class Resources {
         public static T Load<T>(string path) where T : Object {
             return (T)Assets.Load(Assets.ResourcesPath, path, typeof(T));

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
     /// <summary>
-    /// The host sets the held keys (mouse buttons are KeyCode.Mouse0..Mouse6) and the mouse position; each frame
+    /// The host sets the held keys (mouse buttons are KeyCode.Mouse0..Mouse6; the pointer stays at 0,0); each frame
     /// takes them over, so a key is "down" on the first frame it is held and "up" on the first frame it is not.
     /// Sensors, touch and IME answer plain defaults.
     /// </summary>
@@ -12,7 +12,6 @@ namespace UnityEngine {
         static HashSet<KeyCode> s_previous = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_pending = new HashSet<KeyCode>();
         static Vector3 s_mouse;
-        static Vector3 s_pendingMouse;
 
         internal static void SetKeys(IEnumerable<KeyCode> keys) {
             s_pending.Clear();
@@ -20,14 +19,9 @@ namespace UnityEngine {
             s_pending.Remove(KeyCode.None);
         }
 
-        internal static void SetMouse(Vector2 position) {
-            s_pendingMouse = position;
-        }
-
         internal static void BeginFrame() {
             s_previous = s_held;
             s_held = new HashSet<KeyCode>(s_pending);
-            s_mouse = s_pendingMouse;
         }
 
         public static bool GetKey(KeyCode key) {

@@ -128,7 +128,7 @@ namespace UnityEngine {
         }
     }
 
-    /// <summary>Pivot and anchors are the centre: anchoredPosition is the local x/y, the rect is sizeDelta around the position.</summary>
+    /// <summary>Pivot and anchors are the centre: the rect is sizeDelta around the position.</summary>
     public sealed class RectTransform : Transform {
         internal Vector2 m_size = new Vector2(100, 100);
 
@@ -140,11 +140,6 @@ namespace UnityEngine {
                 m_size = value;
                 Engine.DimensionsChanged(m_gameObject);
             }
-        }
-
-        public Vector2 anchoredPosition {
-            get { return m_pos; }
-            set { m_pos = new Vector3(value.x, value.y, m_pos.z); }
         }
     }
 }

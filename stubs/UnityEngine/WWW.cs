@@ -2,12 +2,11 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
     /// <summary>
-    /// GET, or POST when postData is given. The next frame waits for the answer and shows it (isDone) at its
+    /// A GET with the given headers. The next frame waits for the answer and shows it (isDone) at its
     /// start, so a request takes one frame of game time whatever it takes in real time, and game code only
     /// sees it on the frame loop. error is null on a 2xx answer, else "status reason" or the
     /// connection failure. WWW_HOSTMAP="host=ip:port[,host2=ip:port]" rewrites a url naming that host to
@@ -18,11 +17,8 @@ namespace UnityEngine {
         readonly Task<Tuple<byte[], string>> m_task;
         bool m_done;
 
-        public WWW(string url) : this(url, null, null) {
-        }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers) {
-            m_task = Send(url, postData, headers);
+            m_task = Send(url, headers);
             s_pending.Add(this);
         }
 
@@ -46,25 +42,13 @@ namespace UnityEngine {
             get { return m_done ? m_task.Result.Item1 : new byte[0]; }
         }
 
-        public string text {
-            get { return Encoding.UTF8.GetString(bytes); }
-        }
-
-        static async Task<Tuple<byte[], string>> Send(string url, byte[] postData, Dictionary<string, string> headers) {
+        static async Task<Tuple<byte[], string>> Send(string url, Dictionary<string, string> headers) {
             try {
                 using (var client = new HttpClient())
-                using (var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, Redirect(url))) {
+                using (var request = new HttpRequestMessage(HttpMethod.Get, Redirect(url))) {
                     client.Timeout = TimeSpan.FromSeconds(30);
-                    if (postData != null) {
-                        request.Content = new ByteArrayContent(postData);
-                        request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-                    }
                     if (headers != null) {
-                        foreach (var kv in headers) {
-                            if (request.Headers.TryAddWithoutValidation(kv.Key, kv.Value) || request.Content == null) continue;
-                            request.Content.Headers.Remove(kv.Key);
-                            request.Content.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
-                        }
+                        foreach (var kv in headers) request.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
                     }
                     using (var response = await client.SendAsync(request).ConfigureAwait(false)) {
                         var body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);

@@ -69,11 +69,6 @@ namespace AnimationEngine
 			return ake;
 		}
 
-		internal Vector2 g()
-		{
-			return position;
-		}
-
 		public int StartFrame()
 		{
 			return ajz;

@@ -837,7 +837,7 @@ namespace AnimationEngine
 			ReadyGoSprite mask = CreateReadyGo("maskPixel", false, startFrame, endFrame, position, true);
 			mask.SetScale(scale);
 			// The mask slides 200 units to the left over its lifetime.
-			TweenEffect move = CreateTween(TweenProperty.e, mask.g().x, -200, startFrame, endFrame, TweenType.Linear);
+			TweenEffect move = CreateTween(TweenProperty.e, mask.PositionPx().x, -200, startFrame, endFrame, TweenType.Linear);
 			mask.A(move);
 			return mask;
 		}

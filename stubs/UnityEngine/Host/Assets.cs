@@ -11,7 +11,11 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 namespace UnityHost {
-    /// <summary>The file forms are described in /work/plan/HOST_API.md.</summary>
+    /// <summary>
+    /// A GameObject (prefab, or the host's scene objects) is a JSON file {"name", "tag", "active", "components":
+    /// [{"type": "Full.Type.Name", "fields": {..}}], "children": [..]}; a ScriptableObject or TextAsset is a JSON or
+    /// text file; art is a blank placeholder named after its path. An asset bundle is a folder of such files.
+    /// </summary>
     internal static class Assets {
         static readonly Type[] s_art = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material), typeof(Shader), typeof(Font), typeof(RuntimeAnimatorController) };
         static readonly string[] s_textExtensions = { ".txt", ".json", ".xml", ".bytes" };
@@ -32,12 +36,10 @@ namespace UnityHost {
 
         internal static string ResourcesPath {
             get { return s_resources ?? (s_resources = Path.Combine(ProjectRoot(), "002_TBGFVUNITY", "Resources")); }
-            set { s_resources = value; }
         }
 
         internal static string StreamingAssetsPath {
             get { return s_streaming ?? (s_streaming = Path.Combine(ProjectRoot(), "002_TBGFVUNITY", "StreamingAssets")); }
-            set { s_streaming = value; }
         }
 
         /// <summary>The first folder holding 002_TBGFVUNITY, from the app base directory up (else the working directory).</summary>

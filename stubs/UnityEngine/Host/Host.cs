@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 namespace UnityHost {
-    /// <summary>Drives the engine stand-in; see /work/plan/HOST_API.md.</summary>
+    /// <summary>Drives the engine stand-in: boot objects, frames, held keys, the Steam overlay and what the game reports.</summary>
     public static class Host {
         /// <summary>Runs one frame (1/60 s of game time).</summary>
         public static void Frame() {
@@ -25,11 +25,6 @@ namespace UnityHost {
             Input.SetKeys(keys);
         }
 
-        /// <summary>The pointer position in screen pixels (0,0 bottom left) from the next frame on.</summary>
-        public static void SetMouse(Vector2 position) {
-            Input.SetMouse(position);
-        }
-
         /// <summary>Raised when an AudioSource starts a clip (Play, PlayScheduled, PlayOneShot): the clip's name and the volume.</summary>
         public static event Action<string, float> AudioPlayed;
 
@@ -40,26 +35,11 @@ namespace UnityHost {
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested {
             get { return Engine.QuitRequested; }
-            set { Engine.QuitRequested = value; }
-        }
-
-        public static int FrameCount {
-            get { return Engine.FrameCount; }
         }
 
         /// <summary>Exceptions thrown by Unity messages, coroutines and prefab fields (also printed as "[Exception] ...").</summary>
         public static IReadOnlyList<Exception> Exceptions {
             get { return Engine.Exceptions; }
-        }
-
-        public static string ResourcesPath {
-            get { return Assets.ResourcesPath; }
-            set { Assets.ResourcesPath = value; }
-        }
-
-        public static string StreamingAssetsPath {
-            get { return Assets.StreamingAssetsPath; }
-            set { Assets.StreamingAssetsPath = value; }
         }
 
         /// <summary>Application.persistentDataPath; set it before the game first reads it.</summary>
