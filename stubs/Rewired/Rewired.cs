@@ -48,8 +48,8 @@ namespace Rewired {
     }
 
     /// <summary>
-    /// Each action has a positive key and, for an axis, a negative key (the maps below: the keys the README gives each player and the system player). The "button"
-    /// queries read the positive key, the "negative" ones the negative key; an axis is +1, -1 or 0.
+    /// Each action has a positive key and, for an axis, a negative key (the maps below, as the README gives them).
+    /// The "button" queries read the positive key, the "negative" ones the negative key; an axis is +1, -1 or 0.
     /// </summary>
     public class Player {
         internal static readonly Dictionary<int, KeyCode[]> PlayerOneMap = new Dictionary<int, KeyCode[]> {

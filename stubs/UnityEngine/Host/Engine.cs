@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -38,11 +39,8 @@ namespace UnityHost {
             }
             // The event system's Update goes first, as an input module runs before the scripts: a key that
             // submits a button has done so before the scripts read the same key.
-            foreach (var b in behaviours) {
-                if (Live(b) && b.m_started && b is EventSystem) Send(b, "Update");
-            }
-            foreach (var b in behaviours) {
-                if (Live(b) && b.m_started && !(b is EventSystem)) Send(b, "Update");
+            foreach (var b in behaviours.OrderBy(b => b is EventSystem ? 0 : 1)) {
+                if (Live(b) && b.m_started) Send(b, "Update");
             }
             RunCoroutines(false);
             RunCoroutines(true);
