@@ -568,9 +568,7 @@ namespace AnimationEngine
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
 			sprite.A(animationName);
-			// This overload leaves out the factor of 60 that the other CreateFullAnimation
-			// overloads apply, so the end frame is M() × l() frames after startFrame.
-			int length = Convert.ToInt32(sprite.M() * sprite.l());
+			int length = Convert.ToInt32(60f * sprite.M() * sprite.l());
 			return CreateAnimation(sprite, startFrame, startFrame + length, position, origin, flip, speed);
 		}
 
@@ -605,8 +603,7 @@ namespace AnimationEngine
 		internal Indicator CreateIndicator(int startFrame, int endFrame)
 		{
 			Indicator indicator = xi.A();
-			// The arguments are passed to indicator.A in the reverse order, endFrame first.
-			indicator.A(endFrame, startFrame);
+			indicator.A(startFrame, endFrame);
 			return indicator;
 		}
 

@@ -51,27 +51,23 @@ namespace AnimationEngine
 
 
 
-        /// <summary>
-        /// This is not the exact inverse of ToGridSpace. It negates y before subtracting the offset
-        /// rather than after dividing, so the round trip does not return the input.
-        /// </summary>
         public static Vector3 FromGridSpace(this Vector3 position)
         {
             Vector3 result = position;
-            result.y = -result.y;
-            result -= offset;
             result.x /= scale;
             result.y /= scale;
+            result -= offset;
+            result.y = -result.y;
             return result;
         }
 
         public static Vector2 FromScenePosition(this Vector2 position)
         {
             Vector3 result = position;
-            result.y = -result.y;
-            result -= offset;
             result.x /= scale;
             result.y /= scale;
+            result -= offset;
+            result.y = -result.y;
             return result;
         }
 

@@ -407,9 +407,7 @@ namespace TBGFV_UNITY.Mono
 
             for (int i = 0; i < bundlesToLetGo.Count; i++)
             {
-                // Lower-casing the key means a bundle loaded under a name with capitals is not
-                // found by the indexer, which throws.
-                string key = bundlesToLetGo[i].ToLower();
+                string key = bundlesToLetGo[i];
                 AssetBundleData ibd = Bundles[key];
 
                 if (!Bundles.Remove(key))

@@ -50,14 +50,14 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
 
         /// <summary>
-        /// In color mode the rect is always black, so backgroundColor is not used here. In sprite
+        /// In color mode the rect is filled with backgroundColor. In sprite
         /// mode an empty name builds nothing, and a missing sprite falls back to the "background"
         /// sprite.
         /// </summary>
         public override void Build() {
 
             if(useColor) {
-                SpriteFactory.A(gameObject,Color.black,new Vector3(width,height),"PixelRect","Default");
+                SpriteFactory.A(gameObject,backgroundColor,new Vector3(width,height),"PixelRect","Default");
             } else {
                 if(spriteName==null||spriteName==string.Empty) {
                     return;

@@ -89,7 +89,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       this.windowObj.GetCanvasGroup().alpha = this.GetTransitionAlpha();
 
       //Don't Kill Scene For Transition
-      if (!this.IsCoveredByOtherScreen())
+      if (this.IsCoveredByOtherScreen() || this.IsTransitioning())
       {
         return;
       }
