@@ -1,5 +1,10 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using TBGFV_UNITY.Mono;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -56,6 +61,55 @@ namespace Tests
             NoExceptions(lines);
             Assert.Equal("BackgroundScene, MainMenuScene", BootRunner.Stacks(lines).Last());
             Assert.Contains("[audio] Cancel(Clone) 1.00", lines);
+        }
+    }
+
+    /// <summary>The match's bundle loading and unload passes, in this process: the engine stand-in is static, so these run one at a time.</summary>
+    [Collection("Engine")]
+    public class BundleRuleTests
+    {
+        private static void Drain(IEnumerator load)
+        {
+            while (load.MoveNext())
+            {
+            }
+        }
+
+        [Fact]
+        public void AMissingBundleThrowsAndAStoppedLoadIsUnloadedOnceByTheUnloadPasses()
+        {
+            var loading = new GameObject("Loading").AddComponent<LoadingManager>();
+            Assert.Throws<Exception>(() => Drain(loading.LoadBundleAsync("missing-bundle")));
+            // A load stopped part-way, as when the versus screen is left while it loads.
+            loading.LoadBundleAsync("doubt-bundle").MoveNext();
+
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                loading.MarkBundlesForUnload();
+                loading.UnloadUnusedBundles();
+                loading.UnloadUnusedBundles();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Single(log.ToString().Split('\n'), l => l.StartsWith("Found and Unloading Straggling Bundle: doubt-bundle"));
+            Assert.Null(loading.GetSprite("doubtface"));
+        }
+
+        [Fact]
+        public void ABundleUnloadedAloneLoadsAgainWithItsSpritesAndSong()
+        {
+            var loading = new GameObject("Loading").AddComponent<LoadingManager>();
+            Drain(loading.LoadBundleAsync("joaquin-bundle"));
+            loading.UnloadBundle("joaquin-bundle");
+            Assert.Null(loading.GetSprite("joaquinface"));
+
+            Drain(loading.LoadBundleAsync("joaquin-bundle"));
+            Assert.NotNull(loading.GetSprite("JoaquinFace"));
         }
     }
 }

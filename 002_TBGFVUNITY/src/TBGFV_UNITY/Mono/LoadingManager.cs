@@ -46,7 +46,7 @@ namespace TBGFV_UNITY.Mono
         private Dictionary<string, AssetBundleData> Bundles;
         /// <summary>
         /// Bundles opened by LoadBundleAsync that have not finished; a load that throws part-way
-        /// leaves its bundle here until UnloadUnusedBundles unloads it.
+        /// leaves its bundle here until UnloadUnusedBundles unloads and drops it.
         /// </summary>
         private List<AssetBundle> InflightBundles;
 
@@ -283,8 +283,7 @@ namespace TBGFV_UNITY.Mono
         }
 
         /// <summary>
-        /// Lookups are lower-cased, but LoadBundleAsync stores sd.Name as written, so a sprite
-        /// whose name has capitals is never found here.
+        /// Sprites are stored and looked up under their lower-cased names.
         /// </summary>
         public SpriteData GetSprite(string spriteName)
         {
@@ -377,6 +376,7 @@ namespace TBGFV_UNITY.Mono
                 Debug.Log("Found and Unloading Straggling Bundle: " + InflightBundles[i].name);
                 InflightBundles[i].Unload(false);
             }
+            InflightBundles.Clear();
 
 
 
@@ -421,7 +421,7 @@ namespace TBGFV_UNITY.Mono
                 {
                     SpriteData item = ibd.SpriteData[j];
 
-                    if(!SpriteDataBank.Remove(item.Name))
+                    if(!SpriteDataBank.Remove(item.Name.ToLower()))
                     {
                         Debug.Log("Error Unloading Sprite: " + item.Name);
                     }
@@ -470,8 +470,8 @@ namespace TBGFV_UNITY.Mono
         }
 
         /// <summary>
-        /// Removes only the bundle record and its sprites; its songs, sound effects, fonts and
-        /// story pack stay registered.
+        /// Removes the bundle record, its sprites, sound effects and songs; its fonts and story
+        /// pack stay registered, and a reload registers them again.
         /// </summary>
         public void UnloadBundle(string assetName)
         {
@@ -491,9 +491,29 @@ namespace TBGFV_UNITY.Mono
             {
                 SpriteData item = ibd.SpriteData[j];
 
-                if (!SpriteDataBank.Remove(item.Name))
+                if (!SpriteDataBank.Remove(item.Name.ToLower()))
                 {
                     Debug.Log("Error Unloading Sprite: " + item.Name);
+                }
+            }
+
+            for (int j = 0; j < ibd.SoundEffects.Length; j++)
+            {
+                AudioClip ac;
+                if (SoundClipBank.TryGetValue(ibd.SoundEffects[j], out ac))
+                {
+                    GameObject.Destroy(ac);
+                    SoundClipBank.Remove(ibd.SoundEffects[j]);
+                }
+            }
+
+            for (int j = 0; j < ibd.Songs.Length; j++)
+            {
+                MusicTrack ao;
+                if (SongBank.TryGetValue(ibd.Songs[j].Name, out ao))
+                {
+                    ao.Release();
+                    SongBank.Remove(ibd.Songs[j].Name);
                 }
             }
 
@@ -625,11 +645,7 @@ namespace TBGFV_UNITY.Mono
             }
             else
             {
-                // The bundle is tracked as in flight right away, so a later throw still leaves it
-                // reachable for UnloadUnusedBundles. A null result is added too and is only
-                // rejected by the check below.
                 ab = AssetBundle.LoadFromFile(PathConfig.ASSET_BUNDLE_DIRECTORY + name);
-                InflightBundles.Add(ab);
 
             }
 
@@ -639,6 +655,9 @@ namespace TBGFV_UNITY.Mono
             {
                 throw new Exception("AssetBundle: " + name +  " not found in " + PathConfig.ASSET_BUNDLE_DIRECTORY);
             }
+            // The bundle is tracked as in flight once opened, so a later throw still leaves it
+            // reachable for UnloadUnusedBundles.
+            InflightBundles.Add(ab);
 
 
 
@@ -697,12 +716,12 @@ namespace TBGFV_UNITY.Mono
                 }
                 
                 // A collision only logs; the new sprite replaces the old one in the bank.
-                if(SpriteDataBank.ContainsKey(sd.Name))
+                if(SpriteDataBank.ContainsKey(sd.Name.ToLower()))
                 {
                     Debug.Log("Loading Manager Error!  Sprite '" + sd.Name + "' Collision (Item Not Unloaded?)");
                 }
 
-                SpriteDataBank[sd.Name] = sd.CreateSprite(convert, mat, controller);
+                SpriteDataBank[sd.Name.ToLower()] = sd.CreateSprite(convert, mat, controller);
 
                 yield return null;
 
@@ -715,13 +734,13 @@ namespace TBGFV_UNITY.Mono
             if (bundle.Fonts != null) { fontCount = bundle.Fonts.Length; }
             for (int i = 0; i < fontCount; i++)
             {
-                // Fonts are prefabs loaded from Resources, not from the bundle; a font name that
-                // is already registered makes Add throw.
+                // Fonts are prefabs loaded from Resources, not from the bundle; they stay registered
+                // after an unload, and a reload registers them again.
                 GameObject fontInstance = Resources.Load<GameObject>("Fonts/" + bundle.Fonts[i]);
                 TextMesh textMesh = fontInstance.GetComponent<TextMesh>();
                 // Font size 0 makes the TextMesh use the size set by its font asset.
                 textMesh.fontSize = 0;
-                RegisteredTextObjects.Add(bundle.Fonts[i].ToLower(), fontInstance);
+                RegisteredTextObjects[bundle.Fonts[i].ToLower()] = fontInstance;
             }
 
             //MUSIC

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace TBGFV_UNITY.Mono.Serialized.DataModel
 {
     /// <summary>
-    /// The "&lt;bundle&gt;-meta.asset" describing one asset bundle. Sprite, bundle and story-pack
+    /// The "&lt;bundle&gt;-meta.asset" describing one asset bundle. Bundle and story-pack
     /// names are lower-case, because LoadingManager looks them up lower-cased.
     /// </summary>
     public class AssetBundleData : ScriptableObject
