@@ -585,12 +585,9 @@ namespace AnimationEngine
 			return CreateReadyGo(sprite, startFrame, endFrame, position, origin, flip, flag, speed);
 		}
 
-		/// <summary>
-		/// The flag and speed arguments are ignored, and the defaults are always passed on.
-		/// </summary>
 		internal ReadyGoSprite CreateReadyGo(string spriteName, bool mirrored, int startFrame, int endFrame, Vector2 position, bool flag = false, float speed = 1f)
 		{
-			return CreateReadyGo(spriteName, mirrored, startFrame, endFrame, position, Vector2.zero, false, false, 1f);
+			return CreateReadyGo(spriteName, mirrored, startFrame, endFrame, position, Vector2.zero, false, flag, speed);
 		}
 
 		internal EffectGroup CreateGroup(int startFrame, Vector2 origin)
@@ -843,9 +840,8 @@ namespace AnimationEngine
 		{
 			AnimatedSprite sprite = CreatePooledMovable("tsubMain", mirrored);
 			sprite.A("slice");
-			// The end frame is a fixed 200 and does not depend on startFrame.
-			LoopingEffect loop = CreateLoop(sprite, startFrame, 0 + 200, position);
-			TweenEffect tween = CreateTween(TweenProperty.J, 0, 0 + 100, startFrame, 0 + 200, TweenType.Linear);
+			LoopingEffect loop = CreateLoop(sprite, startFrame, startFrame + 200, position);
+			TweenEffect tween = CreateTween(TweenProperty.J, 0, 0 + 100, startFrame, startFrame + 200, TweenType.Linear);
 			loop.A(tween);
 			return loop;
 		}
@@ -1865,7 +1861,7 @@ namespace AnimationEngine
 		{
 			Vector2 target = PortraitController.A(position-origin,mirrored);
 			Vector2 start = PortraitController.a(new Vector2(-124,position.y+4),origin,mirrored);
-			Vector2 peak = PortraitController.a(new Vector2(151,-40),origin,mirrored)+start;
+			Vector2 peak = PortraitController.A(new Vector2(151,-40),mirrored)+start;
 			int length = 24;
 			AnimatedEffect jump = CreateAnimation("rafaelMain","JumpIn",mirrored,startFrame,startFrame+length,target);
 			AddMove(jump,start,peak,0,6,TweenType.Linear,TweenType.Exponential);

@@ -181,7 +181,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       // The prompt's scale oscillates between 0.475 and 0.525, with a period of about 1.8 s (2π /
       // 3.5).
       float vOffset = 0.5f + (float)Math.Sin(Time.time * 3.5) * 0.025f;
-      float vAlpha = 0.5f + (float)Math.Sin(Time.time * 3.5) + 0.4f;
+      float vAlpha = 0.5f + (float)Math.Sin(Time.time * 3.5) * 0.4f;
       SpriteFader.SetAlpha(pressKey, vAlpha);
       pressKey.transform.localScale = new Vector2(vOffset, vOffset);
       EngineManager.GetInstance().Attach(randomPieceController, gamePlayData.CurrentSession());

@@ -112,10 +112,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
                     txt.text = ld.Username;
 
                      txt = profile.transform.Find("Win").GetComponent<Text>();
-                    // With no games played this divides 0 by 0; the NaN cast to int is not
-                    // guaranteed to be negative, so the "--" branch may not catch it.
+                    // With no games played this divides 0 by 0, so "--" is shown instead.
                     int winPercent = (int)((float)ld.Wins / ((float)ld.Wins + (float)ld.Losses) * 100);
-                    if (winPercent >= 0)
+                    if (ld.Wins + ld.Losses > 0)
                         txt.text = winPercent.ToString() + "%";
                     else
                         txt.text = "--";

@@ -72,6 +72,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         public void FadeSphereBorders(TransitionPositionDelegate func, float targetAlpha)
         {
+            current = nebula;
             currentRenderer = nebulaRenderer;
             nebula.SetActive(true);
 
@@ -80,6 +81,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         public void FadeBlackBorders(TransitionPositionDelegate func, float targetAlpha)
         {
+            current = blackbar;
             currentRenderer = blackbarRenderer;
             blackbar.SetActive(true);
 

@@ -183,7 +183,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
                 Sounds.ButtonClick.ToString());
             ButtonState(false);
 
-            // The task does not run now; it waits for MenuTransitionOut.
+            // The task does not run now; it waits for MenuTransitionOut, queued once however often
+            // it is asked for.
+            TransitionHook -= task;
             TransitionHook += task;
         }
 

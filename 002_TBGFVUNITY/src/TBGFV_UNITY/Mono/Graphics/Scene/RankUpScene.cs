@@ -105,19 +105,18 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         }
 
         /// <summary>
-        /// Any key proceeds even before initialization, because the initialized check comes after
-        /// the proceed call.
+        /// Any key proceeds once the scene is initialized.
         /// </summary>
         public override void HandleInput()
         {
-            if (Input.anyKeyDown)
-            {
-                OnProceed();
-            }
-
             if (!initialized)
             {
                 return;
+            }
+
+            if (Input.anyKeyDown)
+            {
+                OnProceed();
             }
         }
 

@@ -201,9 +201,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
                 if(jog) break;
             }
 
-            // Blends the drawing by the leftover fraction of the base interval, not of the
-            // adjusted one.
-            combatMap.Interpolate(jogLength / jogModulo);
+            // Blends the drawing by the leftover fraction of the adjusted interval.
+            combatMap.Interpolate(jogLength / timeMod);
             EngineManager.GetInstance().UpdateMap(combatMap,replay.Stage());
 
             if(showText)
