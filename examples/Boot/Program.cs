@@ -44,7 +44,7 @@ namespace Boot {
                 }
                 if (words[0] == "wait" && words.Length > 1) {
                     var timer = new Effect();
-                    timer.A(0, int.Parse(words[1]) * 60, Vector2.zero, Vector2.zero, false, false, 1f);
+                    timer.Init(0, int.Parse(words[1]) * 60, Vector2.zero, Vector2.zero, false, false, 1f);
                     sceneManager.AddScene(GameScene.GetScene<GenericWaitScene>().Configure(timer, () => Console.WriteLine("[wait] timed out"),
                         () => Console.WriteLine("[wait] returned"), string.Join(" ", words.Skip(2))));
                     continue;

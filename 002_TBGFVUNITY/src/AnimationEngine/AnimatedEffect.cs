@@ -8,20 +8,20 @@ namespace AnimationEngine
 	/// </summary>
 	internal class AnimatedEffect : Effect
 	{
-		internal void A(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, float speed)
+		internal void Init(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, float speed)
 		{
-			A(sprite, startFrame, endFrame, position, Vector2.zero, false);
+			Init(sprite, startFrame, endFrame, position, Vector2.zero, false);
 		}
 
-		internal void A(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float speed)
+		internal void Init(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float speed)
 		{
-			A(sprite, startFrame, endFrame, position, origin, flip);
+			Init(sprite, startFrame, endFrame, position, origin, flip);
 		}
 
 		/// <summary>
 		/// The angle is negated when mirrored.
 		/// </summary>
-		internal void A(float angle, bool mirrored)
+		internal void SetAngle(float angle, bool mirrored)
 		{
 			SetRotation(mirrored ? -angle : angle);
 		}

@@ -10,7 +10,7 @@ namespace AnimationEngine
 	{
 		private int animation;
 
-		internal void A(string animationName)
+		internal void Play(string animationName)
 		{
 			Play(Animator.StringToHash(animationName));
 		}
@@ -23,7 +23,7 @@ namespace AnimationEngine
 		/// <summary>
 		/// Shows a fixed frame instead of an animation.
 		/// </summary>
-		internal void D(int frame)
+		internal void ShowFrame(int frame)
 		{
 			animation = 0;
 			SetSprite(frame);
@@ -32,7 +32,7 @@ namespace AnimationEngine
 		/// <summary>
 		/// The clip length in seconds.
 		/// </summary>
-		internal float M()
+		internal float ClipLength()
 		{
 			return data != null ? data.Sprites.Length / 60f : 0f;
 		}
@@ -40,12 +40,12 @@ namespace AnimationEngine
 		/// <summary>
 		/// The number of times the clip plays.
 		/// </summary>
-		internal float l()
+		internal float PlayCount()
 		{
 			return 1f;
 		}
 
-		internal override EffectKind G()
+		internal override EffectKind GetKind()
 		{
 			return EffectKind.Movable;
 		}

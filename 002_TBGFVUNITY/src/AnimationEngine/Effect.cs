@@ -5,19 +5,19 @@ using UnityEngine;
 namespace AnimationEngine
 {
 	/// <summary>
-	/// Base of every timeline effect. It lives over [ajz, aka] in its parent's frames, and its
-	/// tweens run in local frames (akb = frame - ajz). Positions are in 1920x1080 pixels, top left
+	/// Base of every timeline effect. It lives over [startFrame, endFrame] in its parent's frames, and its
+	/// tweens run in local frames (localTime = frame - startFrame). Positions are in 1920x1080 pixels, top left
 	/// origin, y down. An effect that owns a sprite pushes its state to it on every change.
 	/// </summary>
 	public class Effect
 	{
-		protected int ajz;
-		protected int aka;
-		protected internal double akb;
-		protected List<TweenEffect> ake = new List<TweenEffect>();
-		protected Vector2 akf = Vector2.one;
-		protected float akh = 1f;
-		protected bool akk;
+		protected int startFrame;
+		protected int endFrame;
+		protected internal double localTime;
+		protected List<TweenEffect> tweens = new List<TweenEffect>();
+		protected Vector2 scale = Vector2.one;
+		protected float alpha = 1f;
+		protected bool visible;
 
 		internal PortraitController sprite;
 		protected Vector2 pivot;
@@ -33,65 +33,65 @@ namespace AnimationEngine
 		/// Every init method of a pooled effect ends here, so old tweens and state are dropped.
 		/// The flag is not used.
 		/// </summary>
-		protected internal void A(int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, bool flag, float speed)
+		protected internal void Init(int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, bool flag, float speed)
 		{
-			ajz = startFrame;
-			aka = endFrame;
-			akb = 0;
-			ake.Clear();
-			akf = Vector2.one;
-			akh = 1f;
-			akk = false;
+			this.startFrame = startFrame;
+			this.endFrame = endFrame;
+			localTime = 0;
+			tweens.Clear();
+			scale = Vector2.one;
+			alpha = 1f;
+			visible = false;
 			pivot = Vector2.zero;
 			rotation = 0f;
 			sortingLayerId = 0;
 			sortingOrder = 0;
 			elapsedSeconds = 0f;
-			SetPositionPx(PortraitController.a(position, origin, flip));
+			SetPositionPx(PortraitController.MirroredOffset(position, origin, flip));
 		}
 
 		/// <summary>
 		/// The init of the effects that own a sprite: the effect places and shows the sprite.
 		/// </summary>
-		protected void A(PortraitController sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip)
+		protected void Init(PortraitController sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip)
 		{
 			this.sprite = sprite;
-			A(startFrame, endFrame, position, origin, flip, false, 1f);
+			Init(startFrame, endFrame, position, origin, flip, false, 1f);
 		}
 
-		internal void A(TweenEffect tween)
+		internal void AddTween(TweenEffect tween)
 		{
-			ake.Add(tween);
+			tweens.Add(tween);
 		}
 
-		internal List<TweenEffect> O()
+		internal List<TweenEffect> GetTweens()
 		{
-			return ake;
+			return tweens;
 		}
 
 		public int StartFrame()
 		{
-			return ajz;
+			return startFrame;
 		}
 
 		public int EndFrame()
 		{
-			return aka;
+			return endFrame;
 		}
 
 		public int FrameCount()
 		{
-			return aka - ajz;
+			return endFrame - startFrame;
 		}
 
 		public virtual bool GetVisible()
 		{
-			return akk;
+			return visible;
 		}
 
 		public virtual void SetVisible(bool visible)
 		{
-			akk = visible;
+			this.visible = visible;
 			Refresh();
 		}
 
@@ -153,23 +153,23 @@ namespace AnimationEngine
 
 		public virtual Vector2 Scale()
 		{
-			return akf;
+			return scale;
 		}
 
 		public virtual void SetScale(Vector2 scale)
 		{
-			akf = scale;
+			this.scale = scale;
 			Refresh();
 		}
 
 		public virtual float Alpha()
 		{
-			return akh;
+			return alpha;
 		}
 
 		public virtual void SetAlpha(float alpha)
 		{
-			akh = alpha;
+			this.alpha = alpha;
 			Refresh();
 		}
 
@@ -178,14 +178,14 @@ namespace AnimationEngine
 		/// </summary>
 		public virtual void SetValue(double frame)
 		{
-			bool inside = frame >= ajz && frame <= aka;
+			bool inside = frame >= startFrame && frame <= endFrame;
 			SetVisible(inside);
 			if (inside)
 			{
-				akb = LocalTime(frame - ajz);
-				for (int i = 0; i < ake.Count; i++)
+				localTime = LocalTime(frame - startFrame);
+				for (int i = 0; i < tweens.Count; i++)
 				{
-					EventBus.A().A(this, ake[i]);
+					EventBus.Instance().Apply(this, tweens[i]);
 				}
 			}
 		}
@@ -213,13 +213,13 @@ namespace AnimationEngine
 				return;
 			}
 			double radians = rotation * Math.PI / 180.0;
-			float x = pivot.x * akf.x;
-			float y = pivot.y * akf.y;
+			float x = pivot.x * scale.x;
+			float y = pivot.y * scale.y;
 			Vector2 turned = new Vector2((float)(x * Math.Cos(radians) - y * Math.Sin(radians)), (float)(x * Math.Sin(radians) + y * Math.Cos(radians)));
 			sprite.SetPosition(position + pivot - turned);
-			sprite.SetDimensions(akf);
+			sprite.SetDimensions(scale);
 			sprite.SetRotation(rotation);
-			sprite.SetAlpha(akk ? akh : 0f);
+			sprite.SetAlpha(visible ? alpha : 0f);
 		}
 
 		internal bool IsSongMasterElement()

@@ -10,14 +10,14 @@ namespace AnimationEngine
 	/// </summary>
 	internal class EffectBundle
 	{
-		internal PortraitController xv;
-		internal AnimatedSprite a;
-		internal ReadyGoSprite B;
-		internal AnimatedEffect b;
-		internal EffectGroup C;
-		internal TweenEffect c;
-		internal GridEffect D;
-		internal GridEffectGroup d;
-		internal Indicator E;
+		internal PortraitController sprite;
+		internal AnimatedSprite animatedSprite;
+		internal ReadyGoSprite readyGo;
+		internal AnimatedEffect animatedEffect;
+		internal EffectGroup group;
+		internal TweenEffect tween;
+		internal GridEffect gridEffect;
+		internal GridEffectGroup gridGroup;
+		internal Indicator indicator;
 	}
 }

@@ -5,44 +5,44 @@ namespace AnimationEngine
 {
 	internal partial class EffectFactory
 	{
-		private Dictionary<Type, EffectHandler> ww;
-		private Pool<PortraitController> wx;
-		private Pool<AnimatedSprite> wy;
-		private Pool<ReadyGoSprite> wz;
-		private Pool<LoopingEffect> xa;
-		private Pool<FramedEffect> xb;
-		private Pool<SpriteFrameEffect> xc;
-		private Pool<AnimatedEffect> xd;
-		private Pool<EffectGroup> xe;
-		private Pool<TweenEffect> xf;
-		private Pool<GridEffect> xg;
-		private Pool<GridEffectGroup> xh;
-		private Pool<Indicator> xi;
+		private Dictionary<Type, EffectHandler> releaseHandlers;
+		private Pool<PortraitController> spritePool;
+		private Pool<AnimatedSprite> animatedSpritePool;
+		private Pool<ReadyGoSprite> readyGoPool;
+		private Pool<LoopingEffect> loopPool;
+		private Pool<FramedEffect> framedPool;
+		private Pool<SpriteFrameEffect> spriteFramePool;
+		private Pool<AnimatedEffect> animatedEffectPool;
+		private Pool<EffectGroup> groupPool;
+		private Pool<TweenEffect> tweenPool;
+		private Pool<GridEffect> gridEffectPool;
+		private Pool<GridEffectGroup> gridGroupPool;
+		private Pool<Indicator> indicatorPool;
 		/// <summary>
 		/// One unit marker per player, made on first use.
 		/// </summary>
-		private GridEffect[] xk;
-		private GridEffect xl;
+		private GridEffect[] unitMarkers;
+		private GridEffect sharedMarker;
 
 		/// <summary>
 		/// Starts with empty pools and no markers.
 		/// </summary>
-		private void B()
+		private void CreatePools()
 		{
-			wx = new Pool<PortraitController>();
-			wy = new Pool<AnimatedSprite>();
-			wz = new Pool<ReadyGoSprite>();
-			xa = new Pool<LoopingEffect>();
-			xb = new Pool<FramedEffect>();
-			xc = new Pool<SpriteFrameEffect>();
-			xd = new Pool<AnimatedEffect>();
-			xe = new Pool<EffectGroup>();
-			xf = new Pool<TweenEffect>();
-			xg = new Pool<GridEffect>();
-			xh = new Pool<GridEffectGroup>();
-			xi = new Pool<Indicator>();
-			xk = new GridEffect[2];
-			xl = null;
+			spritePool = new Pool<PortraitController>();
+			animatedSpritePool = new Pool<AnimatedSprite>();
+			readyGoPool = new Pool<ReadyGoSprite>();
+			loopPool = new Pool<LoopingEffect>();
+			framedPool = new Pool<FramedEffect>();
+			spriteFramePool = new Pool<SpriteFrameEffect>();
+			animatedEffectPool = new Pool<AnimatedEffect>();
+			groupPool = new Pool<EffectGroup>();
+			tweenPool = new Pool<TweenEffect>();
+			gridEffectPool = new Pool<GridEffect>();
+			gridGroupPool = new Pool<GridEffectGroup>();
+			indicatorPool = new Pool<Indicator>();
+			unitMarkers = new GridEffect[2];
+			sharedMarker = null;
 		}
 	}
 }

@@ -92,17 +92,17 @@ namespace AnimationEngine
 		/// </summary>
 		public EffectFactory()
 		{
-			ww = new Dictionary<Type, EffectHandler>();
+			releaseHandlers = new Dictionary<Type, EffectHandler>();
 
-			ww.Add(typeof (AnimatedEffect), ReleaseAnimated);
-			ww.Add(typeof (EffectGroup), ReleaseGroup);
-			ww.Add(typeof (LoopingEffect), ReleaseLoop);
-			ww.Add(typeof (FramedEffect), ReleaseFramed);
-			ww.Add(typeof (SpriteFrameEffect), ReleaseSpriteFrame);
-			ww.Add(typeof (ReadyGoSprite), ReleaseReadyGo);
-			ww.Add(typeof (GridEffect), ReleaseGridEffect);
-			ww.Add(typeof (GridEffectGroup), ReleaseGridGroup);
-			ww.Add(typeof (StaticEffect), ReleaseStatic);
+			releaseHandlers.Add(typeof (AnimatedEffect), ReleaseAnimated);
+			releaseHandlers.Add(typeof (EffectGroup), ReleaseGroup);
+			releaseHandlers.Add(typeof (LoopingEffect), ReleaseLoop);
+			releaseHandlers.Add(typeof (FramedEffect), ReleaseFramed);
+			releaseHandlers.Add(typeof (SpriteFrameEffect), ReleaseSpriteFrame);
+			releaseHandlers.Add(typeof (ReadyGoSprite), ReleaseReadyGo);
+			releaseHandlers.Add(typeof (GridEffect), ReleaseGridEffect);
+			releaseHandlers.Add(typeof (GridEffectGroup), ReleaseGridGroup);
+			releaseHandlers.Add(typeof (StaticEffect), ReleaseStatic);
 		}
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace AnimationEngine
 		internal void Initialize(LoadingManager manager)
 		{
 			loadingManager = manager;
-			B();
+			CreatePools();
 		}
 
 		/// <summary>
@@ -131,15 +131,15 @@ namespace AnimationEngine
 		{
 			return new EffectBundle()
 			{
-				xv = wx.a(),
-				a = wy.a(),
-				B = wz.a(),
-				b = xd.a(),
-				C = xe.a(),
-				c = xf.a(),
-				D = xg.a(),
-				d = xh.a(),
-				E = xi.a()
+				sprite = spritePool.CreateNew(),
+				animatedSprite = animatedSpritePool.CreateNew(),
+				readyGo = readyGoPool.CreateNew(),
+				animatedEffect = animatedEffectPool.CreateNew(),
+				group = groupPool.CreateNew(),
+				tween = tweenPool.CreateNew(),
+				gridEffect = gridEffectPool.CreateNew(),
+				gridGroup = gridGroupPool.CreateNew(),
+				indicator = indicatorPool.CreateNew()
 			};
 		}
 
@@ -155,7 +155,7 @@ namespace AnimationEngine
 				Release(group.GetChildren()[i]);
 			}
 
-			xe.A(group);
+			groupPool.Return(group);
 		}
 
 		/// <summary>
@@ -166,49 +166,49 @@ namespace AnimationEngine
 		{
 			AnimatedEffect animated = (AnimatedEffect)effect;
 			animated.SetAlpha(0);
-			animated.GetRenderer().n();
-			wy.A(animated.GetRenderer());
-			xd.A(animated);
+			animated.GetRenderer().ResetForPool();
+			animatedSpritePool.Return(animated.GetRenderer());
+			animatedEffectPool.Return(animated);
 		}
 
 		private void ReleaseLoop(Effect effect)
 		{
 			LoopingEffect loop = (LoopingEffect)effect;
 			effect.SetAlpha(0);
-			loop.GetRenderer().n();
-			wy.A(loop.GetRenderer());
-			xa.A(loop);
+			loop.GetRenderer().ResetForPool();
+			animatedSpritePool.Return(loop.GetRenderer());
+			loopPool.Return(loop);
 		}
 
 		private void ReleaseFramed(Effect effect)
 		{
 			effect.SetAlpha(0);
 			FramedEffect framed = (FramedEffect)effect;
-			framed.GetRenderer().n();
-			wy.A(framed.GetRenderer());
-			xb.A(framed);
+			framed.GetRenderer().ResetForPool();
+			animatedSpritePool.Return(framed.GetRenderer());
+			framedPool.Return(framed);
 		}
 
 		/// <summary>
-		/// SpriteFrameEffect and ReadyGoSprite hold plain sprites that came from wx, so their
-		/// sprites go back to wx and not to wy.
+		/// SpriteFrameEffect and ReadyGoSprite hold plain sprites that came from spritePool, so their
+		/// sprites go back to spritePool and not to animatedSpritePool.
 		/// </summary>
 		private void ReleaseSpriteFrame(Effect effect)
 		{
 			effect.SetAlpha(0);
 			SpriteFrameEffect frame = (SpriteFrameEffect)effect;
-			frame.GetRenderer().n();
-			wx.A(frame.GetRenderer());
-			xc.A(frame);
+			frame.GetRenderer().ResetForPool();
+			spritePool.Return(frame.GetRenderer());
+			spriteFramePool.Return(frame);
 		}
 
 		private void ReleaseReadyGo(Effect effect)
 		{
 			ReadyGoSprite sprite = (ReadyGoSprite) effect;
 			sprite.SetAlpha(0);
-			sprite.GetRenderer().n();
-			wx.A(sprite.GetRenderer());
-			wz.A(sprite);
+			sprite.GetRenderer().ResetForPool();
+			spritePool.Return(sprite.GetRenderer());
+			readyGoPool.Return(sprite);
 		}
 
 		/// <summary>
@@ -226,31 +226,31 @@ namespace AnimationEngine
 		private void ReleaseGridEffect(Effect effect)
 		{
 			GridEffect grid = (GridEffect) effect;
-			ReleaseAll(grid.M());
-			grid.m();
-			xg.A(grid);
+			ReleaseAll(grid.GetIndicators());
+			grid.ClearPersistent();
+			gridEffectPool.Return(grid);
 		}
 
 		private void ReleaseGridGroup(Effect effect)
 		{
 			GridEffectGroup group = (GridEffectGroup) effect;
-			List<GridEffect> items = group.M();
+			List<GridEffect> items = group.GetItems();
 			for (int i = 0; i < items.Count; i++)
 			{
 				Release(items[i]);
 			}
 
-			xh.A(group);
+			gridGroupPool.Return(group);
 		}
 
 		/// <summary>
-		/// Tweens go back to xf one by one. The list is not cleared here.
+		/// Tweens go back to tweenPool one by one. The list is not cleared here.
 		/// </summary>
 		private void ReleaseAll(List<TweenEffect> tweens)
 		{
 			for (int i = 0; i < tweens.Count; i++)
 			{
-				xf.A(tweens[i]);
+				tweenPool.Return(tweens[i]);
 			}
 		}
 
@@ -266,7 +266,7 @@ namespace AnimationEngine
 			}
 			for (int i = 0; i < indicators.Count; i++)
 			{
-				xi.A(indicators[i]);
+				indicatorPool.Return(indicators[i]);
 			}
 			indicators.Clear();
 		}
@@ -283,10 +283,10 @@ namespace AnimationEngine
 				return;
 			}
 			Type type = effect.GetType();
-			ReleaseAll(effect.O());
-			if (ww.ContainsKey(type))
+			ReleaseAll(effect.GetTweens());
+			if (releaseHandlers.ContainsKey(type))
 			{
-				ww[type](effect);
+				releaseHandlers[type](effect);
 			}
 			else
 			{
@@ -300,15 +300,15 @@ namespace AnimationEngine
 		/// </summary>
 		internal void ReleaseSprite(PortraitController sprite)
 		{
-			EffectKind kind = sprite.G();
-			sprite.n();
+			EffectKind kind = sprite.GetKind();
+			sprite.ResetForPool();
 			switch (kind)
 			{
 				case EffectKind.Sprite2:
-					wx.A(sprite);
+					spritePool.Return(sprite);
 					return;
 				case EffectKind.Movable:
-					wy.A((AnimatedSprite)sprite);
+					animatedSpritePool.Return((AnimatedSprite)sprite);
 					return;
 			}
 		}
@@ -319,14 +319,14 @@ namespace AnimationEngine
 		/// </summary>
 		internal TweenEffect CreateTween(TweenProperty property, double start, double change, double startFrame, double endFrame, TweenType tweenType, Sounds sound = Sounds.None)
 		{
-			TweenEffect tween = xf.A();
+			TweenEffect tween = tweenPool.Take();
 			AudioClip clip = null;
 			if (sound != Sounds.None)
 			{
 				clip = loadingManager.GetSoundEffect(sound.ToString());
 			}
 
-			tween.A(property, start, change, startFrame, endFrame, tweenType, clip);
+			tween.Init(property, start, change, startFrame, endFrame, tweenType, clip);
 			return tween;
 		}
 
@@ -337,64 +337,64 @@ namespace AnimationEngine
 		internal PortraitController CreatePortrait(Transform parent, string spriteName, Vector2 position, Vector2 origin, bool mirrored, bool flag = false)
 		{
 			PortraitController portrait = new PortraitController();
-			portrait.A(parent, loadingManager.GetSprite(spriteName), position, origin, mirrored);
+			portrait.Init(parent, loadingManager.GetSprite(spriteName), position, origin, mirrored);
 			return portrait;
 		}
 
 		internal PortraitController CreatePortrait(Transform parent, string spriteName, bool flag = false)
 		{
 			PortraitController portrait = new PortraitController();
-			portrait.A(parent, loadingManager.GetSprite(spriteName));
+			portrait.Init(parent, loadingManager.GetSprite(spriteName));
 			return portrait;
 		}
 
 		internal PortraitController CreatePortrait(Transform parent, SpriteData spriteData, bool flag = false)
 		{
 			PortraitController portrait = new PortraitController();
-			portrait.A(parent, spriteData);
+			portrait.Init(parent, spriteData);
 			return portrait;
 		}
 
 		internal PortraitController CreatePortrait(string spriteName, bool flag = false)
 		{
 			PortraitController portrait = new PortraitController();
-			portrait.A(Root, loadingManager.GetSprite(spriteName));
+			portrait.Init(Root, loadingManager.GetSprite(spriteName));
 			return portrait;
 		}
 
 		/// <summary>
-		/// Unpooled, like CreatePortrait. CreatePooledMovable is the version that draws from wy.
+		/// Unpooled, like CreatePortrait. CreatePooledMovable is the version that draws from animatedSpritePool.
 		/// </summary>
 		internal AnimatedSprite CreateMovable(string spriteName, bool mirrored = false)
 		{
 			AnimatedSprite sprite = new AnimatedSprite();
-			sprite.A(Root, loadingManager.GetSprite(spriteName), Vector2.zero, Vector2.zero, mirrored);
+			sprite.Init(Root, loadingManager.GetSprite(spriteName), Vector2.zero, Vector2.zero, mirrored);
 			((PortraitController)sprite).FlipX(mirrored);
 			return sprite;
 		}
 
 		internal PortraitController CreateSprite(string spriteName, Vector2 position, Vector2 origin, bool mirrored, bool flipped = false)
 		{
-			PortraitController sprite = wx.A();
-			sprite.A(Root, loadingManager.GetSprite(spriteName), position, origin, mirrored);
+			PortraitController sprite = spritePool.Take();
+			sprite.Init(Root, loadingManager.GetSprite(spriteName), position, origin, mirrored);
 			sprite.FlipX(flipped);
 			return sprite;
 		}
 
 		internal PortraitController CreateSprite(string spriteName, bool flipped = false)
 		{
-			PortraitController sprite = wx.A();
-			sprite.A(Root, loadingManager.GetSprite(spriteName));
+			PortraitController sprite = spritePool.Take();
+			sprite.Init(Root, loadingManager.GetSprite(spriteName));
 			sprite.FlipX(flipped);
 			return sprite;
 		}
 
 		internal PortraitController CreateSpriteWithMaterial(string spriteName, string materialName, bool flipped = false)
 		{
-			PortraitController sprite = wx.A();
-			sprite.A(Root, loadingManager.GetSprite(spriteName));
+			PortraitController sprite = spritePool.Take();
+			sprite.Init(Root, loadingManager.GetSprite(spriteName));
 			sprite.FlipX(flipped);
-			sprite.A(loadingManager.GetMaterial(materialName));
+			sprite.SetMaterial(loadingManager.GetMaterial(materialName));
 			return sprite;
 		}
 
@@ -409,89 +409,89 @@ namespace AnimationEngine
 		/// </summary>
 		internal PortraitController CreateSpriteNamed(string unused, string spriteName, bool flipped = false)
 		{
-			PortraitController sprite = wx.A();
-			sprite.A(Root, loadingManager.GetSprite(spriteName));
+			PortraitController sprite = spritePool.Take();
+			sprite.Init(Root, loadingManager.GetSprite(spriteName));
 			sprite.FlipX(flipped);
 			return sprite;
 		}
 
 		internal AnimatedSprite CreatePooledMovable(string spriteName, bool mirrored = false)
 		{
-			AnimatedSprite sprite = wy.A();
-			sprite.A(Root, loadingManager.GetSprite(spriteName), Vector2.zero, Vector2.zero, mirrored);
+			AnimatedSprite sprite = animatedSpritePool.Take();
+			sprite.Init(Root, loadingManager.GetSprite(spriteName), Vector2.zero, Vector2.zero, mirrored);
 			((PortraitController)sprite).FlipX(mirrored);
 			return sprite;
 		}
 
 		internal LoopingEffect CreateLoop(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, float speed = 1f)
 		{
-			LoopingEffect loop = xa.A();
-			loop.A(sprite, startFrame, endFrame, position, speed);
+			LoopingEffect loop = loopPool.Take();
+			loop.Init(sprite, startFrame, endFrame, position, speed);
 			return loop;
 		}
 
 		internal LoopingEffect CreateLoop(string spriteName, string animation, bool mirrored, int startFrame, int endFrame, Vector2 position, float speed = 1f)
 		{
 			// Takes the sprite from the pool through Instance(). The sprite becomes owned by the
-			// loop and is returned to wy when the loop is released.
+			// loop and is returned to animatedSpritePool when the loop is released.
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.A(animation);
+			sprite.Play(animation);
 			return CreateLoop(sprite, startFrame, endFrame, position, speed);
 		}
 
 		internal LoopingEffect CreateLoop(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float speed = 1f)
 		{
-			LoopingEffect loop = xa.A();
-			loop.A(sprite, startFrame, endFrame, position, origin, flip, speed);
+			LoopingEffect loop = loopPool.Take();
+			loop.Init(sprite, startFrame, endFrame, position, origin, flip, speed);
 			return loop;
 		}
 
 		internal LoopingEffect CreateLoop(string spriteName, string animation, bool mirrored, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.A(animation);
+			sprite.Play(animation);
 			return CreateLoop(sprite, startFrame, endFrame, position, origin, flip, speed);
 		}
 
 		internal FramedEffect CreateFramed(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, float loopLength, float speed = 1f)
 		{
-			FramedEffect framed = xb.A();
-			framed.A(sprite, startFrame, endFrame, position, loopLength, speed);
+			FramedEffect framed = framedPool.Take();
+			framed.Init(sprite, startFrame, endFrame, position, loopLength, speed);
 			return framed;
 		}
 
 		internal FramedEffect CreateFramed(string spriteName, string animation, bool mirrored, int startFrame, int endFrame, Vector2 position, float loopLength, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.A(animation);
+			sprite.Play(animation);
 			return CreateFramed(sprite, startFrame, endFrame, position, loopLength, speed);
 		}
 
 		internal FramedEffect CreateFramed(string spriteName, int frame, bool mirrored, int startFrame, int endFrame, Vector2 position, float loopLength, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.D(frame);
+			sprite.ShowFrame(frame);
 			return CreateFramed(sprite, startFrame, endFrame, position, loopLength, speed);
 		}
 
 		internal FramedEffect CreateFramed(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float loopLength, float speed = 1f)
 		{
-			FramedEffect framed = xb.A();
-			framed.A(sprite, startFrame, endFrame, position, origin, flip, loopLength, speed);
+			FramedEffect framed = framedPool.Take();
+			framed.Init(sprite, startFrame, endFrame, position, origin, flip, loopLength, speed);
 			return framed;
 		}
 
 		internal FramedEffect CreateFramed(string spriteName, string animation, bool mirrored, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float loopLength, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.A(animation);
+			sprite.Play(animation);
 			return CreateFramed(sprite, startFrame, endFrame, position, origin, flip, loopLength, speed);
 		}
 
 		internal FramedEffect CreateFramed(string spriteName, int frame, bool mirrored, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float loopLength, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.D(frame);
+			sprite.ShowFrame(frame);
 			return CreateFramed(sprite, startFrame, endFrame, position, origin, flip, loopLength, speed);
 		}
 
@@ -504,22 +504,22 @@ namespace AnimationEngine
 
 		internal SpriteFrameEffect CreateSpriteFrame(PortraitController sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float loopLength, float speed = 1f)
 		{
-			SpriteFrameEffect frame = xc.A();
-			frame.A(sprite, startFrame, endFrame, position, origin, flip, loopLength, speed);
+			SpriteFrameEffect frame = spriteFramePool.Take();
+			frame.Init(sprite, startFrame, endFrame, position, origin, flip, loopLength, speed);
 			return frame;
 		}
 
 		private AnimatedEffect CreateAnimation(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, float speed = 1f)
 		{
-			AnimatedEffect animation = xd.A();
-			animation.A(sprite, startFrame, endFrame, position, speed);
+			AnimatedEffect animation = animatedEffectPool.Take();
+			animation.Init(sprite, startFrame, endFrame, position, speed);
 			return animation;
 		}
 
 		internal AnimatedEffect CreateAnimation(string spriteName, string animationName, bool mirrored, int startFrame, int endFrame, Vector2 position, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.A(animationName);
+			sprite.Play(animationName);
 			return CreateAnimation(sprite, startFrame, endFrame, position, speed);
 		}
 
@@ -530,52 +530,52 @@ namespace AnimationEngine
 		internal AnimatedEffect CreateFullAnimation(string spriteName, string animationName, bool mirrored, int startFrame, Vector2 position, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.A(animationName);
-			int length = Convert.ToInt32(60f * sprite.M() * sprite.l());
+			sprite.Play(animationName);
+			int length = Convert.ToInt32(60f * sprite.ClipLength() * sprite.PlayCount());
 			return CreateAnimation(sprite, startFrame, startFrame + length, position, speed);
 		}
 
 		internal AnimatedEffect CreateAnimation(string spriteName, int frame, bool mirrored, int startFrame, int endFrame, Vector2 position, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.D(frame);
+			sprite.ShowFrame(frame);
 			return CreateAnimation(sprite, startFrame, endFrame, position, speed);
 		}
 
 		internal AnimatedEffect CreateFullAnimation(string spriteName, int frame, bool mirrored, int startFrame, Vector2 position, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.D(frame);
-			int length = Convert.ToInt32(60f * sprite.M() * sprite.l());
+			sprite.ShowFrame(frame);
+			int length = Convert.ToInt32(60f * sprite.ClipLength() * sprite.PlayCount());
 			return CreateAnimation(sprite, startFrame, startFrame + length, position, speed);
 		}
 
 		private AnimatedEffect CreateAnimation(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float speed = 1f)
 		{
-			AnimatedEffect animation = xd.A();
-			animation.A(sprite, startFrame, endFrame, position, origin, flip, speed);
+			AnimatedEffect animation = animatedEffectPool.Take();
+			animation.Init(sprite, startFrame, endFrame, position, origin, flip, speed);
 			return animation;
 		}
 
 		internal AnimatedEffect CreateAnimation(string spriteName, string animationName, bool mirrored, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.A(animationName);
+			sprite.Play(animationName);
 			return CreateAnimation(sprite, startFrame, endFrame, position, origin, flip, speed);
 		}
 
 		internal AnimatedEffect CreateFullAnimation(string spriteName, string animationName, bool mirrored, int startFrame, Vector2 position, Vector2 origin, bool flip, float speed = 1f)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable(spriteName, mirrored);
-			sprite.A(animationName);
-			int length = Convert.ToInt32(60f * sprite.M() * sprite.l());
+			sprite.Play(animationName);
+			int length = Convert.ToInt32(60f * sprite.ClipLength() * sprite.PlayCount());
 			return CreateAnimation(sprite, startFrame, startFrame + length, position, origin, flip, speed);
 		}
 
 		internal ReadyGoSprite CreateReadyGo(PortraitController sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, bool flag = false, float speed = 1f)
 		{
-			ReadyGoSprite readyGo = wz.A();
-			readyGo.A(sprite, startFrame, endFrame, position, origin, flip, flag, speed);
+			ReadyGoSprite readyGo = readyGoPool.Take();
+			readyGo.Init(sprite, startFrame, endFrame, position, origin, flip, flag, speed);
 			return readyGo;
 		}
 
@@ -592,36 +592,36 @@ namespace AnimationEngine
 
 		internal EffectGroup CreateGroup(int startFrame, Vector2 origin)
 		{
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			return group;
 		}
 
 		internal Indicator CreateIndicator(int startFrame, int endFrame)
 		{
-			Indicator indicator = xi.A();
-			indicator.A(startFrame, endFrame);
+			Indicator indicator = indicatorPool.Take();
+			indicator.Init(startFrame, endFrame);
 			return indicator;
 		}
 
 		internal GridEffect CreateGridEffect(GridBase grid, int startFrame, int endFrame)
 		{
-			GridEffect effect = xg.A();
-			effect.A(grid, grid.A(), startFrame, endFrame, 31, 0, 0, 10);
+			GridEffect effect = gridEffectPool.Take();
+			effect.Init(grid, grid.GetPosition(), startFrame, endFrame, 31, 0, 0, 10);
 			return effect;
 		}
 
 		internal GridEffect CreateGridEffect(GridBase grid, Vector2 position, int startFrame, int endFrame)
 		{
-			GridEffect effect = xg.A();
-			effect.A(grid, position, startFrame, endFrame, 31, 0, 0, 10);
+			GridEffect effect = gridEffectPool.Take();
+			effect.Init(grid, position, startFrame, endFrame, 31, 0, 0, 10);
 			return effect;
 		}
 
 		internal GridEffectGroup CreateTimeline()
 		{
-			GridEffectGroup timeline = xh.A();
-			timeline.m();
+			GridEffectGroup timeline = gridGroupPool.Take();
+			timeline.ClearItems();
 			return timeline;
 		}
 
@@ -633,9 +633,9 @@ namespace AnimationEngine
 		{
 			Vector2 change = to - from;
 			TweenEffect xMove = CreateTween(TweenProperty.e, from.x, change.x, startFrame, endFrame, xTween, sound);
-			effect.A(xMove);
+			effect.AddTween(xMove);
 			TweenEffect yMove = CreateTween(TweenProperty.F, from.y, change.y, startFrame, endFrame, yTween, sound);
-			effect.A(yMove);
+			effect.AddTween(yMove);
 		}
 
 		/// <summary>
@@ -644,8 +644,8 @@ namespace AnimationEngine
 		/// </summary>
 		internal void AddMove(Effect effect, Vector2 from, Vector2 to, Vector2 origin, bool mirrored, double startFrame, double endFrame, TweenType xTween = TweenType.Linear, TweenType yTween = TweenType.Linear, Sounds sound = Sounds.None)
 		{
-			Vector2 start = PortraitController.a(from, origin, mirrored);
-			Vector2 end = PortraitController.a(to, origin, mirrored);
+			Vector2 start = PortraitController.MirroredOffset(from, origin, mirrored);
+			Vector2 end = PortraitController.MirroredOffset(to, origin, mirrored);
 			AddMove(effect, start, end, startFrame, endFrame, xTween, yTween, sound);
 		}
 
@@ -673,12 +673,12 @@ namespace AnimationEngine
 			if (change.x != 0)
 			{
 				TweenEffect xScale = CreateTween(TweenProperty.g, from.x, change.x, startFrame, endFrame, xTween, sound);
-				effect.A(xScale);
+				effect.AddTween(xScale);
 			}
 			if (change.y != 0)
 			{
 				TweenEffect yScale = CreateTween(TweenProperty.H, from.y, change.y, startFrame, endFrame, yTween, sound);
-				effect.A(yScale);
+				effect.AddTween(yScale);
 			}
 		}
 
@@ -693,11 +693,11 @@ namespace AnimationEngine
 		internal void SetScale(Effect effect, Vector2 scale, double frame, Sounds sound = Sounds.None)
 		{
 			TweenEffect xScale = CreateTween(TweenProperty.g, scale.x, 0, frame, frame + 1, TweenType.Linear, sound);
-			effect.A(xScale);
+			effect.AddTween(xScale);
 
 
 			TweenEffect yScale = CreateTween(TweenProperty.H, scale.y, 0, frame, frame + 1, TweenType.Linear, sound);
-			effect.A(yScale);
+			effect.AddTween(yScale);
 		}
 
 		internal void AddScale(Effect effect, float from, float to, double startFrame, double endFrame, TweenType xTween = TweenType.Linear, TweenType yTween = TweenType.Linear, Sounds sound = Sounds.None)
@@ -709,23 +709,23 @@ namespace AnimationEngine
 		{
 			double change = to - from;
 			TweenEffect fade = CreateTween(TweenProperty.f, from, change, startFrame, endFrame, tweenType, sound);
-			effect.A(fade);
+			effect.AddTween(fade);
 		}
 
 		internal void AddValueTween(Effect effect, double from, double to, double startFrame, double endFrame, TweenType tweenType = TweenType.Linear, Sounds sound = Sounds.None)
 		{
 			double change = to - from;
 			TweenEffect tween = CreateTween(TweenProperty.A, from, change, startFrame, endFrame, tweenType, sound);
-			effect.A(tween);
+			effect.AddTween(tween);
 		}
 
 		internal void SetPosition(Effect effect, Vector2 position, Vector2 origin, bool mirrored, double frame, Sounds sound = Sounds.None)
 		{
-			Vector2 target = PortraitController.a(position, origin, mirrored);
+			Vector2 target = PortraitController.MirroredOffset(position, origin, mirrored);
 			// For property E the tween carries target.x in start and target.y in change. It is a
 			// one-frame placement, not a delta.
 			TweenEffect place = CreateTween(TweenProperty.E, target.x, target.y, frame, frame + 1, TweenType.Linear, sound);
-			effect.A(place);
+			effect.AddTween(place);
 		}
 
 		/// <summary>
@@ -741,7 +741,7 @@ namespace AnimationEngine
 			}
 			double change = to - from;
 			TweenEffect rotation = CreateTween(TweenProperty.i, from, change, startFrame, endFrame, tweenType, sound);
-			effect.A(rotation);
+			effect.AddTween(rotation);
 		}
 
 		internal void SetRotation(Effect effect, double angle, double frame, bool mirrored, Sounds sound = Sounds.None)
@@ -751,28 +751,28 @@ namespace AnimationEngine
 				angle = -angle;
 			}
 			TweenEffect rotation = CreateTween(TweenProperty.i, angle, 0, frame, frame + 1, TweenType.Linear, sound);
-			effect.A(rotation);
+			effect.AddTween(rotation);
 		}
 		
 		internal void PlayAnimation(Effect effect, string animationName, double startFrame, double endFrame)
 		{
-			// This tween carries no value, only the animation hash in ajs over the frame span.
+			// This tween carries no value, only the animation hash in animationHash over the frame span.
 			TweenEffect tween = Instance().CreateTween(TweenProperty.N, 0, 0, startFrame, endFrame, TweenType.Linear, Sounds.None);
-			tween.ajs = Animator.StringToHash(animationName);
-			effect.A(tween);
+			tween.animationHash = Animator.StringToHash(animationName);
+			effect.AddTween(tween);
 		}
 
 		internal void PlayAnimation(Effect effect, int animationHash, double startFrame, double endFrame)
 		{
 			TweenEffect tween = Instance().CreateTween(TweenProperty.N, 0, 0, startFrame, endFrame, TweenType.Linear, Sounds.None);
-			tween.ajs = animationHash;
-			effect.A(tween);
+			tween.animationHash = animationHash;
+			effect.AddTween(tween);
 		}
 
 		internal void PlaySound(Effect effect, double frame, Sounds sound)
 		{
 			TweenEffect tween = Instance().CreateTween(TweenProperty.L, 0, 0, frame, frame + 1, TweenType.Linear, sound);
-			effect.A(tween);
+			effect.AddTween(tween);
 		}
 
 		/// <summary>
@@ -781,30 +781,30 @@ namespace AnimationEngine
 		/// </summary>
 		private void ShowUnitMarker(GridBase grid, int startFrame, int endFrame, int indicatorStart, int indicatorEnd, int player)
 		{
-			Indicator indicator = xi.A();
-			indicator.A(indicatorStart, indicatorEnd);
-			if (xk[player] == null)
+			Indicator indicator = indicatorPool.Take();
+			indicator.Init(indicatorStart, indicatorEnd);
+			if (unitMarkers[player] == null)
 			{
-				xk[player] = CreateGridEffect(grid, startFrame, endFrame);
-				xk[player].a(true);
-				AddFade(xk[player], 0.5, 1, 0, ((Effect)xk[player]).FrameCount(), TweenType.Linear, Sounds.None);
-				PlayAnimation(xk[player], UnitData.ama[player], 0, 1);
+				unitMarkers[player] = CreateGridEffect(grid, startFrame, endFrame);
+				unitMarkers[player].SetPersistent(true);
+				AddFade(unitMarkers[player], 0.5, 1, 0, ((Effect)unitMarkers[player]).FrameCount(), TweenType.Linear, Sounds.None);
+				PlayAnimation(unitMarkers[player], UnitData.ama[player], 0, 1);
 			}
-			xk[player].A(indicator);
+			unitMarkers[player].AddIndicator(indicator);
 		}
 
 		private void ShowSharedMarker(GridBase grid, int startFrame, int endFrame, int indicatorStart, int indicatorEnd)
 		{
-			Indicator indicator = xi.A();
-			indicator.A(indicatorStart, indicatorEnd);
-			if (xl == null)
+			Indicator indicator = indicatorPool.Take();
+			indicator.Init(indicatorStart, indicatorEnd);
+			if (sharedMarker == null)
 			{
-				xl = CreateGridEffect(grid, startFrame, endFrame);
-				xl.a(true);
-				AddFade(xl, 0.5, 1, 0, ((Effect)xl).FrameCount(), TweenType.Linear, Sounds.None);
-				PlayAnimation(xl, GridBase.e, 0, 1);
+				sharedMarker = CreateGridEffect(grid, startFrame, endFrame);
+				sharedMarker.SetPersistent(true);
+				AddFade(sharedMarker, 0.5, 1, 0, ((Effect)sharedMarker).FrameCount(), TweenType.Linear, Sounds.None);
+				PlayAnimation(sharedMarker, GridBase.sharedMarkerAnimation, 0, 1);
 			}
-			xl.A(indicator);
+			sharedMarker.AddIndicator(indicator);
 		}
 
 		/// <summary>
@@ -817,12 +817,12 @@ namespace AnimationEngine
 			float duration = 10f;
 			duration *= speed / 10f;
 			int endFrame = (int) duration + startFrame;
-			GridEffect projectile = xg.A();
-			projectile.A(grid, from, startFrame, endFrame, style, row, column, layer);
+			GridEffect projectile = gridEffectPool.Take();
+			projectile.Init(grid, from, startFrame, endFrame, style, row, column, layer);
 			TweenEffect xMove = CreateTween(TweenProperty.e, from.x, change.x, 0, endFrame - startFrame, TweenType.Linear);
 			TweenEffect yMove = CreateTween(TweenProperty.F, from.y, change.y, 0, endFrame - startFrame, TweenType.Exponential);
-			((Effect)projectile).A(xMove);
-			((Effect)projectile).A(yMove);
+			((Effect)projectile).AddTween(xMove);
+			((Effect)projectile).AddTween(yMove);
 			return projectile;
 		}
 
@@ -832,17 +832,17 @@ namespace AnimationEngine
 			mask.SetScale(scale);
 			// The mask slides 200 units to the left over its lifetime.
 			TweenEffect move = CreateTween(TweenProperty.e, mask.PositionPx().x, -200, startFrame, endFrame, TweenType.Linear);
-			mask.A(move);
+			mask.AddTween(move);
 			return mask;
 		}
 
 		internal LoopingEffect CreateSliceLoop(int startFrame, Vector2 position, bool mirrored = false)
 		{
 			AnimatedSprite sprite = CreatePooledMovable("tsubMain", mirrored);
-			sprite.A("slice");
+			sprite.Play("slice");
 			LoopingEffect loop = CreateLoop(sprite, startFrame, startFrame + 200, position);
 			TweenEffect tween = CreateTween(TweenProperty.J, 0, 0 + 100, startFrame, startFrame + 200, TweenType.Linear);
-			loop.A(tween);
+			loop.AddTween(tween);
 			return loop;
 		}
 
@@ -911,22 +911,22 @@ namespace AnimationEngine
 		/// </summary>
 		internal ReadyGoSprite CreateCutin(string spriteName, int startFrame, Vector2 origin, Vector2 from, bool mirrored = false)
 		{
-			PortraitController sprite = wx.A();
-			sprite.A(Root, loadingManager.GetSprite(spriteName));
+			PortraitController sprite = spritePool.Take();
+			sprite.Init(Root, loadingManager.GetSprite(spriteName));
 			// The sprite's facing is the opposite of mirrored.
 			sprite.FlipX(!mirrored);
-			ReadyGoSprite cutin = wz.A();
-			Vector2 start = PortraitController.A(from, mirrored) + origin;
+			ReadyGoSprite cutin = readyGoPool.Take();
+			Vector2 start = PortraitController.Mirror(from, mirrored) + origin;
 			Vector2 center = new Vector2(0 + 960, 600);
-			Vector2 hold = PortraitController.A(new Vector2(0 + 1100, 600), mirrored) + origin;
-			Vector2 exit = PortraitController.A(new Vector2(2920, 600), mirrored) + origin;
-			cutin.A(sprite, startFrame, 90 + startFrame, start, false);
+			Vector2 hold = PortraitController.Mirror(new Vector2(0 + 1100, 600), mirrored) + origin;
+			Vector2 exit = PortraitController.Mirror(new Vector2(2920, 600), mirrored) + origin;
+			cutin.Init(sprite, startFrame, 90 + startFrame, start, false);
 			TweenEffect move = CreateTween(TweenProperty.e, cutin.PositionPx().x, center.x - cutin.PositionPx().x, startFrame, 19 + startFrame, TweenType.Linear);
-			cutin.A(move);
-			move = CreateTween(TweenProperty.e, center.x, hold.x - center.x, move.i(), 30 + move.i(), TweenType.Linear);
-			cutin.A(move);
-			move = CreateTween(TweenProperty.e, hold.x, exit.x - hold.x, move.i(), 19 + move.i(), TweenType.Linear);
-			cutin.A(move);
+			cutin.AddTween(move);
+			move = CreateTween(TweenProperty.e, center.x, hold.x - center.x, move.GetEndFrame(), 30 + move.GetEndFrame(), TweenType.Linear);
+			cutin.AddTween(move);
+			move = CreateTween(TweenProperty.e, hold.x, exit.x - hold.x, move.GetEndFrame(), 19 + move.GetEndFrame(), TweenType.Linear);
+			cutin.AddTween(move);
 			return cutin;
 		}
 
@@ -949,8 +949,8 @@ namespace AnimationEngine
 		/// </summary>
 		internal ReadyGoSprite CreateSlide(string spriteName, int startFrame, Vector2 origin, Vector2 position, Vector2 fromOffset, Vector2 toOffset, bool mirrored = false)
 		{
-			Vector2 from = PortraitController.a(position+fromOffset, origin, mirrored);
-			Vector2 to = PortraitController.a(position+toOffset, origin, mirrored);
+			Vector2 from = PortraitController.MirroredOffset(position+fromOffset, origin, mirrored);
+			Vector2 to = PortraitController.MirroredOffset(position+toOffset, origin, mirrored);
 			int length = 0 + 40;
 			ReadyGoSprite slide = Instance().CreateReadyGo(spriteName, !mirrored, startFrame, startFrame + length, from,false);
 			AddMove(slide, from, to, 0, length);
@@ -969,27 +969,27 @@ namespace AnimationEngine
 			float left = -1200;
 			float right = 1396;
 			float alpha = 0.8f;
-			Vector2 topStart = PortraitController.A(new Vector2(left, 92), mirrored) + origin;
-			Vector2 topEnd = PortraitController.A(new Vector2(right, topStart.y), mirrored) + origin;
-			Vector2 bottomStart = PortraitController.A(new Vector2(left, 1052), mirrored) + origin;
-			Vector2 bottomEnd = PortraitController.A(new Vector2(right, bottomStart.y), mirrored) + origin;
+			Vector2 topStart = PortraitController.Mirror(new Vector2(left, 92), mirrored) + origin;
+			Vector2 topEnd = PortraitController.Mirror(new Vector2(right, topStart.y), mirrored) + origin;
+			Vector2 bottomStart = PortraitController.Mirror(new Vector2(left, 1052), mirrored) + origin;
+			Vector2 bottomEnd = PortraitController.Mirror(new Vector2(right, bottomStart.y), mirrored) + origin;
 			ReadyGoSprite top = CreateReadyGo("overlay",!mirrored,startFrame,endFrame,topStart,false);
 			top.SetAlpha(alpha);
 			top.SetScale(new Vector2(scale,scale));
 			TweenEffect topMove = CreateTween(TweenProperty.e, top.PositionPx().x, topEnd.x - top.PositionPx().x, 0, 0 + 12, TweenType.Linear);
-			top.A(topMove);
+			top.AddTween(topMove);
 			AddFade(top, (double) alpha, 0, top.FrameCount() -30, top.FrameCount());
 			ReadyGoSprite bottom = CreateReadyGo("overlay", !mirrored, startFrame, endFrame, bottomStart,false);
 			bottom.SetScale(new Vector2(scale, scale));
 			bottom.SetAlpha(alpha);
 			TweenEffect bottomMove = CreateTween(TweenProperty.e, bottom.PositionPx().x, bottomEnd.x - bottom.PositionPx().x, 0 + 8, 0 + 19, TweenType.Linear);
-			bottom.A(bottomMove);
+			bottom.AddTween(bottomMove);
 			AddFade(bottom, (double)alpha, 0, bottom.FrameCount() - 30, bottom.FrameCount());
 
 			EffectGroup group = CreateGroup(startFrame, origin);
 			group.GetChildren().Add(top);
 			group.GetChildren().Add(bottom);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -1033,7 +1033,7 @@ namespace AnimationEngine
 			for (int i = 0; i < 0 + 16; i++)
 			{
 				ReadyGoSprite segment = CreateReadyGo("timerC",false,startFrame+i,endFrame,position);
-				segment.B(new Vector2(0,90));
+				segment.SetPivot(new Vector2(0,90));
 				segment.SetRotation(22f*i*direction);
 				group.GetChildren().Add(segment);
 			}
@@ -1055,7 +1055,7 @@ namespace AnimationEngine
 			{
 				ReadyGoSprite segment = CreateReadyGo("timerC",false,startFrame+i,endFrame,position);
 				segment.GetRenderer().SetSprite(1);
-				segment.B(new Vector2(0,90));
+				segment.SetPivot(new Vector2(0,90));
 				// The 11° offset puts these segments halfway between the steps of CreateTimer, and
 				// frame 1 is used in place of frame 0.
 				segment.SetRotation(22f*i*direction+11f);
@@ -1069,7 +1069,7 @@ namespace AnimationEngine
 		{
 			ReadyGoSprite mag = CreateReadyGo("woodMag",mirrored,startFrame,endFrame,position,false);
 			TweenEffect shake = CreateTween(TweenProperty.d,0.5,0.07,0,50,TweenType.Linear);
-			mag.A(shake);
+			mag.AddTween(shake);
 			return mag;
 		}
 
@@ -1081,18 +1081,18 @@ namespace AnimationEngine
 		{
 			int dropEnd = 0 + 32 + startFrame;
 			Vector2 start = position ;
-			Vector2 exit = PortraitController.A(new Vector2(0 + 1500, 0 + 0), mirrored);
+			Vector2 exit = PortraitController.Mirror(new Vector2(0 + 1500, 0 + 0), mirrored);
 			ReadyGoSprite log = CreateReadyGo("log_A",mirrored,startFrame,dropEnd+0+225,start);
 			log.GetRenderer().SetSprite(0);
 			TweenEffect grow = CreateTween(TweenProperty.H,0,0.65f,0,dropEnd - startFrame,TweenType.Linear);
 			// The x target is passed as the change, so the log moves by exit.x and not to exit.x.
 			TweenEffect slide = CreateTween(TweenProperty.e, start.x, exit.x, dropEnd - startFrame + 124, dropEnd - startFrame + 155, TweenType.Linear);
 			TweenEffect shake = CreateTween(TweenProperty.a,0.8,0.1,0,dropEnd - startFrame,TweenType.Linear);
-			log.A(shake);
+			log.AddTween(shake);
 			log.SetScale(new Vector2(0.6666666f, 0));
-			log.A(grow);
-			log.A(slide);
-			log.B(new Vector2(0,0+64));
+			log.AddTween(grow);
+			log.AddTween(slide);
+			log.SetPivot(new Vector2(0,0+64));
 			return log;
 		}
 
@@ -1103,19 +1103,19 @@ namespace AnimationEngine
 			bool flip = !(!mirrored ^ facingRight);
 
 
-			Vector2 smokePosition = PortraitController.a(position, origin, mirrored);
+			Vector2 smokePosition = PortraitController.MirroredOffset(position, origin, mirrored);
 			AnimatedEffect smokeBack = CreateAnimation("smokeBack","all",mirrored,0,0+36,smokePosition);
 			AnimatedEffect smokeFront = CreateAnimation("smokeFront","all",mirrored,0,0+36,smokePosition);
 
-			smokePosition = PortraitController.A(new Vector2(0+35,0+85),!flip)+smokePosition;
+			smokePosition = PortraitController.Mirror(new Vector2(0+35,0+85),!flip)+smokePosition;
 			AnimatedEffect stand = CreateAnimation("tsubMain","stand",flip,10,0+70,smokePosition);
 
-			EffectGroup group = xe.A();
-			group.A(startFrame,origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame,origin);
 			group.GetChildren().Add(smokeBack);
 			group.GetChildren().Add(stand);
 			group.GetChildren().Add(smokeFront);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -1135,10 +1135,10 @@ namespace AnimationEngine
 		{
 			bool flip = !(!mirrored^facingRight);
 
-			Vector2 start = PortraitController.A(from - origin, mirrored);
-			Vector2 peak = PortraitController.a(from + new Vector2(109,23), origin, mirrored);
-			Vector2 approach = PortraitController.A(to - new Vector2(26,16) - origin, mirrored);
-			Vector2 land = PortraitController.A(to - origin, mirrored);
+			Vector2 start = PortraitController.Mirror(from - origin, mirrored);
+			Vector2 peak = PortraitController.MirroredOffset(from + new Vector2(109,23), origin, mirrored);
+			Vector2 approach = PortraitController.Mirror(to - new Vector2(26,16) - origin, mirrored);
+			Vector2 land = PortraitController.Mirror(to - origin, mirrored);
 			int landingLength = 0 + 10;
 
 			AnimatedEffect jump = CreateAnimation("tsubMain","jump",flip,10,30, start);
@@ -1148,8 +1148,8 @@ namespace AnimationEngine
 			// The landing begins on the frame the jump ends.
 			AnimatedEffect landing = CreateAnimation("tsubMain","jumpLanding",flip,jump.EndFrame(),jump.EndFrame()+landingLength,land);
 
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			if (withSmoke)
 			{
 				Vector2 smokePosition = new Vector2(start.x-32,start.y-82);
@@ -1173,14 +1173,14 @@ namespace AnimationEngine
 				group.GetChildren().Add(jump);
 			}
 			group.GetChildren().Add(landing);
-			group.M();
+			group.FitToChildren();
 			return group;		
 		}
 
 		internal Effect CreateTsubStand(int startFrame, Vector2 origin, Vector2 position, bool mirrored = false, bool facingRight = true, bool shake = false, int length = 0 + 70)
 		{
 			bool flip = !(!mirrored ^ facingRight);
-			Vector2 standPosition = PortraitController.A(position - origin, mirrored);
+			Vector2 standPosition = PortraitController.Mirror(position - origin, mirrored);
 
 			AnimatedEffect stand = CreateAnimation("tsubMain", "stand", flip, 0, length, standPosition);
 			((Effect)stand).SetScale(Vector2.one);
@@ -1188,12 +1188,12 @@ namespace AnimationEngine
 			if (shake)
 			{
 				TweenEffect tween = CreateTween(TweenProperty.d, 0.5, 0.07f, length - 10, length, TweenType.Linear);
-				stand.A(tween);
+				stand.AddTween(tween);
 			}
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			group.GetChildren().Add(stand);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -1214,10 +1214,10 @@ namespace AnimationEngine
 			AddMove(slice,second,third, origin,mirrored, 0 + 0 + 34,0 + 0 + 0 + 42);
 			AddMove(slice,third,end,origin,mirrored,0 + 0 + 0+42,0+0+0+0+0+66);
 			TweenEffect shake = CreateTween(TweenProperty.a,5,0.1,12 + 2,22,TweenType.Linear);
-			slice.A(shake);
+			slice.AddTween(shake);
 			
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			if (withSlash)
 			{
 				Vector2 slashPosition = new Vector2(723,965);
@@ -1234,36 +1234,36 @@ namespace AnimationEngine
 				group.GetChildren().Add(slashTrail);
 			}
 			group.GetChildren().Add(slice);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
 		internal Effect CreateTsubHit(int startFrame, Vector2 origin, Vector2 position, bool mirrored = false, bool facingRight = true,bool withSmoke = false)
 		{
 			bool flip = !mirrored ^ facingRight;
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			AnimatedEffect hit = CreateAnimation("tsubMain", "hit", flip, 0, 40, body);
 			((Effect)hit).SetScale(Vector2.one);
 
 
 			TweenEffect shake = CreateTween(TweenProperty.a,50,0.1,0+0+0+15,20,TweenType.Linear);
-			hit.A(shake);
+			hit.AddTween(shake);
 
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			group.GetChildren().Add(hit);
 			
 			if (withSmoke)
 			{
-				Vector2 smokePosition = PortraitController.A(new Vector2(250, 150),mirrored);
+				Vector2 smokePosition = PortraitController.Mirror(new Vector2(250, 150),mirrored);
 				smokePosition += body;
 				int smokeStart = 14;
 				AnimatedEffect smoke = CreateAnimation("smokeHit","all",mirrored,smokeStart,smokeStart+20,smokePosition);
 				TweenEffect sound = Instance().CreateTween(TweenProperty.L,100,0.1,0,0+4,TweenType.Linear,Sounds.Smack);
-				smoke.A(sound);
+				smoke.AddTween(sound);
 				group.GetChildren().Add(smoke);
 			}
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -1272,28 +1272,28 @@ namespace AnimationEngine
 			bool flip = !(!mirrored ^ facingRight);
 
 
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 
-			Vector2 smokePosition = PortraitController.a(position + new Vector2(20, -122), origin,mirrored);
+			Vector2 smokePosition = PortraitController.MirroredOffset(position + new Vector2(20, -122), origin,mirrored);
 			AnimatedEffect smokeBack = CreateAnimation("smokeBack", "all", mirrored, 4, 40, smokePosition);
 			AnimatedEffect smokeFront = CreateAnimation("smokeFront", "all", mirrored, 4, 40, smokePosition);
 			AnimatedEffect exit = CreateAnimation("tsubMain", "exit", flip, 0, 15, body);
 			
 			Instance().PlaySound(smokeFront,0,Sounds.Smack2);
 
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			group.GetChildren().Add(smokeBack);
 			group.GetChildren().Add(exit);
 			group.GetChildren().Add(smokeFront);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
 		internal Effect CreateSmokeGrow(int startFrame,Vector2 origin,Vector2 position,bool mirrored, Vector2 scale)
 		{
 			AnimatedSprite sprite = CreatePooledMovable("smokeC", mirrored);
-			sprite.A("grow");
+			sprite.Play("grow");
 			int length = 26;
 
 			AnimatedEffect smoke = CreateAnimation(sprite, startFrame, startFrame + length, position);
@@ -1312,7 +1312,7 @@ namespace AnimationEngine
 				AddMove(cube, position + woodCubeOffsets[i][0], position + woodCubeOffsets[i][2], origin, mirrored, 0, 30, TweenType.Linear, TweenType.CubicOut);
 				AddRotation(cube, woodCubeRotations[i][0], woodCubeRotations[i][1], 0, cube.FrameCount(), mirrored);
 				TweenEffect tap = Instance().CreateTween(TweenProperty.L, 100, 0.1, 0, 0 + 4, TweenType.Linear, Sounds.Tap);
-				cube.A(tap);
+				cube.AddTween(tap);
 				AddFade(cube, 1, 0, cube.FrameCount() - 5, cube.FrameCount());
 				group.GetChildren().Add(cube);
 			}
@@ -1321,23 +1321,23 @@ namespace AnimationEngine
 
 		internal Effect CreatePengRyuken(int startFrame, Vector2 origin, Vector2 from, Vector2 to, bool mirrored,bool shake = false)
 		{
-			Vector2 start = PortraitController.A(from - origin, mirrored);
+			Vector2 start = PortraitController.Mirror(from - origin, mirrored);
 
-			Vector2 change = PortraitController.A(to - from, mirrored);
+			Vector2 change = PortraitController.Mirror(to - from, mirrored);
 
 
 			AnimatedEffect ryuken = CreateAnimation("pengMain","ryuken", mirrored, 0, 84, start);
 			TweenEffect xMove = CreateTween(TweenProperty.e, start.x, change.x, 0, 28,TweenType.QuadraticOutIn);
 			TweenEffect yMove = CreateTween(TweenProperty.F, start.y, change.y, 0, 28, TweenType.QuadraticOutIn);
-			ryuken.A(xMove);
-			ryuken.A(yMove);
+			ryuken.AddTween(xMove);
+			ryuken.AddTween(yMove);
 
 			if (shake)
 			{
 				TweenEffect firstShake = CreateTween(TweenProperty.d, 0.5,0.07f,0,7,TweenType.Linear);
 				TweenEffect secondShake = CreateTween(TweenProperty.d, 0.5, 0.07f, 0+8, 0+21, TweenType.Linear);
-				ryuken.A(firstShake);
-				ryuken.A(secondShake);
+				ryuken.AddTween(firstShake);
+				ryuken.AddTween(secondShake);
 
 
 			}
@@ -1348,61 +1348,61 @@ namespace AnimationEngine
 
 			TweenEffect shrinkX = CreateTween(TweenProperty.g, startScale, endScale - startScale, 0 + 0 + 64, 0 + 84, TweenType.Linear);
 			TweenEffect shrinkY = CreateTween(TweenProperty.H, startScale, endScale - startScale, 0 + 64, 0 + 84, TweenType.Linear);
-			ryuken.A(shrinkX);
-			ryuken.A(shrinkY);
+			ryuken.AddTween(shrinkX);
+			ryuken.AddTween(shrinkY);
 
 
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			group.GetChildren().Add(ryuken);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
 		internal Effect CreatePengGeyser(int startFrame, Vector2 origin, Vector2 from, Vector2 to, bool mirrored, bool shake = false)
 		{
-			Vector2 start = PortraitController.A(from - origin, mirrored);
+			Vector2 start = PortraitController.Mirror(from - origin, mirrored);
 
-			Vector2 change = PortraitController.A(to - from, mirrored);
+			Vector2 change = PortraitController.Mirror(to - from, mirrored);
 
 
 			AnimatedEffect geyser = CreateAnimation("pengMain", "powerGeyser", mirrored, 0, 56, start);
 			TweenEffect xMove = CreateTween(TweenProperty.e, start.x, change.x, 0, 12, TweenType.Linear);
 			TweenEffect yMove = CreateTween(TweenProperty.F, start.y, change.y, 0, 12, TweenType.Linear);
-			geyser.A(xMove);
-			geyser.A(yMove);
+			geyser.AddTween(xMove);
+			geyser.AddTween(yMove);
 
 			if (shake)
 			{
 				TweenEffect firstShake = CreateTween(TweenProperty.d, 0.5, 0.07f, 0, 10, TweenType.Linear);
 				TweenEffect secondShake = CreateTween(TweenProperty.d, 0.5, 0.07f, 0 + 11, 0 + 30, TweenType.Linear);
-				geyser.A(firstShake);
-				geyser.A(secondShake);
+				geyser.AddTween(firstShake);
+				geyser.AddTween(secondShake);
 
 
 			}
 
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			group.GetChildren().Add(geyser);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
 		internal Effect CreatePengGeyserEnd(int startFrame, Vector2 origin, Vector2 position, bool mirrored,bool shake = false)
 		{
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 
 			AnimatedEffect geyserEnd = CreateAnimation("pengMain", "powerGeyserEnd", mirrored, 0, 80, body);
 			if (shake)
 			{
 				TweenEffect tween = CreateTween(TweenProperty.a, 60, 0.1, 0, 60, TweenType.Linear);
-				geyserEnd.A(tween);
+				geyserEnd.AddTween(tween);
 			}
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			group.GetChildren().Add(geyserEnd);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -1411,7 +1411,7 @@ namespace AnimationEngine
 			bool flip = !(!mirrored ^ facingRight);
 
 			AnimatedSprite sprite = CreatePooledMovable("pengMain", flip);
-			sprite.A("stance");
+			sprite.Play("stance");
 			return CreatePengDash(sprite, startFrame, origin, position, mirrored,facingRight);
 		}
 
@@ -1420,7 +1420,7 @@ namespace AnimationEngine
 			bool flip = !(!mirrored ^ facingRight);
 
 			AnimatedSprite sprite = CreatePooledMovable("pengMain", flip);
-			sprite.A("slide");
+			sprite.Play("slide");
 			return CreatePengDash(sprite, startFrame, origin, position, mirrored,facingRight);
 		}
 
@@ -1432,17 +1432,17 @@ namespace AnimationEngine
 
 			// The end position is mirrored with !flip, while the start position uses mirrored. The
 			// start is always 500 units to the left before the mirroring is applied.
-			Vector2 end = PortraitController.A(position - origin, !flip);
-			Vector2 start = PortraitController.A(new Vector2(-distance, end.y) - origin, mirrored);
+			Vector2 end = PortraitController.Mirror(position - origin, !flip);
+			Vector2 start = PortraitController.Mirror(new Vector2(-distance, end.y) - origin, mirrored);
 			AnimatedEffect dash = CreateAnimation(sprite, 0, 30, start);
 			PlaySound(dash,0,Sounds.Bwoom);
 			TweenEffect move = CreateTween(TweenProperty.e, start.x, end.x - start.x, 0, 30, TweenType.QuadraticOutIn);
-			dash.A(move);
+			dash.AddTween(move);
 
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			group.GetChildren().Add(dash);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -1452,59 +1452,59 @@ namespace AnimationEngine
 
 			AnimatedSprite sprite = CreatePooledMovable("pengMain", flip);
 			// The body jumps by fixed x offsets at frames 0, 6 and 12.
-			sprite.A("attack");
-			Vector2 first = PortraitController.A(new Vector2(244, 0), !facingRight);
-			Vector2 second = PortraitController.A(new Vector2(284, 0), !facingRight);
-			Vector2 third = PortraitController.A(new Vector2(384, 0), !facingRight);
+			sprite.Play("attack");
+			Vector2 first = PortraitController.Mirror(new Vector2(244, 0), !facingRight);
+			Vector2 second = PortraitController.Mirror(new Vector2(284, 0), !facingRight);
+			Vector2 third = PortraitController.Mirror(new Vector2(384, 0), !facingRight);
 			AnimatedEffect attack = CreateAnimation(sprite, 0, 96, first + position, origin, mirrored);
 			SetPosition(attack,second + position,origin,mirrored,0+6);
 			SetPosition(attack,third + position,origin,mirrored,0+12);
 
 			TweenEffect shake = CreateTween(TweenProperty.B,50,0.1,0+21,0+35,TweenType.Linear,Sounds.Smack);
-			attack.A(shake);
+			attack.AddTween(shake);
 			TweenEffect hitShake = CreateTween(TweenProperty.b,30,0.1,attack.FrameCount()-36,attack.FrameCount()-28,TweenType.Linear,Sounds.Smack);
-			attack.A(hitShake);
+			attack.AddTween(hitShake);
 			AddFade(attack, 1, 0, attack.FrameCount() - 16, attack.FrameCount());
 
 			AnimatedEffect leftSmoke = CreateAnimation("smokeD", "all", mirrored, 60, 0 + 60 + 24, position + third + new Vector2(0 + 0 - 222, 0 + 0 + 146), origin, mirrored);
 			AnimatedEffect rightSmoke = CreateAnimation("smokeD", "all", !mirrored, leftSmoke.StartFrame(), leftSmoke.EndFrame(), position + third + new Vector2(119 - 0 + 0, 146 - 0 + 0), origin, mirrored);
 			((Effect)leftSmoke).SetScale(new Vector2(0.8f, 0.8f));
 			((Effect)rightSmoke).SetScale(leftSmoke.Scale());
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			group.GetChildren().Add(attack);
 			group.GetChildren().Add(leftSmoke);
 			group.GetChildren().Add(rightSmoke);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
 		internal EffectGroup CreatePengRip(int startFrame, Vector2 origin, Vector2 position, bool mirrored = false, double scale = 1)
 		{
-			Vector2 body = PortraitController.A((position - origin), mirrored);
+			Vector2 body = PortraitController.Mirror((position - origin), mirrored);
 
 			AnimatedEffect rip = CreateAnimation("pengMain", "rip", mirrored, 0, 0 + 36, body);
 			((Effect)rip).SetScale(new Vector2((float) scale,(float) scale));
 			TweenEffect shake = CreateTween(TweenProperty.B, 8, 0.1, 0 + 14 + 12, rip.FrameCount(), TweenType.Linear);
-			rip.A(shake);
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			rip.AddTween(shake);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			group.GetChildren().Add(rip);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
 		internal EffectGroup CreatePengRipDone(int startFrame, Vector2 origin, Vector2 position, bool mirrored = false, double scale = 1)
 		{
-			Vector2 body = PortraitController.A((position - origin), mirrored);
+			Vector2 body = PortraitController.Mirror((position - origin), mirrored);
 
 			AnimatedEffect ripDone = CreateAnimation("pengMain", "ripDone", mirrored, 0, 0 + 30, body);
 			((Effect)ripDone).SetScale(new Vector2((float)scale, (float)scale));
 			TweenEffect shake = CreateTween(TweenProperty.b, 60, 0.1, 0 + 0, 0 + 12, TweenType.Linear);
-			ripDone.A(shake);
+			ripDone.AddTween(shake);
             
-	        EffectGroup group = xe.A();
-	        group.A(startFrame,origin);
+	        EffectGroup group = groupPool.Take();
+	        group.Init(startFrame,origin);
 	        group.GetChildren().Add(ripDone);
 
 	        float smokeHeight = 113;
@@ -1515,13 +1515,13 @@ namespace AnimationEngine
 	        group.GetChildren().Add(smoke);
 	        smoke = Instance().CreateAnimation("smokeD","all",true,0,12,rightSmokePosition);
 	        group.GetChildren().Add(smoke);
-	        group.M();
+	        group.FitToChildren();
 	        return group;
 		}
 
 		internal AnimatedEffect CreatePengLookBack(int startFrame, Vector2 origin, Vector2 position, bool mirrored = false, double scale = 1)
 		{
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 
 			AnimatedEffect lookBack = CreateAnimation("pengMain", "lookBack", !mirrored, startFrame, startFrame + 25, body);
 			((Effect)lookBack).SetPositionPx(lookBack.PositionPx()+origin);
@@ -1540,8 +1540,8 @@ namespace AnimationEngine
 		internal EffectGroup CreatePengJumpUp(int startFrame, double speed, Vector2 origin, Vector2 from, Vector2 to, bool mirrored = false, bool facingRight = true, double scale = 1)
 		{
 			bool flip = !(!mirrored ^ facingRight);
-			Vector2 start = PortraitController.A(from - origin, mirrored);
-			Vector2 end = PortraitController.A(to - origin, mirrored);
+			Vector2 start = PortraitController.Mirror(from - origin, mirrored);
+			Vector2 end = PortraitController.Mirror(to - origin, mirrored);
 			Vector2 change = end - start;
 			// The length is the straight-line distance divided by speed, rounded. For example, 600
 			// units at speed 60 gives 10 frames. A speed of 0 gives infinity, and Convert throws
@@ -1553,15 +1553,15 @@ namespace AnimationEngine
 			TweenEffect xMove = CreateTween(TweenProperty.e,start.x,change.x,0,length,TweenType.Linear);
 			TweenEffect yMove = CreateTween(TweenProperty.F,start.y,change.y,0,length,TweenType.QuadraticIn);
 			TweenEffect spin = Instance().CreateTween(TweenProperty.I, 0.5,6, 0, length, TweenType.Linear);
-			jump.A(xMove);
-			jump.A(yMove);
-			jump.A(spin);
+			jump.AddTween(xMove);
+			jump.AddTween(yMove);
+			jump.AddTween(spin);
 			PlaySound(jump, 0, Sounds.Bwoom);
 
-			EffectGroup group = xe.A();
-			group.A(startFrame, origin);
+			EffectGroup group = groupPool.Take();
+			group.Init(startFrame, origin);
 			group.GetChildren().Add(jump);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -1582,14 +1582,14 @@ namespace AnimationEngine
 				AnimatedEffect smoke = CreateWoodBurst(enter2.StartFrame() + 12, origin, position + new Vector2(-528, 192), mirrored, mirrored);
 				group.GetChildren().Add(smoke);
 			}
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
 		internal AnimatedEffect CreateLeonAppear(int startFrame,Vector2 origin, Vector2 position, bool mirrored = false)
 		{
 			AnimatedEffect appear = CreateAnimation("leonMain", "appear", mirrored, startFrame, startFrame + 18, position, origin, mirrored);
-			appear.A(CreateTween(TweenProperty.f, 0,1,0,appear.FrameCount(),TweenType.Elastic));
+			appear.AddTween(CreateTween(TweenProperty.f, 0,1,0,appear.FrameCount(),TweenType.Elastic));
 			PlaySound(appear,0,Sounds.Exit);
 			return appear;
 		}
@@ -1601,7 +1601,7 @@ namespace AnimationEngine
 			{
 				direction = -1;
 			}
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			body = new Vector2(body.x+direction*-34, body.y-8);
 			AnimatedEffect enter = CreateAnimation("leonMain", "enter", mirrored, startFrame, startFrame + 6, body);
 			return enter;
@@ -1614,15 +1614,15 @@ namespace AnimationEngine
 			{
 				direction = -1;
 			}
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			body.x = body.x+direction*-148;
 			body.y = body.y+12;
 			AnimatedEffect enter = CreateAnimation("leonMain", "enter2", mirrored, startFrame, startFrame + 36, body);
 			// These E tweens snap the position at fixed frames, and each offset is flipped by the
 			// direction.
-			enter.A(CreateTween(TweenProperty.E,body.x+direction*-148,body.y+12,6,7,TweenType.Linear));
-			enter.A(CreateTween(TweenProperty.E,body.x+direction*-224,body.y-2,12,13,TweenType.Linear));
-			enter.A(CreateTween(TweenProperty.a,1,0.1,0+0+12,24,TweenType.Linear));
+			enter.AddTween(CreateTween(TweenProperty.E,body.x+direction*-148,body.y+12,6,7,TweenType.Linear));
+			enter.AddTween(CreateTween(TweenProperty.E,body.x+direction*-224,body.y-2,12,13,TweenType.Linear));
+			enter.AddTween(CreateTween(TweenProperty.a,1,0.1,0+0+12,24,TweenType.Linear));
 			return enter;
 		}
 
@@ -1630,17 +1630,17 @@ namespace AnimationEngine
 		{
 			EffectGroup group = Instance().CreateGroup(startFrame, origin);
 			AnimatedEffect slice = CreateLeonSlice(0, origin, position, mirrored);
-			slice.A(CreateTween(TweenProperty.a,10,0.1,0+0+12,24,TweenType.Linear));
-			Vector2 chopPosition = PortraitController.A(new Vector2(position.x+180,position.y+62) - origin, mirrored);
+			slice.AddTween(CreateTween(TweenProperty.a,10,0.1,0+0+12,24,TweenType.Linear));
+			Vector2 chopPosition = PortraitController.Mirror(new Vector2(position.x+180,position.y+62) - origin, mirrored);
 			AnimatedEffect chop = CreateAnimation("FireChopB","chop",!mirrored,18,42,chopPosition);
 			TweenEffect orbSound = Instance().CreateTween(TweenProperty.L,100,0.1,chop.StartFrame(),chop.StartFrame()+4,TweenType.Linear,Sounds.OrbLoop);
-			slice.A(orbSound);
+			slice.AddTween(orbSound);
 			TweenEffect flameSound = Instance().CreateTween(TweenProperty.L,100,0.1,chop.StartFrame(),chop.StartFrame()+4,TweenType.Linear,Sounds.Flame);
-			slice.A(flameSound);
+			slice.AddTween(flameSound);
 			group.GetChildren().Add(chop);
 			group.GetChildren().Add(slice);
 			group.GetChildren().Add(CreateLeonStand(slice.EndFrame(), origin, position, mirrored));
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -1652,15 +1652,15 @@ namespace AnimationEngine
 			{
 				direction = -1;
 			}
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			AnimatedEffect slice = CreateAnimation("leonMain", "slice", mirrored, startFrame, startFrame + 68, body);
-			slice.A(CreateTween(TweenProperty.E,body.x,body.y,0,1,TweenType.Linear));
-			slice.A(CreateTween(TweenProperty.E,body.x+direction*-12,body.y-4,6,7,TweenType.Linear));
-			slice.A(CreateTween(TweenProperty.E,body.x+direction*308, body.y+4, 12, 13,TweenType.Linear));
-			slice.A(CreateTween(TweenProperty.E,body.x+direction*60,body.y+4,18,19,TweenType.Linear));
-			slice.A(CreateTween(TweenProperty.E,body.x+direction*44,body.y+10,24,25,TweenType.Linear));
-			slice.A(CreateTween(TweenProperty.E,body.x+direction*192,body.y+10,30,31,TweenType.Linear));
-			slice.A(CreateTween(TweenProperty.E,body.x+direction*254,body.y+10,36,37,TweenType.Linear));
+			slice.AddTween(CreateTween(TweenProperty.E,body.x,body.y,0,1,TweenType.Linear));
+			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*-12,body.y-4,6,7,TweenType.Linear));
+			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*308, body.y+4, 12, 13,TweenType.Linear));
+			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*60,body.y+4,18,19,TweenType.Linear));
+			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*44,body.y+10,24,25,TweenType.Linear));
+			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*192,body.y+10,30,31,TweenType.Linear));
+			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*254,body.y+10,36,37,TweenType.Linear));
 			return slice;
 		}
 
@@ -1673,16 +1673,16 @@ namespace AnimationEngine
 				direction = -1;
 			}
 
-			Vector2 body = PortraitController.A(position - origin, mirrored);
-			Vector2 chopPosition = PortraitController.A(new Vector2(position.x+584,position.y+193) - origin, mirrored);
-			Vector2 backChopPosition = PortraitController.A(new Vector2(position.x+184,position.y+148) - origin, mirrored);
-			Vector2 topChopPosition = PortraitController.A(new Vector2(position.x+234,position.y+276) - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
+			Vector2 chopPosition = PortraitController.Mirror(new Vector2(position.x+584,position.y+193) - origin, mirrored);
+			Vector2 backChopPosition = PortraitController.Mirror(new Vector2(position.x+184,position.y+148) - origin, mirrored);
+			Vector2 topChopPosition = PortraitController.Mirror(new Vector2(position.x+234,position.y+276) - origin, mirrored);
 
 			AnimatedEffect slice = CreateAnimation("leonMainB","slice",mirrored,0, 0+60,body);
 			((Effect)slice).SetScale(new Vector2(1.1f,1.1f));
-			slice.A(CreateTween(TweenProperty.E,body.x+direction*-18,body.y+1,0,1,TweenType.Linear));
-			slice.A(CreateTween(TweenProperty.E,body.x+direction*182,body.y+1,20, 21,TweenType.Linear));
-			slice.A(CreateTween(TweenProperty.E,body.x+direction*96,body.y+1,25,26,TweenType.Linear));
+			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*-18,body.y+1,0,1,TweenType.Linear));
+			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*182,body.y+1,20, 21,TweenType.Linear));
+			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*96,body.y+1,25,26,TweenType.Linear));
 
 			AnimatedEffect chop = Instance().CreateAnimation("FireChop","chop", mirrored, 24, 44, chopPosition);
 			((Effect)chop).SetScale(new Vector2(1.5f, 1.5f));
@@ -1707,7 +1707,7 @@ namespace AnimationEngine
 
 			group.GetChildren().Add(topChop);
 			
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -1718,11 +1718,11 @@ namespace AnimationEngine
 			{
 				direction = -1;
 			}
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			AnimatedEffect stand = CreateAnimation("leonMain", "stand", mirrored, startFrame, startFrame + 36, body);
-			stand.A(CreateTween(TweenProperty.E,body.x+direction*291,body.y+9,0,1,TweenType.Linear));
-			stand.A(CreateTween(TweenProperty.E,body.x+direction*193,body.y+6,6,7,TweenType.Linear));
-			stand.A(CreateTween(TweenProperty.E,body.x+direction*30,body.y-6,12,13,TweenType.Linear));
+			stand.AddTween(CreateTween(TweenProperty.E,body.x+direction*291,body.y+9,0,1,TweenType.Linear));
+			stand.AddTween(CreateTween(TweenProperty.E,body.x+direction*193,body.y+6,6,7,TweenType.Linear));
+			stand.AddTween(CreateTween(TweenProperty.E,body.x+direction*30,body.y-6,12,13,TweenType.Linear));
 			return stand;
 		}
 
@@ -1734,9 +1734,9 @@ namespace AnimationEngine
 				direction = -1;
 			}
 			AnimatedSprite sprite = Instance().CreatePooledMovable("leonMain", false);
-			sprite.A("idle");
+			sprite.Play("idle");
 			((PortraitController)sprite).FlipX(mirrored);
-			Vector2 offset = PortraitController.A(position - origin, mirrored);
+			Vector2 offset = PortraitController.Mirror(position - origin, mirrored);
 			offset.x = offset.x+direction*30;
 			offset.y = offset.y-6;
 			((PortraitController)sprite).SetPosition(offset);
@@ -1751,9 +1751,9 @@ namespace AnimationEngine
 				direction = -1;
 			}
 			AnimatedSprite sprite = Instance().CreatePooledMovable("leonMainC", false);
-			sprite.A("burn");
+			sprite.Play("burn");
 			((PortraitController)sprite).FlipX(mirrored);
-			Vector2 offset = PortraitController.A(position - origin, mirrored);
+			Vector2 offset = PortraitController.Mirror(position - origin, mirrored);
 			offset.x = offset.x+direction*-23;
 			offset.y = offset.y-29;
 			((PortraitController)sprite).SetPosition(offset);
@@ -1767,7 +1767,7 @@ namespace AnimationEngine
 			{
 				direction = -1;
 			}
-			Vector2 offset = PortraitController.A(position - origin, mirrored);
+			Vector2 offset = PortraitController.Mirror(position - origin, mirrored);
 			offset.x = offset.x+direction*-23;
 			offset.y = offset.y-29;
 			AnimatedEffect finish = Instance().CreateAnimation("leonMainC", "burnFinish", mirrored, 0, 60, offset);
@@ -1783,13 +1783,13 @@ namespace AnimationEngine
 			{
 				direction = -1;
 			}
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			AnimatedEffect stab = CreateAnimation("leonMainC", "stab", mirrored, startFrame, startFrame + 44, body);
-			stab.A(CreateTween(TweenProperty.E,body.x+direction*60,body.y,0,1,TweenType.Linear));
-			stab.A(CreateTween(TweenProperty.E,body.x+direction*59,body.y+48,4,5,TweenType.Linear));
-			stab.A(CreateTween(TweenProperty.E,body.x+direction*258,body.y-23,8,9,TweenType.Linear));
-			stab.A(CreateTween(TweenProperty.E,body.x+direction*214,body.y-29,12,13,TweenType.Linear));
-			stab.A(CreateTween(TweenProperty.E,body.x+direction*-23,body.y-29,32,33,TweenType.Linear));
+			stab.AddTween(CreateTween(TweenProperty.E,body.x+direction*60,body.y,0,1,TweenType.Linear));
+			stab.AddTween(CreateTween(TweenProperty.E,body.x+direction*59,body.y+48,4,5,TweenType.Linear));
+			stab.AddTween(CreateTween(TweenProperty.E,body.x+direction*258,body.y-23,8,9,TweenType.Linear));
+			stab.AddTween(CreateTween(TweenProperty.E,body.x+direction*214,body.y-29,12,13,TweenType.Linear));
+			stab.AddTween(CreateTween(TweenProperty.E,body.x+direction*-23,body.y-29,32,33,TweenType.Linear));
 			return stab;
 		}
 
@@ -1859,9 +1859,9 @@ namespace AnimationEngine
 
 		internal AnimatedEffect CreateRafaelJumpIn(int startFrame,Vector2 origin,Vector2 position,bool mirrored = false)
 		{
-			Vector2 target = PortraitController.A(position-origin,mirrored);
-			Vector2 start = PortraitController.a(new Vector2(-124,position.y+4),origin,mirrored);
-			Vector2 peak = PortraitController.A(new Vector2(151,-40),mirrored)+start;
+			Vector2 target = PortraitController.Mirror(position-origin,mirrored);
+			Vector2 start = PortraitController.MirroredOffset(new Vector2(-124,position.y+4),origin,mirrored);
+			Vector2 peak = PortraitController.Mirror(new Vector2(151,-40),mirrored)+start;
 			int length = 24;
 			AnimatedEffect jump = CreateAnimation("rafaelMain","JumpIn",mirrored,startFrame,startFrame+length,target);
 			AddMove(jump,start,peak,0,6,TweenType.Linear,TweenType.Exponential);
@@ -1872,9 +1872,9 @@ namespace AnimationEngine
 
 		internal AnimatedEffect CreateRafaelJumpOut(int startFrame,Vector2 origin,Vector2 position,bool mirrored = false)
 		{
-			Vector2 body = PortraitController.A(position-origin,mirrored);
-			Vector2 exit = PortraitController.a(new Vector2(-124,position.y+4),origin,mirrored);
-			Vector2 peak = PortraitController.A(new Vector2(151, -40), mirrored)+exit;
+			Vector2 body = PortraitController.Mirror(position-origin,mirrored);
+			Vector2 exit = PortraitController.MirroredOffset(new Vector2(-124,position.y+4),origin,mirrored);
+			Vector2 peak = PortraitController.Mirror(new Vector2(151, -40), mirrored)+exit;
 			int length = 17;
 			AnimatedEffect jump = CreateAnimation("rafaelMain", "JumpOut", !mirrored, startFrame, startFrame + length, body);
 			AddMove(jump,body,peak,6,12,TweenType.Linear,TweenType.Exponential);
@@ -1885,7 +1885,7 @@ namespace AnimationEngine
 		internal LoopingEffect CreateRafaelALoop(int startFrame,int endFrame,Vector2 origin,Vector2 position,bool mirrored = false)
 		{
 			AnimatedSprite sprite = CreateRafaelALoopSprite(mirrored);
-			Vector2 body = PortraitController.A(position-origin,mirrored);
+			Vector2 body = PortraitController.Mirror(position-origin,mirrored);
 			LoopingEffect loop = CreateLoop(sprite,startFrame,endFrame,body);
 			return loop;
 		}
@@ -1893,13 +1893,13 @@ namespace AnimationEngine
 		internal AnimatedSprite CreateRafaelALoopSprite(bool mirrored)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable("rafaelMain", mirrored);
-			sprite.A("ALoop");
+			sprite.Play("ALoop");
 			return sprite;
 		}
 
 		internal AnimatedEffect CreateRafaelABegin(int startFrame, Vector2 origin, Vector2 position, bool mirrored = false)
 		{
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			int length = 12;
 			AnimatedEffect begin = CreateAnimation("rafaelMain", "ABegin", mirrored, startFrame, startFrame + length, body);
 			return begin;
@@ -1933,7 +1933,7 @@ namespace AnimationEngine
 			AnimatedEffect greenHalf = CreateNoteA("greenHalf", 52, 93, position, new Vector2(26, -118), new Vector2(-8, -334), origin, mirrored);
 			group.GetChildren().Add(greenHalf);
 
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -2003,7 +2003,7 @@ namespace AnimationEngine
 
 		internal AnimatedEffect CreateRisingNote(string animation, int startFrame, int length, Vector2 position, int rise, Vector2 origin, bool mirrored)
 		{
-			Vector2 from = PortraitController.a(position, origin, mirrored);
+			Vector2 from = PortraitController.MirroredOffset(position, origin, mirrored);
 			Vector2 to = from+new Vector2(0,rise);
 			AnimatedEffect note = CreateAnimation("noteB",animation,false,startFrame,startFrame+length,from);
 			((Effect)note).SetScale(new Vector2(1.4f,1.4f));
@@ -2013,9 +2013,9 @@ namespace AnimationEngine
 
 		internal AnimatedEffect CreateNote(string spriteName, string animation, int startFrame, int endFrame, Vector2 position, Vector2 offset, Vector2 drift, Vector2 origin, bool mirrored)
 		{
-			Vector2 from = PortraitController.a(position, origin, mirrored);
-			Vector2 middle = PortraitController.a(position+offset,origin,mirrored);
-			Vector2 to = PortraitController.a(position + offset+drift, origin, mirrored);
+			Vector2 from = PortraitController.MirroredOffset(position, origin, mirrored);
+			Vector2 middle = PortraitController.MirroredOffset(position+offset,origin,mirrored);
+			Vector2 to = PortraitController.MirroredOffset(position + offset+drift, origin, mirrored);
 			AnimatedEffect note = CreateAnimation(spriteName,animation,false,startFrame,endFrame,from);
 			// The fade is pinned at 1 on frame 0, so the note is visible before the move begins.
 			AddFade(note,1,1,0,1);
@@ -2027,7 +2027,7 @@ namespace AnimationEngine
 
 		internal AnimatedEffect CreateRafaelAFinish(int startFrame,Vector2 origin,Vector2 position,bool mirrored = false)
 		{
-			Vector2 body = PortraitController.A(position-origin,mirrored);
+			Vector2 body = PortraitController.Mirror(position-origin,mirrored);
 			int length = 36;
 			AnimatedEffect finish = CreateAnimation("rafaelMain","AFinish",mirrored,startFrame,startFrame+length,body);
 			return finish;
@@ -2036,19 +2036,19 @@ namespace AnimationEngine
 		internal LoopingEffect CreateRafaelCLoop(int startFrame, int endFrame, Vector2 origin, Vector2 position, bool mirrored = false)
 		{
 			AnimatedSprite sprite = CreateRafaelCLoopSprite(mirrored);
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			LoopingEffect loop = CreateLoop(sprite, startFrame, endFrame, body);
 			return loop;
 		}
 		internal AnimatedSprite CreateRafaelCLoopSprite(bool mirrored)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable("rafaelMain", mirrored);
-			sprite.A("CLoop");
+			sprite.Play("CLoop");
 			return sprite;
 		}
 		internal AnimatedEffect CreateRafaelCBegin(int startFrame,Vector2 origin, Vector2 position, bool mirrored = false)
 		{
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			int length = 6;
 			AnimatedEffect begin = CreateAnimation("rafaelMain", "CBegin", mirrored, startFrame, startFrame + length, body);
 			return begin;
@@ -2056,7 +2056,7 @@ namespace AnimationEngine
 
 		internal AnimatedEffect CreateRafaelCFinish(int startFrame,Vector2 origin, Vector2 position, bool mirrored = false)
 		{
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			int length = 57;
 			AnimatedEffect finish = CreateAnimation("rafaelMain", "CFinish", mirrored, startFrame, startFrame + length, body);
 			return finish;
@@ -2064,13 +2064,13 @@ namespace AnimationEngine
 
 		internal AnimatedEffect CreateRafaelDFinish(int startFrame, Vector2 origin, Vector2 position, bool mirrored = false)
 		{
-			Vector2 body = PortraitController.A(position - origin, mirrored);
-			Vector2 hold = PortraitController.A(new Vector2(65,-4)+position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
+			Vector2 hold = PortraitController.Mirror(new Vector2(65,-4)+position - origin, mirrored);
 			int length = 42;
 			AnimatedEffect finish = CreateAnimation("rafaelMain", "DFinish", !mirrored, startFrame, startFrame + length, body);
 
 			TweenEffect place = CreateTween(TweenProperty.E,hold.x,hold.y,6,7,TweenType.Linear);
-			finish.A(place);
+			finish.AddTween(place);
 			return finish;
 		}
 
@@ -2120,7 +2120,7 @@ namespace AnimationEngine
 		{
 			ReadyGoSprite light = Instance().CreateReadyGo("light", mirrored, startFrame, endFrame, position, origin, mirrored);
 			light.SetScale(scale);
-			light.B(new Vector2(0,200));
+			light.SetPivot(new Vector2(0,200));
 			light.SetAlpha(0.8f);
 			return light;
 		}
@@ -2157,7 +2157,7 @@ namespace AnimationEngine
 			{
 				group.GetChildren()[i].SetAlpha(0.5f);
 			}
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -2172,10 +2172,10 @@ namespace AnimationEngine
 		internal EffectGroup CreateParticleRise(int startFrame, Vector2 origin, bool mirrored)
 		{
 			EffectGroup group = CreateGroup(startFrame,origin);
-			Vector2 firstStart = PortraitController.a(new Vector2(1350,1012),origin,mirrored);
-			Vector2 firstEnd = PortraitController.a(new Vector2(1362,736),origin,mirrored);
-			Vector2 secondStart = PortraitController.a(new Vector2(1196,1012),origin,mirrored);
-			Vector2 secondEnd = PortraitController.a(new Vector2(1200,736),origin,mirrored);
+			Vector2 firstStart = PortraitController.MirroredOffset(new Vector2(1350,1012),origin,mirrored);
+			Vector2 firstEnd = PortraitController.MirroredOffset(new Vector2(1362,736),origin,mirrored);
+			Vector2 secondStart = PortraitController.MirroredOffset(new Vector2(1196,1012),origin,mirrored);
+			Vector2 secondEnd = PortraitController.MirroredOffset(new Vector2(1200,736),origin,mirrored);
 			float speed = 0.8f;
 			LoopingEffect first = CreateLoop("particleB","float", mirrored, 0, 79, firstStart, speed);
 			int direction = 1;
@@ -2194,21 +2194,21 @@ namespace AnimationEngine
 			AddFade(second, 0, second.Alpha(), 0, 0 + 26);
 			AddFade(second, second.Alpha(), 0, 0 + 55, 0 + 79);
 			group.GetChildren().Add(second);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
 		internal LoopingEffect CreateRafaelDLoop(int startFrame, int endFrame, Vector2 origin, Vector2 position, bool mirrored = false)
 		{
 			AnimatedSprite sprite = CreateRafaelDLoopSprite(mirrored);
-			Vector2 body = PortraitController.A(position - origin, mirrored);
+			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			LoopingEffect loop = CreateLoop(sprite, startFrame, endFrame, body);
 			return loop;
 		}
 		internal AnimatedSprite CreateRafaelDLoopSprite(bool mirrored)
 		{
 			AnimatedSprite sprite = Instance().CreatePooledMovable("rafaelMain", mirrored);
-			sprite.A("DLoop");
+			sprite.Play("DLoop");
 			return sprite;
 		}
 
@@ -2218,9 +2218,9 @@ namespace AnimationEngine
 			double startScale = 0.63;
 			// The scale tweens run from 0.63 to 1 while alpha runs from 1 to 0, across the
 			// effect's whole span (G − M).
-			emblem.A(CreateTween(TweenProperty.g,startScale,1-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
-			emblem.A(CreateTween(TweenProperty.H,startScale,1-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
-			emblem.A(CreateTween(TweenProperty.f,1,-1,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
+			emblem.AddTween(CreateTween(TweenProperty.g,startScale,1-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
+			emblem.AddTween(CreateTween(TweenProperty.H,startScale,1-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
+			emblem.AddTween(CreateTween(TweenProperty.f,1,-1,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
 
 			return emblem;
 		}
@@ -2230,9 +2230,9 @@ namespace AnimationEngine
 			ReadyGoSprite emblem = CreateReadyGo(spriteName, mirrored, startFrame, startFrame + 26, position, origin, mirrored);
 			double startScale = 0.6;
 			double endScale = 0.8;
-			emblem.A(CreateTween(TweenProperty.g,startScale,endScale-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.QuadraticIn));
-			emblem.A(CreateTween(TweenProperty.H,startScale,endScale-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.QuadraticIn));
-			emblem.A(CreateTween(TweenProperty.f,1,-1,0+0+6,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
+			emblem.AddTween(CreateTween(TweenProperty.g,startScale,endScale-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.QuadraticIn));
+			emblem.AddTween(CreateTween(TweenProperty.H,startScale,endScale-startScale,0,emblem.EndFrame()-emblem.StartFrame(),TweenType.QuadraticIn));
+			emblem.AddTween(CreateTween(TweenProperty.f,1,-1,0+0+6,emblem.EndFrame()-emblem.StartFrame(),TweenType.Linear));
 			return emblem;
 		}
 
@@ -2241,16 +2241,16 @@ namespace AnimationEngine
 			int length = 23;
 			ReadyGoSprite beam = CreateReadyGo("light", mirrored, startFrame, startFrame+length, position,origin, mirrored);
 			beam.SetScale(new Vector2(6,0));
-			beam.B(new Vector2(0,200));
-			beam.A(CreateTween(TweenProperty.H,0,2.5,0+10,length,TweenType.Linear));
-			beam.A(CreateTween(TweenProperty.f,1,-1,0+9,length,TweenType.Linear));
+			beam.SetPivot(new Vector2(0,200));
+			beam.AddTween(CreateTween(TweenProperty.H,0,2.5,0+10,length,TweenType.Linear));
+			beam.AddTween(CreateTween(TweenProperty.f,1,-1,0+9,length,TweenType.Linear));
 
 			return beam;
 		}
 
 		internal AnimatedEffect CreateParticleA(int startFrame, Vector2 origin, Vector2 position, bool mirrored = false)
 		{
-			Vector2 body = PortraitController.A(position-origin,mirrored);
+			Vector2 body = PortraitController.Mirror(position-origin,mirrored);
 			int cycle = 0 + 6;
 			// The life is 9 cycles of 6 frames, which is 54 frames.
 			AnimatedEffect particle = CreateAnimation("particleA","float", mirrored, startFrame, startFrame+9*cycle, body);
@@ -2285,14 +2285,14 @@ namespace AnimationEngine
 		internal AnimatedEffect CreateElectricShort(Vector2 position,Vector2 origin, bool mirrored, int startFrame,float angle = 0,double scale = 1)
 		{
 			AnimatedEffect electric = CreateAnimation("electricity","short",!mirrored,startFrame,startFrame+20,position,origin,mirrored);
-			electric.A(angle,mirrored);
+			electric.SetAngle(angle,mirrored);
 			((Effect)electric).SetScale(new Vector2((float) scale,(float) scale));
 			return electric;
 		}
 		internal AnimatedEffect CreateElectricLong(Vector2 position, Vector2 origin,bool mirrored, int startFrame,float angle = 0,double scale=1)
 		{
 			AnimatedEffect electric = CreateAnimation("electricity","long",!mirrored,startFrame,startFrame+30,position,origin,mirrored);
-			electric.A(angle,mirrored);
+			electric.SetAngle(angle,mirrored);
 			((Effect)electric).SetScale(new Vector2((float) scale,(float) scale));
 			return electric;
 		}
@@ -2300,7 +2300,7 @@ namespace AnimationEngine
 		internal AnimatedEffect CreateElectric2(bool mirrored, Vector2 position, Vector2 origin,bool flip, int startFrame,float angle = 0,double scale = 1)
 		{
 			AnimatedEffect electric = CreateAnimation("electricity2","all",mirrored,startFrame,startFrame+11,position,origin,flip);
-			electric.A(angle,mirrored);
+			electric.SetAngle(angle,mirrored);
 			((Effect)electric).SetScale(new Vector2((float) scale,(float)scale));
 			return electric;
 		}
@@ -2338,7 +2338,7 @@ namespace AnimationEngine
 			LoopingEffect tool = CreateLoop("smokeTool", "all", mirrored, start.EndFrame(), start.EndFrame() + 90, position, origin, mirrored);
 			AddFade(tool, 1, 0, tool.FrameCount() - 11, tool.FrameCount());
 			group.GetChildren().Add(tool);
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 
@@ -2354,30 +2354,30 @@ namespace AnimationEngine
 			int half = 14;
 
 			Vector2 firstStart = position + new Vector2(150, 0);
-			FramedEffect first = CreateFramed("blockTiles", grid.abm, false, delay + 6, endFrame, firstStart, origin, mirrored, 32f);
+			FramedEffect first = CreateFramed("blockTiles", grid.tileFrame, false, delay + 6, endFrame, firstStart, origin, mirrored, 32f);
 			AddMove(first, firstStart, firstStart + new Vector2(spreadX, riseY), origin, mirrored, 0, half, TweenType.Linear, TweenType.Exponential);
 			AddMove(first, firstStart + new Vector2(spreadX, riseY), firstStart + new Vector2(2 * spreadX, -riseY), origin, mirrored, half, half * 2, TweenType.Linear, TweenType.QuadraticIn);
 			group.GetChildren().Add(first);
 
 			Vector2 secondStart = position + new Vector2(-150, 0);
-			FramedEffect second = CreateFramed("blockTiles", grid.abm, false, delay + 10, endFrame, secondStart, origin, mirrored, 32f);
+			FramedEffect second = CreateFramed("blockTiles", grid.tileFrame, false, delay + 10, endFrame, secondStart, origin, mirrored, 32f);
 			AddMove(second, secondStart, secondStart + new Vector2(-spreadX, riseY), origin, mirrored, 0, half, TweenType.Linear, TweenType.Exponential);
 			AddMove(second, secondStart + new Vector2(-spreadX, riseY), secondStart + new Vector2(-2 * spreadX, -riseY), origin, mirrored, half, half * 2, TweenType.Linear, TweenType.QuadraticIn);
 			group.GetChildren().Add(second);
 
 			Vector2 thirdStart = position + new Vector2(-150, 0);
-			FramedEffect third = CreateFramed("blockTiles", grid.abm, false, delay + 24, endFrame, thirdStart, origin, mirrored, 32f);
+			FramedEffect third = CreateFramed("blockTiles", grid.tileFrame, false, delay + 24, endFrame, thirdStart, origin, mirrored, 32f);
 			AddMove(third, thirdStart, thirdStart + new Vector2(-spreadX, riseY), origin, mirrored, 0, half, TweenType.Linear, TweenType.Exponential);
 			AddMove(third, thirdStart + new Vector2(-spreadX, riseY), thirdStart + new Vector2(-2 * spreadX, -riseY), origin, mirrored, half, half * 2, TweenType.Linear, TweenType.QuadraticIn);
 			group.GetChildren().Add(third);
 
 			Vector2 fourthStart = position + new Vector2(150, 0);
-			FramedEffect fourth = CreateFramed("blockTiles", grid.abm, false, delay + 32, endFrame, fourthStart, origin, mirrored, 32f);
+			FramedEffect fourth = CreateFramed("blockTiles", grid.tileFrame, false, delay + 32, endFrame, fourthStart, origin, mirrored, 32f);
 			AddMove(fourth, fourthStart, fourthStart + new Vector2(spreadX, riseY), origin, mirrored, 0, half, TweenType.Linear, TweenType.Exponential);
 			AddMove(fourth, fourthStart + new Vector2(spreadX, riseY), fourthStart + new Vector2(2 * spreadX, -riseY), origin, mirrored, half, half * 2, TweenType.Linear, TweenType.QuadraticIn);
 			group.GetChildren().Add(fourth);
 
-			group.M();
+			group.FitToChildren();
 			return group;
 		}
 

@@ -11,9 +11,9 @@ namespace AnimationEngine
 	{
 		private List<Effect> children = new List<Effect>();
 
-		internal void A(int startFrame, Vector2 origin)
+		internal void Init(int startFrame, Vector2 origin)
 		{
-			A(startFrame, startFrame, Vector2.zero, Vector2.zero, false, false, 1f);
+			Init(startFrame, startFrame, Vector2.zero, Vector2.zero, false, false, 1f);
 			children.Clear();
 		}
 
@@ -25,12 +25,12 @@ namespace AnimationEngine
 		/// <summary>
 		/// Ends the group on its last child's end frame.
 		/// </summary>
-		internal void M()
+		internal void FitToChildren()
 		{
-			aka = ajz;
+			endFrame = startFrame;
 			for (int i = 0; i < children.Count; i++)
 			{
-				aka = System.Math.Max(aka, ajz + children[i].EndFrame());
+				endFrame = System.Math.Max(endFrame, startFrame + children[i].EndFrame());
 			}
 		}
 
@@ -41,7 +41,7 @@ namespace AnimationEngine
 		{
 			for (int i = 0; i < children.Count; i++)
 			{
-				children[i].SetValue(frame - ajz);
+				children[i].SetValue(frame - startFrame);
 			}
 		}
 	}

@@ -34,7 +34,7 @@ namespace AnimationEngine
 			J,
 			/// <summary>Sound only.</summary>
 			L,
-			/// <summary>Plays the animation whose hash is in the tween's ajs.</summary>
+			/// <summary>Plays the animation whose hash is in the tween's animationHash.</summary>
 			N,
 			/// <summary>Shakes; nothing shows them.</summary>
 			a,
@@ -45,18 +45,18 @@ namespace AnimationEngine
 
 		private static EventBus instance;
 
-		internal static EventBus A()
+		internal static EventBus Instance()
 		{
 			return instance ?? (instance = new EventBus());
 		}
 
 		/// <summary>
-		/// Applies the tween at the effect's local time, akb. Its clip plays once, on the first
+		/// Applies the tween at the effect's local time, localTime. Its clip plays once, on the first
 		/// frame at or after the tween's start.
 		/// </summary>
-		internal void A(Effect effect, TweenEffect tween)
+		internal void Apply(Effect effect, TweenEffect tween)
 		{
-			double time = effect.akb;
+			double time = effect.localTime;
 			if (time < tween.startFrame)
 			{
 				return;
@@ -101,7 +101,7 @@ namespace AnimationEngine
 					AnimatedSprite sprite = effect.sprite as AnimatedSprite;
 					if (sprite != null)
 					{
-						sprite.Play(tween.ajs);
+						sprite.Play(tween.animationHash);
 					}
 					break;
 			}

@@ -10,14 +10,14 @@ namespace AnimationEngine
 	{
 		private float loopLength;
 
-		internal void A(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, float loopLength, float speed)
+		internal void Init(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, float loopLength, float speed)
 		{
-			A(sprite, startFrame, endFrame, position, Vector2.zero, false, loopLength, speed);
+			Init(sprite, startFrame, endFrame, position, Vector2.zero, false, loopLength, speed);
 		}
 
-		internal void A(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float loopLength, float speed)
+		internal void Init(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float loopLength, float speed)
 		{
-			A(sprite, startFrame, endFrame, position, origin, flip);
+			Init(sprite, startFrame, endFrame, position, origin, flip);
 			this.loopLength = loopLength;
 		}
 

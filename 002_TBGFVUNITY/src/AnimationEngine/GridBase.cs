@@ -10,16 +10,16 @@ namespace AnimationEngine
 		/// <summary>
 		/// The animation of the shared board marker.
 		/// </summary>
-		internal static int e = Animator.StringToHash("sharedMarker");
+		internal static int sharedMarkerAnimation = Animator.StringToHash("sharedMarker");
 
 		/// <summary>
 		/// The frame of the "blockTiles" sprite that this board's tiles show.
 		/// </summary>
-		internal int abm;
+		internal int tileFrame;
 
 		private Vector2 position;
 
-		internal Vector2 A()
+		internal Vector2 GetPosition()
 		{
 			return position;
 		}

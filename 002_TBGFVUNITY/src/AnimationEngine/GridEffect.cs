@@ -12,24 +12,24 @@ namespace AnimationEngine
 		private List<Indicator> indicators = new List<Indicator>();
 		private bool persistent;
 
-		internal void A(GridBase grid, Vector2 position, int startFrame, int endFrame, int style, int row, int column, int layer)
+		internal void Init(GridBase grid, Vector2 position, int startFrame, int endFrame, int style, int row, int column, int layer)
 		{
-			A(startFrame, endFrame, position, Vector2.zero, false, false, 1f);
+			Init(startFrame, endFrame, position, Vector2.zero, false, false, 1f);
 			indicators.Clear();
 			persistent = false;
 		}
 
-		internal void A(Indicator indicator)
+		internal void AddIndicator(Indicator indicator)
 		{
 			indicators.Add(indicator);
 		}
 
-		internal List<Indicator> M()
+		internal List<Indicator> GetIndicators()
 		{
 			return indicators;
 		}
 
-		internal void m()
+		internal void ClearPersistent()
 		{
 			persistent = false;
 		}
@@ -37,7 +37,7 @@ namespace AnimationEngine
 		/// <summary>
 		/// Set on the markers that stay for the whole match.
 		/// </summary>
-		internal void a(bool persistent)
+		internal void SetPersistent(bool persistent)
 		{
 			this.persistent = persistent;
 		}

@@ -9,7 +9,7 @@ namespace AnimationEngine
 	{
 		private List<GridEffect> items = new List<GridEffect>();
 
-		internal List<GridEffect> M()
+		internal List<GridEffect> GetItems()
 		{
 			return items;
 		}
@@ -17,7 +17,7 @@ namespace AnimationEngine
 		/// <summary>
 		/// Called right after the group is taken from its pool.
 		/// </summary>
-		internal void m()
+		internal void ClearItems()
 		{
 			items.Clear();
 		}

@@ -8,7 +8,7 @@ namespace AnimationEngine
 		private int startFrame;
 		private int endFrame;
 
-		internal void A(int startFrame, int endFrame)
+		internal void Init(int startFrame, int endFrame)
 		{
 			this.startFrame = startFrame;
 			this.endFrame = endFrame;

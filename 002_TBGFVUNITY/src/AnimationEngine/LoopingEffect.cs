@@ -7,14 +7,14 @@ namespace AnimationEngine
 	/// </summary>
 	internal class LoopingEffect : Effect
 	{
-		internal void A(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, float speed)
+		internal void Init(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, float speed)
 		{
-			A(sprite, startFrame, endFrame, position, Vector2.zero, false);
+			Init(sprite, startFrame, endFrame, position, Vector2.zero, false);
 		}
 
-		internal void A(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float speed)
+		internal void Init(AnimatedSprite sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float speed)
 		{
-			A(sprite, startFrame, endFrame, position, origin, flip);
+			Init(sprite, startFrame, endFrame, position, origin, flip);
 		}
 
 		internal AnimatedSprite GetRenderer()

@@ -12,12 +12,12 @@ namespace AnimationEngine
 		/// <summary>
 		/// Takes a pooled object, or a new one when the pool is empty.
 		/// </summary>
-		internal T A()
+		internal T Take()
 		{
 			return items.Count > 0 ? items.Pop() : new T();
 		}
 
-		internal void A(T item)
+		internal void Return(T item)
 		{
 			items.Push(item);
 		}
@@ -25,7 +25,7 @@ namespace AnimationEngine
 		/// <summary>
 		/// A new object that does not come from the pool.
 		/// </summary>
-		internal T a()
+		internal T CreateNew()
 		{
 			return new T();
 		}

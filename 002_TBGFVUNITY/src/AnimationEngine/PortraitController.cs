@@ -18,26 +18,26 @@ namespace AnimationEngine
 		/// <summary>
 		/// Mirrors a layout offset authored for the left side: only x is negated.
 		/// </summary>
-		internal static Vector2 A(Vector2 v, bool mirrored)
+		internal static Vector2 Mirror(Vector2 v, bool mirrored)
 		{
 			return mirrored ? new Vector2(-v.x, v.y) : v;
 		}
 
-		internal static Vector2 a(Vector2 position, Vector2 origin, bool mirrored)
+		internal static Vector2 MirroredOffset(Vector2 position, Vector2 origin, bool mirrored)
 		{
-			return A(position - origin, mirrored);
+			return Mirror(position - origin, mirrored);
 		}
 
-		internal void A(Transform parent, SpriteData sprite, Vector2 position, Vector2 origin, bool mirrored)
+		internal void Init(Transform parent, SpriteData sprite, Vector2 position, Vector2 origin, bool mirrored)
 		{
-			A(parent, sprite);
-			SetPosition(a(position, origin, mirrored));
+			Init(parent, sprite);
+			SetPosition(MirroredOffset(position, origin, mirrored));
 		}
 
 		/// <summary>
 		/// The object is made once and kept through pooling. A null SpriteData shows no sprite.
 		/// </summary>
-		internal void A(Transform parent, SpriteData sprite)
+		internal void Init(Transform parent, SpriteData sprite)
 		{
 			if (gameObject == null)
 			{
@@ -50,7 +50,7 @@ namespace AnimationEngine
 			SetSprite(0);
 		}
 
-		internal void A(Material material)
+		internal void SetMaterial(Material material)
 		{
 			renderer.material = material;
 		}
@@ -58,7 +58,7 @@ namespace AnimationEngine
 		/// <summary>
 		/// Hides the sprite and restores the defaults before it is pooled.
 		/// </summary>
-		internal void n()
+		internal void ResetForPool()
 		{
 			data = null;
 			renderer.sprite = null;
@@ -71,7 +71,7 @@ namespace AnimationEngine
 			gameObject.SetActive(false);
 		}
 
-		internal virtual EffectKind G()
+		internal virtual EffectKind GetKind()
 		{
 			return EffectKind.Sprite2;
 		}

@@ -10,16 +10,16 @@ namespace AnimationEngine
 		private float clipLeft;
 		private float clipRight;
 
-		internal void A(PortraitController sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, bool flag, float speed)
+		internal void Init(PortraitController sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, bool flag, float speed)
 		{
-			A(sprite, startFrame, endFrame, position, origin, flip);
+			Init(sprite, startFrame, endFrame, position, origin, flip);
 			clipLeft = 0f;
 			clipRight = 0f;
 		}
 
-		internal void A(PortraitController sprite, int startFrame, int endFrame, Vector2 position, bool flag)
+		internal void Init(PortraitController sprite, int startFrame, int endFrame, Vector2 position, bool flag)
 		{
-			A(sprite, startFrame, endFrame, position, Vector2.zero, false, flag, 1f);
+			Init(sprite, startFrame, endFrame, position, Vector2.zero, false, flag, 1f);
 		}
 
 		internal PortraitController GetRenderer()
@@ -31,7 +31,7 @@ namespace AnimationEngine
 		/// The point, in pixels from the sprite's centre, that stays in place while the effect
 		/// scales and turns.
 		/// </summary>
-		internal void B(Vector2 pivot)
+		internal void SetPivot(Vector2 pivot)
 		{
 			this.pivot = pivot;
 			Refresh();

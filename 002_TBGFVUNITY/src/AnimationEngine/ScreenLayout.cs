@@ -33,7 +33,7 @@ namespace AnimationEngine
 		/// Text size factor per wrap pixel, so the default 500-pixel wrap gives a character size
 		/// of 1 at any scale. The font does not change it.
 		/// </summary>
-		internal static float o(Font font, float scale)
+		internal static float TextSizeFactor(Font font, float scale)
 		{
 			return scale / 500f;
 		}

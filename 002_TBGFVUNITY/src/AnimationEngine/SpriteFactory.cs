@@ -21,7 +21,7 @@ namespace AnimationEngine
 		/// <summary>
 		/// A solid rectangle: a white pixel tinted with the colour and scaled to sizePx.
 		/// </summary>
-		internal static SpriteRenderer A(GameObject parent, Color color, Vector3 sizePx, string name, string sortingLayerName)
+		internal static SpriteRenderer CreateRect(GameObject parent, Color color, Vector3 sizePx, string name, string sortingLayerName)
 		{
 			SpriteRenderer renderer = CreateRenderer(parent, name);
 			renderer.sprite = FromColor(Color.white);
@@ -34,7 +34,7 @@ namespace AnimationEngine
 		/// <summary>
 		/// Null when the resource is missing.
 		/// </summary>
-		internal static Sprite A(string resourcePath)
+		internal static Sprite LoadSprite(string resourcePath)
 		{
 			return Resources.Load<Sprite>(resourcePath);
 		}
@@ -45,7 +45,7 @@ namespace AnimationEngine
 		internal static SpriteRenderer CreateSprite(GameObject parent, string resourcePath, string name, bool flag)
 		{
 			SpriteRenderer renderer = CreateRenderer(parent, name);
-			renderer.sprite = A(resourcePath);
+			renderer.sprite = LoadSprite(resourcePath);
 			return renderer;
 		}
 

@@ -10,9 +10,9 @@ namespace AnimationEngine
 	{
 		private float loopLength;
 
-		internal void A(PortraitController sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float loopLength, float speed)
+		internal void Init(PortraitController sprite, int startFrame, int endFrame, Vector2 position, Vector2 origin, bool flip, float loopLength, float speed)
 		{
-			A(sprite, startFrame, endFrame, position, origin, flip);
+			Init(sprite, startFrame, endFrame, position, origin, flip);
 			this.loopLength = loopLength;
 		}
 

@@ -21,9 +21,9 @@ namespace AnimationEngine
 		/// <summary>
 		/// The animation hash of a TweenProperty.N tween.
 		/// </summary>
-		internal int ajs;
+		internal int animationHash;
 
-		internal void A(TweenProperty property, double start, double change, double startFrame, double endFrame, TweenType tweenType, AudioClip clip)
+		internal void Init(TweenProperty property, double start, double change, double startFrame, double endFrame, TweenType tweenType, AudioClip clip)
 		{
 			this.property = property;
 			this.start = start;
@@ -33,10 +33,10 @@ namespace AnimationEngine
 			this.tweenType = tweenType;
 			this.clip = clip;
 			clipPlayed = false;
-			ajs = 0;
+			animationHash = 0;
 		}
 
-		internal double i()
+		internal double GetEndFrame()
 		{
 			return endFrame;
 		}

@@ -210,7 +210,7 @@ namespace Audio
 
         public virtual void MoveTo(Vector2 position, Vector2 offset, bool adjust)
         {
-            this.visual.position = (Vector3) (((PortraitController.A((position + new Vector2(-this.GetLocalPosition().x, this.GetLocalPosition().y)) - offset, adjust) / 100f) - ScreenLayout.TopLeft));
+            this.visual.position = (Vector3) (((PortraitController.Mirror((position + new Vector2(-this.GetLocalPosition().x, this.GetLocalPosition().y)) - offset, adjust) / 100f) - ScreenLayout.TopLeft));
             // The y flip must follow the assignment above. Z is forced to 0.
             this.visual.position = new Vector3(this.visual.position.x, -this.visual.position.y, 0f);
         }

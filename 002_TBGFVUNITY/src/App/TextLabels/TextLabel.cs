@@ -48,16 +48,16 @@ namespace App.TextLabels
 
 		public override bool GetVisible ()
 		{
-			return akk;
+			return visible;
 		}
 
 		public override void SetVisible (bool p)
 		{
-			akk = p;
-			if (akk) {
+			visible = p;
+			if (visible) {
 				// Restores the stored alpha, so a hide and show cycle keeps the transparency set
 				// earlier.
-				ApplyAlpha (akh);
+				ApplyAlpha (alpha);
 			} else {
 				ApplyAlpha (0f);
 			}
@@ -141,15 +141,15 @@ namespace App.TextLabels
 
 		public override float Alpha ()
 		{
-			return akh;
+			return alpha;
 		}
 
 		public override void SetAlpha (float p)
 		{
 			// The alpha is always stored, but only applied while visible, so a hidden label stays
 			// at zero.
-			akh = p;
-			if (akk) {
+			alpha = p;
+			if (visible) {
 				ApplyAlpha (p);
 			}
 		}
@@ -206,18 +206,18 @@ namespace App.TextLabels
 			textMesh.color = u;
 			RefreshText ();
 			SetScale (UnityEngine.Vector2.one);
-			base.A (v, w, x, z, @as, by, cc);
+			base.Init (v, w, x, z, @as, by, cc);
 		}
 
 		public override void SetValue (double p)
 		{
 			// Visible only inside the inclusive range; the elapsed offset is measured from its
 			// start.
-			if (p >= ajz && p <= aka) {
+			if (p >= startFrame && p <= endFrame) {
 				SetVisible (true);
-				akb = p - ajz;
-				for (int i = 0; i < ake.Count; i++) {
-					AnimationEngine.EventBus.A ().A (this, ake [i]);
+				localTime = p - startFrame;
+				for (int i = 0; i < tweens.Count; i++) {
+					AnimationEngine.EventBus.Instance ().Apply (this, tweens [i]);
 				}
 			} else {
 				SetVisible (false);
@@ -243,7 +243,7 @@ namespace App.TextLabels
 
 		protected float MeasureTextWidth ()
 		{
-			return MeasureWidth (textMesh.font, akf.x, textBuilder.ToString ());
+			return MeasureWidth (textMesh.font, scale.x, textBuilder.ToString ());
 		}
 
 		protected static float MeasureWidth (UnityEngine.Font p, float t, string u)

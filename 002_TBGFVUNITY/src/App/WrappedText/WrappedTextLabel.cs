@@ -55,7 +55,7 @@ namespace App.WrappedText
 		private void UpdateCharacterSize ()
 		{
 			// Scale x is both passed in and divided out.
-			float num = sizeFactor * (AnimationEngine.ScreenLayout.o (textMesh.font, Scale ().x) * (float)wrapWidth / Scale ().x);
+			float num = sizeFactor * (AnimationEngine.ScreenLayout.TextSizeFactor (textMesh.font, Scale ().x) * (float)wrapWidth / Scale ().x);
 			textMesh.characterSize = num;
 			// Line spacing is the inverse of character size.
 			textMesh.lineSpacing = 1f / num;
@@ -103,11 +103,11 @@ namespace App.WrappedText
 
 		public override void SetValue (double p)
 		{
-			if (p >= ajz && p <= aka) {
+			if (p >= startFrame && p <= endFrame) {
 				SetVisible (true);
-				akb = p - ajz;
-				for (int i = 0; i < ake.Count; i++) {
-					AnimationEngine.EventBus.A ().A (this, ake [i]);
+				localTime = p - startFrame;
+				for (int i = 0; i < tweens.Count; i++) {
+					AnimationEngine.EventBus.Instance ().Apply (this, tweens [i]);
 				}
 			} else {
 				SetVisible (false);

@@ -57,16 +57,16 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
         public override void Build() {
 
             if(useColor) {
-                SpriteFactory.A(gameObject,backgroundColor,new Vector3(width,height),"PixelRect","Default");
+                SpriteFactory.CreateRect(gameObject,backgroundColor,new Vector3(width,height),"PixelRect","Default");
             } else {
                 if(spriteName==null||spriteName==string.Empty) {
                     return;
                 }
 
-                var sprite = SpriteFactory.A("Backgrounds/"+spriteName);
+                var sprite = SpriteFactory.LoadSprite("Backgrounds/"+spriteName);
 
                 if(sprite==null) {
-                    sprite = SpriteFactory.A("Backgrounds/background");
+                    sprite = SpriteFactory.LoadSprite("Backgrounds/background");
                 }
 
                 var backgroundGO = new GameObject(string.Concat("background-",spriteName));

@@ -22,7 +22,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             }
             sequenceFrame += Time.deltaTime * 60f;
             sequence.SetValue(sequenceFrame);
-            sequence.M();
+            sequence.FitToChildren();
             if (sequenceFrame > sequence.EndFrame())
             {
                 sequenceDone = true;

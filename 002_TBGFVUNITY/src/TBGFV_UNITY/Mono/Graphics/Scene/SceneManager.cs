@@ -134,7 +134,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             _screenOverlay.transform.parent = _ui.transform;
             // The 1920 by 1920 square is sized to cover the screen. Its sorting order of 4 puts it
             // above the title foreground, which uses 2.
-            _screenOverlayRenderer = SpriteFactory.A(_screenOverlay,Color.white,new Vector3(1920,1920,1),"ScreenOverlayPixel","CameraUI");
+            _screenOverlayRenderer = SpriteFactory.CreateRect(_screenOverlay,Color.white,new Vector3(1920,1920,1),"ScreenOverlayPixel","CameraUI");
 
             _screenOverlayRenderer.sortingOrder = 4;
 

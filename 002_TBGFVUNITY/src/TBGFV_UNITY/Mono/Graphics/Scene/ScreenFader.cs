@@ -15,7 +15,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         private void Awake()
         {
-            cover = SpriteFactory.A(gameObject, new Color(0f, 0f, 0f, 0f), new Vector3(1920, 1920, 1), "FaderPixel", "CameraUI");
+            cover = SpriteFactory.CreateRect(gameObject, new Color(0f, 0f, 0f, 0f), new Vector3(1920, 1920, 1), "FaderPixel", "CameraUI");
             cover.sortingOrder = 4;
         }
 

@@ -61,7 +61,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
             // A black screen-sized cover whose alpha is 1 - GetTransitionAlpha(), so it lifts as the scene fades
             // in.
-            _foregroundRenderer = SpriteFactory.A(gameObject,Color.black,new Vector3(1920,1920,1),"Foreground","Default");
+            _foregroundRenderer = SpriteFactory.CreateRect(gameObject,Color.black,new Vector3(1920,1920,1),"Foreground","Default");
             _foregroundRenderer.sortingOrder = 2;
 
         }
