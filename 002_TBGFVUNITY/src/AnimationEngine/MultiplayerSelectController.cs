@@ -57,9 +57,9 @@ namespace AnimationEngine
         }
 
         //-------------PUBLIC METHODS--------------------
-        public void SetSceneManager(SceneManager same)
+        public void SetSceneManager(SceneManager manager)
         {
-            sceneManager = same;
+            sceneManager = manager;
         }
         //--------------PUBLIC CHARACTER METHODS---------------
         internal int GetSelectedIndex(int player)

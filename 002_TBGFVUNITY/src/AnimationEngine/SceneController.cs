@@ -6,7 +6,7 @@ namespace AnimationEngine
 	internal partial class SceneController
 	{
 		private static SceneController _instance;
-		private StringBuilderUtil player;
+		private StringBuilderUtil gameProgress;
 		private SceneManager sceneManager;
 		private GameResultScene gameResultScene;
 
@@ -17,7 +17,7 @@ namespace AnimationEngine
 			if(_instance != null) {
 				throw new Exception("Error: Instantiation failed: Use ***.getInstance() instead of new.");
 			}
-			player = StringBuilderUtil.getInstance();
+			gameProgress = StringBuilderUtil.getInstance();
 		}
 		
 		internal static SceneController GetInstance() {

@@ -76,8 +76,8 @@ namespace AnimationEngine
 			{
 				if (!slotUsed[i])
 					continue;
-				SlotEntry p = entries[slotKeys[i]];
-				p.SetActive(active);
+				SlotEntry entry = entries[slotKeys[i]];
+				entry.SetActive(active);
 			}
 		}
 	}

@@ -93,9 +93,9 @@ namespace AnimationEngine
             return instance;
         }
 
-        public void SetSceneManager(SceneManager player)
+        public void SetSceneManager(SceneManager manager)
         {
-            sceneManager = player;
+            sceneManager = manager;
         }
 
         //------------------PRIVATE METHODS----------------
@@ -145,18 +145,18 @@ namespace AnimationEngine
                 // Convert from a byte array
                 string response = Encoding.UTF8.GetString(www.bytes);
 
-                var profileResponse = JsonIO.Deserialize<LeaderboardResponse>(response);
+                var leaderboard = JsonIO.Deserialize<LeaderboardResponse>(response);
 
                 // A partial or empty payload is ignored so the board already stored is kept, not
                 // replaced.
-                if (profileResponse == null
-                    || profileResponse.List == null
-                    || !profileResponse.LastUpdated.HasValue)
+                if (leaderboard == null
+                    || leaderboard.List == null
+                    || !leaderboard.LastUpdated.HasValue)
                 {
                     return;
                 }
 
-                callback(profileResponse);
+                callback(leaderboard);
              }
             );
 

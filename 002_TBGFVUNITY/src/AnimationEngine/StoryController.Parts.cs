@@ -65,7 +65,7 @@ namespace AnimationEngine
             }
             else
             {
-                ReturnFromSelection(retry);
+                RetryOrExit(retry);
             }
         }
     }

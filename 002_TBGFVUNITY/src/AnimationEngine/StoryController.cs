@@ -56,9 +56,9 @@ namespace AnimationEngine
 
             return instance;
         }
-        public void SetSceneManager(SceneManager same)
+        public void SetSceneManager(SceneManager manager)
         {
-            sceneManager = same;
+            sceneManager = manager;
         }
         //---------------PRIVATE METHODS---------------
         public void StartStory()
@@ -101,7 +101,7 @@ namespace AnimationEngine
         /// <summary>
         /// With retry false, any visible HUD is hidden before the game returns to the main menu.
         /// </summary>
-        private void ReturnFromSelection(bool retry = true)
+        private void RetryOrExit(bool retry = true)
         {
             // A pending selection with retry reloads the select scene. Retry alone carries the
             // story on.

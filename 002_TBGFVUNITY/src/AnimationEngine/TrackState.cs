@@ -11,7 +11,7 @@ namespace AnimationEngine
 	{
 		protected const int DefaultCapacity = 20;
 		protected int Progress;
-		protected int MaxHeight;
+		protected int MaxWidth;
 		protected string Title;
 		protected GridBase [] Segments;
 		protected Vector2 [] Positions;
@@ -125,59 +125,59 @@ namespace AnimationEngine
 			}
 		}
 
-		internal int Height
+		internal int Width
 		{
 			get
 			{
-				return MaxHeight;
+				return MaxWidth;
 			}
 		}
 
 		/// <summary>
-		/// Lays out every element's Y and records the widest ElementLyricWidth in MaxHeight, so
-		/// Height reports a width, not a row count.
+		/// Lays out every element's Y and records the widest ElementLyricWidth in MaxWidth, which
+		/// Width reports.
 		/// </summary>
-		internal void RecalculateHeight()
+		internal void RecalculateLayout()
 		{
-			MaxHeight = 0;
+			MaxWidth = 0;
 			// Main elements start at row 4. Each SetElementLyricY returns the next free row, and
 			// the extra increment leaves one blank row between elements. For example, a call at 4
 			// that returns 6 puts the next element at 7.
-			int num = 4;
+			int row = 4;
 			for (int i_songLyricElement = 0; i_songLyricElement < songLyricElementList_Main.Count; i_songLyricElement++)
 			{
-				if (songLyricElementList_Main [i_songLyricElement].ElementLyricWidth > MaxHeight)
+				if (songLyricElementList_Main [i_songLyricElement].ElementLyricWidth > MaxWidth)
 				{
-					MaxHeight = songLyricElementList_Main [i_songLyricElement].ElementLyricWidth;
+					MaxWidth = songLyricElementList_Main [i_songLyricElement].ElementLyricWidth;
 				}
-				num = songLyricElementList_Main [i_songLyricElement].SetElementLyricY (num);
-				num++;
+				row = songLyricElementList_Main [i_songLyricElement].SetElementLyricY (row);
+				row++;
 			}
 			for (int i_numberOfPlayers = 0; i_numberOfPlayers < songLyricElementList_Player.Length; i_numberOfPlayers++)
 			{
 				// Each lane list restarts at row 1 with no gap between its elements, so all lanes
 				// share the same rows.
-				num = 1;
-				for (int i_secondPlayerSylablesPerLine = 0; i_secondPlayerSylablesPerLine < songLyricElementList_Player [i_numberOfPlayers].Count; i_secondPlayerSylablesPerLine++)
+				row = 1;
+				for (int i_songLyricElement = 0; i_songLyricElement < songLyricElementList_Player [i_numberOfPlayers].Count; i_songLyricElement++)
 				{
-					if (songLyricElementList_Player [i_numberOfPlayers] [i_secondPlayerSylablesPerLine].ElementLyricWidth > MaxHeight)
+					if (songLyricElementList_Player [i_numberOfPlayers] [i_songLyricElement].ElementLyricWidth > MaxWidth)
 					{
-						MaxHeight = songLyricElementList_Player [i_numberOfPlayers] [i_secondPlayerSylablesPerLine].ElementLyricWidth;
+						MaxWidth = songLyricElementList_Player [i_numberOfPlayers] [i_songLyricElement].ElementLyricWidth;
 					}
-					num = songLyricElementList_Player [i_numberOfPlayers] [i_secondPlayerSylablesPerLine].SetElementLyricY (num);
+					row = songLyricElementList_Player [i_numberOfPlayers] [i_songLyricElement].SetElementLyricY (row);
 				}
 			}
 			// HUD elements restart at row 4 with the same one-row gap, so they share their
 			// starting row with the main list rather than stacking below it.
-			num = 4;
+			row = 4;
 			for (int i_songLyricElement = 0; i_songLyricElement < songLyricElementList_ScreenHUD.Count; i_songLyricElement++)
 			{
-				if (songLyricElementList_ScreenHUD [i_songLyricElement].ElementLyricWidth > MaxHeight)
+				if (songLyricElementList_ScreenHUD [i_songLyricElement].ElementLyricWidth > MaxWidth)
 				{
-					MaxHeight = songLyricElementList_ScreenHUD [i_songLyricElement].ElementLyricWidth;
+					MaxWidth = songLyricElementList_ScreenHUD [i_songLyricElement].ElementLyricWidth;
 				}
-				num = songLyricElementList_ScreenHUD [i_songLyricElement].SetElementLyricY (num);
-				num++;
+				row = songLyricElementList_ScreenHUD [i_songLyricElement].SetElementLyricY (row);
+				row++;
 			}
 		}
 
@@ -235,7 +235,7 @@ namespace AnimationEngine
 
 		internal void AddNote(Effect _objectToPool_SongLyricElement)
 		{
-			// Song master elements go to their own list. RecalculateHeight never positions that
+			// Song master elements go to their own list. RecalculateLayout never positions that
 			// list, but Reset still releases it.
 			if (_objectToPool_SongLyricElement.IsSongMasterElement())
 			{
@@ -373,7 +373,7 @@ namespace AnimationEngine
 		/// This table is static, so every TrackState shares one handler instance per spell type.
 		/// MagicName.GM maps to ScreenMath rather than a CommandMagic_ type.
 		/// </summary>
-		internal static readonly Dictionary<MagicName, SongLine_CommandMagic> EffectFactories = new Dictionary<MagicName, SongLine_CommandMagic>()
+		internal static readonly Dictionary<MagicName, SongLine_CommandMagic> MagicHandlers = new Dictionary<MagicName, SongLine_CommandMagic>()
 		{
 			{ MagicName.BS, new CommandMagic_BS() },
 			{ MagicName.BB, new CommandMagic_BB() },
