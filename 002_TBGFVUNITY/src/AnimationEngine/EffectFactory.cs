@@ -788,7 +788,7 @@ namespace AnimationEngine
 				unitMarkers[player] = CreateGridEffect(grid, startFrame, endFrame);
 				unitMarkers[player].SetPersistent(true);
 				AddFade(unitMarkers[player], 0.5, 1, 0, ((Effect)unitMarkers[player]).FrameCount(), TweenType.Linear, Sounds.None);
-				PlayAnimation(unitMarkers[player], UnitData.ama[player], 0, 1);
+				PlayAnimation(unitMarkers[player], UnitData.UnitMarkerHashes[player], 0, 1);
 			}
 			unitMarkers[player].AddIndicator(indicator);
 		}
@@ -907,7 +907,7 @@ namespace AnimationEngine
 
 		/// <summary>
 		/// Total life is 90 frames: 19 frames moving in to screen x 960, 30 frames drifting to
-		/// 1100, then 19 frames out to 2920. Each leg starts at the previous leg's end, i().
+		/// 1100, then 19 frames out to 2920. Each leg starts at the previous leg's end, GetEndFrame().
 		/// </summary>
 		internal ReadyGoSprite CreateCutin(string spriteName, int startFrame, Vector2 origin, Vector2 from, bool mirrored = false)
 		{

@@ -38,7 +38,7 @@ namespace Audio {
         /// Does nothing for Songs.NONE. Calls Stop on any current track before replacing it, and looks
         /// the new song up by its enum name, so SetLoadingManager must have been called first.
         /// </summary>
-        public void Play(Songs song,bool clearCrossfade=false,float level=1.0f) {
+        public void Play(Songs song,bool clearCrossfade=false,float pitch=1.0f) {
             if(song==Songs.NONE) {
                 return;
             }
@@ -50,7 +50,7 @@ namespace Audio {
             _currentTrack = _loadingManager.GetSongPlayer(song.ToString());
 
             if(clearCrossfade) {
-                ClearCrossfade(level);
+                ClearCrossfade(pitch);
             }
         }
 
@@ -58,8 +58,8 @@ namespace Audio {
         /// Needs a current track, because _currentTrack is used without a null check. Calls Stop on
         /// each occupied crossfade slot and empties it.
         /// </summary>
-        public void ClearCrossfade(float level=1.0f) {
-            _currentTrack.SetPitch(level);
+        public void ClearCrossfade(float pitch=1.0f) {
+            _currentTrack.SetPitch(pitch);
 
             for(var j=0;j<_crossfadeTracks.Length;j++) {
                 if(_crossfadeTracks[j]==null) {
@@ -168,7 +168,7 @@ namespace Audio {
         /// <summary>
         /// Does nothing when no track is loaded.
         /// </summary>
-        public float SetTrackVolume {
+        public float SetTrackPitch {
             set {
                 if(_currentTrack!=null) {
                     _currentTrack.SetPitch(value);

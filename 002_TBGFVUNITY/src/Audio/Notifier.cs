@@ -7,19 +7,19 @@ namespace Audio
     /// </summary>
     internal class Notifier
     {
-        internal void alz(int colorIndex)
+        internal void OnColorIndexChanged(int colorIndex)
         {
         }
 
-        internal void alz(float progress)
+        internal void OnProgressChanged(float progress)
         {
         }
 
-        internal void alz(Vector3 euler)
+        internal void OnRotationChanged(Vector3 euler)
         {
         }
 
-        internal void a(int stateIndex)
+        internal void OnStateIndexChanged(int stateIndex)
         {
         }
     }

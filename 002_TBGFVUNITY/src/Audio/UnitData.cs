@@ -35,7 +35,7 @@ namespace Audio
         /// <summary>
         /// The unit marker animation of each player, indexed by player.
         /// </summary>
-        internal static readonly int[] ama = new int[] { Animator.StringToHash("unitMarker1"), Animator.StringToHash("unitMarker2") };
+        internal static readonly int[] UnitMarkerHashes = new int[] { Animator.StringToHash("unitMarker1"), Animator.StringToHash("unitMarker2") };
 
         /// <summary>
         /// The scale is read before the sign changes and then written back, so only the mirroring
@@ -103,7 +103,7 @@ namespace Audio
             if (this.colorIndex != value)
             {
                 this.colorIndex = value;
-                this.notifier.alz(value);
+                this.notifier.OnColorIndexChanged(value);
             }
         }
 
@@ -117,7 +117,7 @@ namespace Audio
             if (this.stateIndex != value)
             {
                 this.stateIndex = value;
-                this.notifier.a(value);
+                this.notifier.OnStateIndexChanged(value);
             }
         }
 
@@ -180,7 +180,7 @@ namespace Audio
             if (value != this.progress)
             {
                 this.progress = value;
-                this.notifier.alz(value);
+                this.notifier.OnProgressChanged(value);
             }
         }
 
@@ -225,7 +225,7 @@ namespace Audio
             this.visual.eulerAngles = new Vector3(0f, 0f, -value);
             // This is sent on every call, even when the angle is unchanged, and it carries the
             // unnegated angle.
-            this.notifier.alz(new Vector3(0f, 0f, value));
+            this.notifier.OnRotationChanged(new Vector3(0f, 0f, value));
         }
 
         public void SetWorldPosition(Vector2 value)

@@ -66,10 +66,10 @@ namespace App.Collections
             return _languages;
         }
 
-        private Localizer Configure(TextTable v, WelteLor.Localization.LanguageList vv)
+        private Localizer Configure(TextTable table, WelteLor.Localization.LanguageList languages)
         {
-            _table = v;
-            _languages = vv;
+            _table = table;
+            _languages = languages;
 
             return this;
         }

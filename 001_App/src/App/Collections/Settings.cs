@@ -44,25 +44,25 @@ namespace App.Collections
 
         public string Lookup(string k)
         {
-            string g;
+            string value;
 
-            if (!gb.TryGetValue(k, out g))
+            if (!gb.TryGetValue(k, out value))
             {
                 // With the default markers, a missing key "title" returns "NOT
                 // SET#NULL:title_missing!".
                 return fz + "#" + ga + ":" + k + "_missing!";
             }
 
-            return g;
+            return value;
         }
 
         public static string CreateStubJson()
         {
-            TextTable v = new TextTable();
+            TextTable table = new TextTable();
 
-            v.gb["STUB"] = "THIS IS A STUB";
+            table.gb["STUB"] = "THIS IS A STUB";
 
-            return JsonIO.Serialize<TextTable>(v, true);
+            return JsonIO.Serialize<TextTable>(table, true);
         }
 
         /// <summary>
@@ -73,12 +73,12 @@ namespace App.Collections
         {
             if (v.gb.Count != gb.Count) return false;
 
-            foreach (KeyValuePair<string, string> st in gb)
+            foreach (KeyValuePair<string, string> entry in gb)
             {
-                string rt;
-                v.gb.TryGetValue(st.Key, out rt);
+                string otherValue;
+                v.gb.TryGetValue(entry.Key, out otherValue);
 
-                if (string.IsNullOrEmpty(rt)) return false;
+                if (string.IsNullOrEmpty(otherValue)) return false;
             }
 
             return true;

@@ -20,9 +20,9 @@ namespace App.TextLabels
 	{
 		private bool autoPlay;
 
-		internal void SetAutoPlay (bool p)
+		internal void SetAutoPlay (bool enabled)
 		{
-			autoPlay = p;
+			autoPlay = enabled;
 		}
 	}
 }

@@ -25,24 +25,24 @@ namespace App.TextLabels
 			return (textBuilder).ToString ();
 		}
 
-		public void SetText (string p)
+		public void SetText (string text)
 		{
 			// Empties the builder before the new text goes in, so SetText replaces rather than
 			// appends.
-			Audio.H.A (textBuilder);
-			textBuilder.Append (p);
+			textBuilder.Clear ();
+			textBuilder.Append (text);
 			RefreshText ();
 		}
 
-		public void AppendText (string p)
+		public void AppendText (string text)
 		{
-			textBuilder.Append (p);
+			textBuilder.Append (text);
 			RefreshText ();
 		}
 
 		public void ClearText ()
 		{
-			Audio.H.A (textBuilder);
+			textBuilder.Clear ();
 			RefreshText ();
 		}
 
@@ -51,15 +51,15 @@ namespace App.TextLabels
 			return visible;
 		}
 
-		public override void SetVisible (bool p)
+		public override void SetVisible (bool visible)
 		{
-			visible = p;
-			if (visible) {
-				// Restores the stored alpha, so a hide and show cycle keeps the transparency set
-				// earlier.
-				ApplyAlpha (alpha);
+			base.visible = visible;
+			if (base.visible) {
+                // Restores the stored alpha, so a hide and show cycle keeps the transparency set
+                // earlier.
+                ApplyAlpha(alpha);
 			} else {
-				ApplyAlpha (0f);
+                ApplyAlpha(0f);
 			}
 		}
 
@@ -68,9 +68,9 @@ namespace App.TextLabels
 			return meshRenderer.sortingLayerID;
 		}
 
-		public override void SetSortingLayerId (int p)
+		public override void SetSortingLayerId (int layer)
 		{
-			meshRenderer.sortingLayerID = p;
+			meshRenderer.sortingLayerID = layer;
 		}
 
 		public override int SortingOrder ()
@@ -78,15 +78,15 @@ namespace App.TextLabels
 			return meshRenderer.sortingOrder;
 		}
 
-		public override void SetSortingOrder (int p)
+		public override void SetSortingOrder (int order)
 		{
-			meshRenderer.sortingOrder = p;
+			meshRenderer.sortingOrder = order;
 		}
 
-		public override int ApplySortingOrder (int p)
+		public override int ApplySortingOrder (int order)
 		{
-			meshRenderer.sortingOrder = p;
-			return p;
+			meshRenderer.sortingOrder = order;
+			return order;
 		}
 
 		public virtual void RefreshText ()
@@ -94,11 +94,11 @@ namespace App.TextLabels
 			textMesh.text = textBuilder.ToString ();
 		}
 
-		public virtual void SetPosition (UnityEngine.Vector2 p, UnityEngine.Vector2 t, bool u)
+		public virtual void SetPosition (UnityEngine.Vector2 position, UnityEngine.Vector2 origin, bool flip)
 		{
 			// Converts pixels to world units at 100 pixels per unit, measured from the screen's
 			// top left corner.
-			rootTransform.position = p / 100f - AnimationEngine.ScreenLayout.TopLeft;
+			rootTransform.position = position / 100f - AnimationEngine.ScreenLayout.TopLeft;
 			// Flips y because pixel y grows downward and world y grows upward; z is pinned to 0.
 			rootTransform.position = new UnityEngine.Vector3 (rootTransform.position.x, -rootTransform.position.y, 0f);
 		}
@@ -111,9 +111,9 @@ namespace App.TextLabels
 
 		}
 
-		public override void SetPositionPx (UnityEngine.Vector2 p)
+		public override void SetPositionPx (UnityEngine.Vector2 position)
 		{
-			SetPosition (p, UnityEngine.Vector2.zero, false);
+			SetPosition (position, UnityEngine.Vector2.zero, false);
 		}
 
 		public override float Rotation ()
@@ -121,11 +121,11 @@ namespace App.TextLabels
 			return (this.rootTransform.eulerAngles).z;
 		}
 
-		public override void SetRotation (float p)
+		public override void SetRotation (float degrees)
 		{
 			// Negated so positive angles turn clockwise on screen; Rotation returns eulerAngles.z
 			// unnegated and in 0 to 360.
-			rootTransform.eulerAngles = new UnityEngine.Vector3 (0f, 0f, -p);
+			rootTransform.eulerAngles = new UnityEngine.Vector3 (0f, 0f, -degrees);
 		}
 
 		public override UnityEngine.Vector2 Scale ()
@@ -133,9 +133,9 @@ namespace App.TextLabels
 			return new UnityEngine.Vector2 (rootTransform.localScale.x, rootTransform.localScale.y);
 		}
 
-		public override void SetScale (UnityEngine.Vector2 p)
+		public override void SetScale (UnityEngine.Vector2 scale)
 		{
-			UnityEngine.Vector2 vector = p;
+			UnityEngine.Vector2 vector = scale;
 			rootTransform.localScale = vector;
 		}
 
@@ -144,20 +144,20 @@ namespace App.TextLabels
 			return alpha;
 		}
 
-		public override void SetAlpha (float p)
+		public override void SetAlpha (float alpha)
 		{
 			// The alpha is always stored, but only applied while visible, so a hidden label stays
 			// at zero.
-			alpha = p;
+			base.alpha = alpha;
 			if (visible) {
-				ApplyAlpha (p);
+				ApplyAlpha (alpha);
 			}
 		}
 
-		private void ApplyAlpha (float p)
+		private void ApplyAlpha (float alpha)
 		{
 			UnityEngine.Color color = textMesh.color;
-			color.a = p;
+			color.a = alpha;
 			textMesh.color = color;
 		}
 
@@ -166,9 +166,9 @@ namespace App.TextLabels
 			return textMesh.alignment;
 		}
 
-		public void SetAlignment (UnityEngine.TextAlignment p)
+		public void SetAlignment (UnityEngine.TextAlignment alignment)
 		{
-			textMesh.alignment = p;
+			textMesh.alignment = alignment;
 		}
 
 		public UnityEngine.TextAnchor Anchor ()
@@ -176,46 +176,46 @@ namespace App.TextLabels
 			return textMesh.anchor;
 		}
 
-		public void SetAnchor (UnityEngine.TextAnchor p)
+		public void SetAnchor (UnityEngine.TextAnchor anchor)
 		{
-			textMesh.anchor = p;
+			textMesh.anchor = anchor;
 		}
 
-		public virtual void Create (string p, UnityEngine.GameObject t, UnityEngine.Color u, int v, int w, UnityEngine.Vector2 x, bool z = false, float @as = 1f)
+		public virtual void Create (string text, UnityEngine.GameObject labelObject, UnityEngine.Color color, int startFrame, int endFrame, UnityEngine.Vector2 position, bool flag = false, float speed = 1f)
 		{
-			Create (p, t, u, v, w, x, UnityEngine.Vector2.zero, false, z, @as);
+			Create (text, labelObject, color, startFrame, endFrame, position, UnityEngine.Vector2.zero, false, flag, speed);
 		}
 
-		public virtual void Create (string p, UnityEngine.GameObject t, UnityEngine.Color u, int v, int w, UnityEngine.Vector2 x, UnityEngine.Vector2 z, bool @as, bool by = false, float cc = 1f)
+		public virtual void Create (string text, UnityEngine.GameObject labelObject, UnityEngine.Color color, int startFrame, int endFrame, UnityEngine.Vector2 position, UnityEngine.Vector2 origin, bool flip, bool flag = false, float speed = 1f)
 		{
 			// Drops references to any earlier objects and empties the builder, so a second Create
 			// starts clean.
 			Reset ();
-			rootObject = new UnityEngine.GameObject (t.name);
+			rootObject = new UnityEngine.GameObject (labelObject.name);
 			rootTransform = rootObject.transform;
 			// A new root takes the text object's place under its old parent, so position, rotation
 			// and scale act on the root.
-			rootTransform.parent = t.transform.parent;
-			textObject = t;
+			rootTransform.parent = labelObject.transform.parent;
+			textObject = labelObject;
 			textObject.transform.parent = rootTransform;
 			meshRenderer = textObject.GetComponent<UnityEngine.MeshRenderer> ();
 			textMesh = textObject.GetComponent<UnityEngine.TextMesh> ();
 			textMesh.alignment = UnityEngine.TextAlignment.Center;
-			textBuilder.Append (p);
+			textBuilder.Append (text);
 			textMesh.text = textBuilder.ToString ();
-			textMesh.color = u;
+			textMesh.color = color;
 			RefreshText ();
 			SetScale (UnityEngine.Vector2.one);
-			base.Init (v, w, x, z, @as, by, cc);
+			base.Init (startFrame, endFrame, position, origin, flip, flag, speed);
 		}
 
-		public override void SetValue (double p)
+		public override void SetValue (double frame)
 		{
 			// Visible only inside the inclusive range; the elapsed offset is measured from its
 			// start.
-			if (p >= startFrame && p <= endFrame) {
+			if (frame >= startFrame && frame <= endFrame) {
 				SetVisible (true);
-				localTime = p - startFrame;
+				localTime = frame - startFrame;
 				for (int i = 0; i < tweens.Count; i++) {
 					AnimationEngine.EventBus.Instance ().Apply (this, tweens [i]);
 				}
@@ -231,14 +231,14 @@ namespace App.TextLabels
 			textObject = null;
 			meshRenderer = null;
 			textMesh = null;
-			Audio.H.A (textBuilder);
+			textBuilder.Clear ();
 		}
 
-		public void SetColor (UnityEngine.Color p)
+		public void SetColor (UnityEngine.Color color)
 		{
 			// Keeps the current alpha so a colour change cannot undo hiding or fading.
-			p.a = textMesh.color.a;
-			textMesh.color = p;
+			color.a = textMesh.color.a;
+			textMesh.color = color;
 		}
 
 		protected float MeasureTextWidth ()
@@ -246,20 +246,20 @@ namespace App.TextLabels
 			return MeasureWidth (textMesh.font, scale.x, textBuilder.ToString ());
 		}
 
-		protected static float MeasureWidth (UnityEngine.Font p, float t, string u)
+		protected static float MeasureWidth (UnityEngine.Font font, float scale, string text)
 		{
-			float num = 0f;
-			for (int i = 0; i < u.Length; i++) {
-				int num2 = 0;
+			float width = 0f;
+			for (int i = 0; i < text.Length; i++) {
+				int glyphWidth = 0;
 				UnityEngine.CharacterInfo characterInfo;
 				// Characters the font has no info for add zero width.
-				if (p.GetCharacterInfo (u [i], out characterInfo)) {
-					num2 = characterInfo.glyphWidth;
+				if (font.GetCharacterInfo (text [i], out characterInfo)) {
+					glyphWidth = characterInfo.glyphWidth;
 				}
-				num += (float)num2;
+				width += (float)glyphWidth;
 			}
 			// Sum of glyph widths times the scale factor, e.g. glyphs 10 and 12 at 0.5 give 11.
-			return num * t;
+			return width * scale;
 		}
 	}
 }

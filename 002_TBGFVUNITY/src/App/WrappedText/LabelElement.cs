@@ -10,17 +10,17 @@ namespace App.WrappedText
 		/// <summary>
 		/// Kept only: a TextMesh has no letter spacing.
 		/// </summary>
-		public void SetCharacterSpacing (int p)
+		public void SetCharacterSpacing (int spacing)
 		{
-			characterSpacing = p;
+			characterSpacing = spacing;
 		}
 
 		/// <summary>
 		/// 0 Left, 1 Center, 2 Right, as UnityEngine.TextAlignment.
 		/// </summary>
-		public void SetAlignment (int p)
+		public void SetAlignment (int alignment)
 		{
-			SetAlignment ((UnityEngine.TextAlignment)p);
+			SetAlignment ((UnityEngine.TextAlignment)alignment);
 		}
 	}
 }

@@ -18,36 +18,36 @@ namespace App.WrappedText
 		public override void RefreshText ()
 		{
 			// Consecutive spaces give empty words, which still add a space width.
-			string[] array = (textBuilder).ToString ().Split (new char[] {
+			string[] words = (textBuilder).ToString ().Split (new char[] {
 				' '
 			});
-			Audio.H.A (wrappedText);
-			bool flag = false;
+			wrappedText.Clear ();
+			bool lineHasText = false;
 			UnityEngine.Font font = textMesh.font;
-			float p = Scale ().x;
-			float num = MeasureWidth (font, p, " ");
-			float num2 = 0f;
+			float scaleX = Scale ().x;
+			float spaceWidth = MeasureWidth (font, scaleX, " ");
+			float lineWidth = 0f;
 
-			for (int i = 0; i < array.Length; i++) {
+			for (int i = 0; i < words.Length; i++) {
 				
-				string text = array [i];
-				float num3 = MeasureWidth (font, p, text);
-				if (flag) {
+				string word = words [i];
+				float wordWidth = MeasureWidth (font, scaleX, word);
+				if (lineHasText) {
 					// A word wider than wrapWidth on its own still goes on a line by itself,
 					// unbroken.
-					if (num2 + num + num3 > (float)wrapWidth) {
+					if (lineWidth + spaceWidth + wordWidth > (float)wrapWidth) {
 						wrappedText.Append ("\n");
-						num2 = 0f;
+						lineWidth = 0f;
 					} else {
 						// The joining space counts toward the line width only when the word stays
 						// on the line.
-						num3 += num;
+						wordWidth += spaceWidth;
 						wrappedText.Append (" ");
 					}
 				}
-				wrappedText.Append (text);
-				num2 += num3;
-				flag = true;
+				wrappedText.Append (word);
+				lineWidth += wordWidth;
+				lineHasText = true;
 			}
 			textMesh.text = wrappedText.ToString ();
 		}
@@ -55,10 +55,10 @@ namespace App.WrappedText
 		private void UpdateCharacterSize ()
 		{
 			// Scale x is both passed in and divided out.
-			float num = sizeFactor * (AnimationEngine.ScreenLayout.TextSizeFactor (textMesh.font, Scale ().x) * (float)wrapWidth / Scale ().x);
-			textMesh.characterSize = num;
+			float characterSize = sizeFactor * (AnimationEngine.ScreenLayout.TextSizeFactor (textMesh.font, Scale ().x) * (float)wrapWidth / Scale ().x);
+			textMesh.characterSize = characterSize;
 			// Line spacing is the inverse of character size.
-			textMesh.lineSpacing = 1f / num;
+			textMesh.lineSpacing = 1f / characterSize;
 		}
 
 		public override UnityEngine.Vector2 Scale ()
@@ -66,46 +66,45 @@ namespace App.WrappedText
 			return base.Scale ();
 		}
 
-		public override void SetScale (UnityEngine.Vector2 p)
+		public override void SetScale (UnityEngine.Vector2 scale)
 		{
-			base.SetScale (p);
+			base.SetScale (scale);
 			UpdateCharacterSize ();
 		}
 
 		/// <summary>
-		/// Hides the base ClearText and returns the wrap width without clearing; calls made through
-		/// a TextLabel reference still clear.
+		/// The width lines wrap at.
 		/// </summary>
-		public new int ClearText ()
+		public int WrapWidth ()
 		{
 			return wrapWidth;
 		}
 
-		public void SetWrapWidth (int p)
+		public void SetWrapWidth (int width)
 		{
-			wrapWidth = p;
+			wrapWidth = width;
 			UpdateCharacterSize ();
 		}
 
-		public override void Create (string p, UnityEngine.GameObject t, UnityEngine.Color u, int v, int w, UnityEngine.Vector2 x, bool z = false, float @as = 1f)
+		public override void Create (string text, UnityEngine.GameObject labelObject, UnityEngine.Color color, int startFrame, int endFrame, UnityEngine.Vector2 position, bool flag = false, float speed = 1f)
 		{
-			Create (p, t, u, v, w, x, UnityEngine.Vector2.zero, false, z, @as);
+			Create (text, labelObject, color, startFrame, endFrame, position, UnityEngine.Vector2.zero, false, flag, speed);
 		}
 
-		public override void Create (string p, UnityEngine.GameObject t, UnityEngine.Color u, int v, int w, UnityEngine.Vector2 x, UnityEngine.Vector2 z, bool @as, bool by = false, float cc = 1f)
+		public override void Create (string text, UnityEngine.GameObject labelObject, UnityEngine.Color color, int startFrame, int endFrame, UnityEngine.Vector2 position, UnityEngine.Vector2 origin, bool flip, bool flag = false, float speed = 1f)
 		{
 			// Defaults are set before base Create, because the SetScale it calls reads them to
 			// size the characters.
 			wrapWidth = 500;
 			sizeFactor = 1f;
-			base.Create (p, t, u, v, w, x, z, @as, by, cc);
+			base.Create (text, labelObject, color, startFrame, endFrame, position, origin, flip, flag, speed);
 		}
 
-		public override void SetValue (double p)
+		public override void SetValue (double frame)
 		{
-			if (p >= startFrame && p <= endFrame) {
+			if (frame >= startFrame && frame <= endFrame) {
 				SetVisible (true);
-				localTime = p - startFrame;
+				localTime = frame - startFrame;
 				for (int i = 0; i < tweens.Count; i++) {
 					AnimationEngine.EventBus.Instance ().Apply (this, tweens [i]);
 				}

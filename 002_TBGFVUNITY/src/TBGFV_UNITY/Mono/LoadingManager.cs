@@ -117,7 +117,7 @@ namespace TBGFV_UNITY.Mono
             // as null and only fails later, when it is cloned.
             LoadWidgetAssets();
             CreateMaterials();
-            IODriverGaneratedContent();
+            RegisterTextObjects();
 
         }
 
@@ -199,7 +199,7 @@ namespace TBGFV_UNITY.Mono
             Widgets.Add("Shape_YM", Resources.Load<GameObject>("Graphics/Tetrads/Shape_YM"));
         }
 
-        private void IODriverGaneratedContent()
+        private void RegisterTextObjects()
         {
             RegisteredTextObjects.Add("bluetext", Resources.Load<GameObject>("Fonts/BlueText"));
             RegisteredTextObjects.Add("displaytext", Resources.Load<GameObject>("Fonts/DisplayText"));

@@ -12,13 +12,13 @@ namespace TBGFV_UNITY.Mono.Serialized {
         private ResizeHandler _onWindowResize;
 
         public void AddListener(
-        ResizeHandler c) {
-            _onWindowResize+=c;
+        ResizeHandler listener) {
+            _onWindowResize+=listener;
         }
 
         public void RemoveListener(
-        ResizeHandler c) {
-            _onWindowResize-=c;
+        ResizeHandler listener) {
+            _onWindowResize-=listener;
         }
 
         /// <summary>

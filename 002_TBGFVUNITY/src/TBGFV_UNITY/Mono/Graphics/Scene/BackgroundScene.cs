@@ -45,7 +45,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
         protected virtual void Start() {
 
-            a(true);
+            SkipTransition(true);
         }
 
 

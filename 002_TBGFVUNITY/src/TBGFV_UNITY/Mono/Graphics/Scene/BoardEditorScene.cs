@@ -14,8 +14,8 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
         private Vector2[] _charLoc;
 
         private void Awake() {
-            axr.Add("ui-bundle");
-            axr.Add("effects-bundle");
+            mBundleNames.Add("ui-bundle");
+            mBundleNames.Add("effects-bundle");
         }
 
         private void ResetDebugGame() {
@@ -28,7 +28,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
         /// <summary>
         /// Throws if _debugTiles has not been assigned.
         /// </summary>
-        private void b() {
+        private void RedrawDebugTiles() {
             for(var i = 0;i<_debugTiles.Length;i++) {
                 _debugTiles[i].Redraw();
             }

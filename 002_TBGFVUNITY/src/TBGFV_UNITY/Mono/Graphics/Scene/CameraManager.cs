@@ -14,7 +14,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             home = transform.position;
         }
 
-        public void A(float zoom)
+        public void Zoom(float zoom)
         {
             transform.position += new Vector3(0f, 0f, zoom);
         }

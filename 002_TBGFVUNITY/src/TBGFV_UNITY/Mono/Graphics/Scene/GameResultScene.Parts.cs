@@ -47,18 +47,18 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       Transform ui = windows.transform;
       backdropImage = ui.Find("Backdrop").GetComponent<RawImage>();
       ResultsImageTransform = ui.Find("ResultsImage");
-      resultImages = ResultsImageTransform.Find("Rank1").GetComponent<RankDisplay>();
-      resultImages2 = ResultsImageTransform.Find("Rank2").GetComponent<RankDisplay>();
+      playerOneRank = ResultsImageTransform.Find("Rank1").GetComponent<RankDisplay>();
+      playerTwoRank = ResultsImageTransform.Find("Rank2").GetComponent<RankDisplay>();
       backBWC = ui.Find("BackWindow").GetComponent<BlankWindowController>();
-      threeResult = backBWC.transform.Find("Continue").GetComponent<BButton>();
+      continueButton = backBWC.transform.Find("Continue").GetComponent<BButton>();
       retryResult = backBWC.transform.Find("Retry").GetComponent<BButton>();
       screenSaver = ui.Find("ScreenSaver").GetComponent<SpriteRenderer>();
 
-      threeResult.gameObject.GetComponentInChildren<Text>().text = buttonBackState;
-      threeResult.onClick.AddListener(() => Press(false));
+      continueButton.gameObject.GetComponentInChildren<Text>().text = buttonBackState;
+      continueButton.onClick.AddListener(() => Press(false));
       retryResult.onClick.AddListener(() => Press(true));
       leftBoardStartPosition = backdropImage.transform.localPosition.x;
-      rightBoardStartPosition = threeResult.transform.localPosition.x;
+      rightBoardStartPosition = continueButton.transform.localPosition.x;
 
       int winner = stateResult.Winner;
       resultPanel = new TextLabel();
@@ -67,7 +67,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       resultPanel.SetVisible(true);
       gameObjectStartPosition = resultPanel.PositionPx();
 
-      RankDisplay[] ranks = { resultImages, resultImages2 };
+      RankDisplay[] ranks = { playerOneRank, playerTwoRank };
       for (int i = 0; i < ranks.Length; i++)
       {
         MatchPlayer player = stateResult.Players[i];
@@ -90,7 +90,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     {
       if (gameLoaded && IsIdle() && HasFocus() && EventSystem.current.currentSelectedGameObject == null)
       {
-        EventSystem.current.SetSelectedGameObject(threeResult.gameObject);
+        EventSystem.current.SetSelectedGameObject(continueButton.gameObject);
       }
     }
 

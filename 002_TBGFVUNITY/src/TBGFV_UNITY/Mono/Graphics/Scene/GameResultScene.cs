@@ -14,14 +14,14 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     private const float RESULT_MESSAGE_FADE_IN_START_TIMINGS = 0.7f;
     private GameObject windows;
 
-    private BButton threeResult;
+    private BButton continueButton;
     private BButton retryResult;
 
     private RawImage backdropImage;
 
     private Transform ResultsImageTransform;
-    private RankDisplay resultImages;
-    private RankDisplay resultImages2;
+    private RankDisplay playerOneRank;
+    private RankDisplay playerTwoRank;
     private bool resultRetrieved;
     private bool hasShownRankUpScreen;
 
@@ -148,9 +148,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
       // update button positions 
       float rightB = Mathf.Lerp(rightBoardStartPosition, 718.5f, (GetTransitionAlpha() - 0.25f) / 0.45f);
-      Vector3 screenPos3 = threeResult.transform.localPosition;
+      Vector3 screenPos3 = continueButton.transform.localPosition;
       Vector3 screenPos4 = retryResult.transform.localPosition;
-      threeResult.transform.localPosition = new Vector3(rightB, screenPos3.y, screenPos3.z);
+      continueButton.transform.localPosition = new Vector3(rightB, screenPos3.y, screenPos3.z);
       retryResult.transform.localPosition = new Vector3(rightB, screenPos4.y, screenPos4.z);
 
       // update results image position 

@@ -58,12 +58,12 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// <summary>
         /// Names of the asset bundles the scene needs.
         /// </summary>
-        protected List<string> axr = new List<string>();
+        protected List<string> mBundleNames = new List<string>();
 
         public SceneManager GameSceneManager { get; private set; }
 
         /// <summary>
-        /// True from A() until the first MyUpdate has run.
+        /// True from LoadAndEnter() until the first MyUpdate has run.
         /// </summary>
         public bool FirstUpdate { get; private set; }
 
@@ -99,7 +99,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// <summary>
         /// Starts the scene from fully off and runs the build hooks.
         /// </summary>
-        public void A()
+        public void LoadAndEnter()
         {
             transitionPosition = 1f;
             state = SceneState.TransitionOn;
@@ -114,9 +114,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         }
 
         /// <summary>
-        /// Runs the teardown hooks, in the reverse order of A().
+        /// Runs the teardown hooks, in the reverse order of LoadAndEnter().
         /// </summary>
-        public void a()
+        public void ExitAndUnload()
         {
             OnExit();
             Exit();
@@ -127,7 +127,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// <summary>
         /// Jumps to the end of the transition: fully shown, or fully hidden.
         /// </summary>
-        public void a(bool shown)
+        public void SkipTransition(bool shown)
         {
             transitionPosition = shown ? 0f : 1f;
             state = shown ? SceneState.Active : SceneState.Hidden;
@@ -164,7 +164,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// <summary>
         /// Not covered by a focused scene, and transitioning on or active.
         /// </summary>
-        public bool i()
+        public bool IsActive()
         {
             return !otherScreenHasFocus && (state == SceneState.TransitionOn || state == SceneState.Active);
         }
@@ -218,7 +218,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// <summary>
         /// Leaves the scene and tells it it was dismissed.
         /// </summary>
-        public void j()
+        public void ExitAndDismiss()
         {
             ExitScene();
             Dismiss();

@@ -115,14 +115,14 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             StartCoroutine(FadeTimedRoutine(startAlpha, targetAlpha, blackbarRenderer, blackbar, speed));
         }
 
-        IEnumerator RunBlackBarLerp(TransitionPositionDelegate func, float targetAlpha, CanvasRenderer[] r, GameObject o)
+        IEnumerator RunBlackBarLerp(TransitionPositionDelegate func, float targetAlpha, CanvasRenderer[] renderers, GameObject borders)
         {
             // The delegate supplies the alpha each frame. Only a target of exactly 0 or 1 ends the
             // loop.
             float alpha = func();
             for (int i = 0; i < nebulaRenderer.Length; i++)
             {
-                r[i].SetAlpha(alpha);
+                renderers[i].SetAlpha(alpha);
             }
 
             while (true)
@@ -130,7 +130,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
                 alpha = func();
                 for (int i = 0; i < nebulaRenderer.Length; i++)
                 {
-                    r[i].SetAlpha(alpha);
+                    renderers[i].SetAlpha(alpha);
                 }
 
                 if ((targetAlpha == 1f && alpha >= targetAlpha) ||
@@ -145,18 +145,18 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             // After a fade-out the object is deactivated, so the next fade has to reactivate it.
             if (targetAlpha == 0f)
             {
-                o.SetActive(false);
+                borders.SetActive(false);
             }
         }
 
-        public IEnumerator FadeTimedRoutine(float startAlpha, float targetAlpha, CanvasRenderer[] r, GameObject o, float speed)
+        public IEnumerator FadeTimedRoutine(float startAlpha, float targetAlpha, CanvasRenderer[] renderers, GameObject borders, float speed)
         {
             float alphaDelta = targetAlpha - startAlpha;
             float alpha = startAlpha;
 
             for (int i = 0; i < nebulaRenderer.Length; i++)
             {
-                r[i].SetAlpha(startAlpha);
+                renderers[i].SetAlpha(startAlpha);
             }
 
             while (true)
@@ -168,7 +168,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
                 for (int i = 0; i < nebulaRenderer.Length; i++)
                 {
-                    r[i].SetAlpha(alpha);
+                    renderers[i].SetAlpha(alpha);
                 }
 
                 if ((targetAlpha == 0f && alpha <= 0f) ||
@@ -183,7 +183,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
             if (targetAlpha == 0f)
             {
-                o.SetActive(false);
+                borders.SetActive(false);
             }
         }
 

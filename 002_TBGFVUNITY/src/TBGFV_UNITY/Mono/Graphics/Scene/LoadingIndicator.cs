@@ -4,7 +4,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 {
     public class LoadingIndicator : MonoBehaviour
     {
-        public void A(bool visible)
+        public void SetVisible(bool visible)
         {
             gameObject.SetActive(visible);
         }

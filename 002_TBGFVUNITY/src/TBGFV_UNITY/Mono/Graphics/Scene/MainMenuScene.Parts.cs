@@ -19,9 +19,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             mControls = new List<BButton>(mMenu.GetComponentsInChildren<BButton>());
             mFirstSelected = mControls[0].gameObject;
 
-            Wire("Story", RequestOptionOne);
-            Wire("Versus", RequestOptionTwo);
-            Wire("Online", () => QueueMenuIn(ResetTime));
+            Wire("Story", RequestStory);
+            Wire("Versus", RequestVersus);
+            Wire("Online", () => QueueMenuIn(OpenOnline));
             Wire("Ladder", OnLadderClick);
             Wire("Options", RequestOptions);
             Wire("Feedback", OpenFeedbackForm);

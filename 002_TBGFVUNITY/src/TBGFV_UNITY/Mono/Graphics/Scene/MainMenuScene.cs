@@ -166,9 +166,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             mMenu.SetActive(false);
         }
 
-        private void ResetTime()
+        private void OpenOnline()
         {
-            TransitionHook -= ResetTime;
+            TransitionHook -= OpenOnline;
             GameSceneManager.SetLoadingIndicator = true;
             LoadingScene.LoadScene(GameSceneManager, true, 0.1f, 0.1f, new GameScene[] { GetScene<OnlineModeSelectScene>() });
 
@@ -189,26 +189,26 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             TransitionHook += task;
         }
 
-		public void RequestOptionOne ()
+		public void RequestStory ()
 		{
-            QueueMenuIn(thirdFunction);
+            QueueMenuIn(OpenStory);
 		}
 
-        void thirdFunction()
+        void OpenStory()
         {
-            TransitionHook -= thirdFunction;
+            TransitionHook -= OpenStory;
             StoryController.GetInstance().StartStory();
         }
 
-        public void RequestOptionTwo()
+        public void RequestVersus()
         {
-            QueueMenuIn(fourthFunction);
+            QueueMenuIn(OpenVersus);
 
         }
 
-        void fourthFunction()
+        void OpenVersus()
         {
-            TransitionHook -= fourthFunction;
+            TransitionHook -= OpenVersus;
             MultiplayerSelectController.GetInstance().Open();
         }
 
@@ -219,24 +219,24 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         private void OnLadderClick()
 		{
-            QueueMenuIn(secondFunction);
+            QueueMenuIn(OpenLeaderboard);
 		}
 
-        private void secondFunction()
+        private void OpenLeaderboard()
         {
-            TransitionHook -= secondFunction;
+            TransitionHook -= OpenLeaderboard;
             LoadingScene.LoadScene(GameSceneManager, true, new GameScene[] { GetScene<LeaderboardScene>() });
         }
 
 		public void RequestOptions()
         {
-            QueueMenuIn(firstFunction);
+            QueueMenuIn(OpenOptions);
 
         }
 
-        void firstFunction()
+        void OpenOptions()
         {
-            TransitionHook -= firstFunction;
+            TransitionHook -= OpenOptions;
             MainOptionsScene scene = GetScene<MainOptionsScene>();
             // The options screen opened from here skips its intro.
             scene.skipIntro = true;

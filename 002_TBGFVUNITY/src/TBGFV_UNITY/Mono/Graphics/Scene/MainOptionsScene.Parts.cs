@@ -22,9 +22,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             volumeSlider = ui.Find("MasterVolume").GetComponent<Scrollbar>();
             musicSlider = ui.Find("MusicVolume").GetComponent<Scrollbar>();
             sfxSlider = ui.Find("SFXVolume").GetComponent<Scrollbar>();
-            txt1 = ui.Find("MasterVolume/Value").GetComponent<Text>();
-            txt2 = ui.Find("MusicVolume/Value").GetComponent<Text>();
-            txt3 = ui.Find("SFXVolume/Value").GetComponent<Text>();
+            masterVolumeText = ui.Find("MasterVolume/Value").GetComponent<Text>();
+            musicVolumeText = ui.Find("MusicVolume/Value").GetComponent<Text>();
+            sfxVolumeText = ui.Find("SFXVolume/Value").GetComponent<Text>();
             pieceShadowToggle = ui.Find("PieceShadow").GetComponent<Toggle>();
             resolutionDropdown = ui.Find("Resolution").GetComponent<Dropdown>();
             Toggle fullscreenToggle = ui.Find("Fullscreen").GetComponent<Toggle>();
@@ -36,9 +36,9 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             volumeSlider.value = mOptions.MasterVolume;
             musicSlider.value = mOptions.MusicVolume;
             sfxSlider.value = mOptions.SFXVolume;
-            txt1.text = ((int)(mOptions.MasterVolume * 100)).ToString();
-            txt2.text = ((int)(mOptions.MusicVolume * 100)).ToString();
-            txt3.text = ((int)(mOptions.SFXVolume * 100)).ToString();
+            masterVolumeText.text = ((int)(mOptions.MasterVolume * 100)).ToString();
+            musicVolumeText.text = ((int)(mOptions.MusicVolume * 100)).ToString();
+            sfxVolumeText.text = ((int)(mOptions.SFXVolume * 100)).ToString();
             pieceShadowToggle.isOn = !mOptions.DisablePieceShadow;
             fullscreenToggle.isOn = mOptions.UseFullScreen;
 

@@ -33,7 +33,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 		public bool skipIntro;
         private GameObject mFirstSelected;
         private GameObject mElement;
-        private Text txt1, txt2, txt3;
+        private Text masterVolumeText, musicVolumeText, sfxVolumeText;
         private List<Resolution> mResolutions;
 		
 		public MainOptionsScene () : base()
@@ -83,7 +83,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 			mSave = true;
 			mOptions.MasterVolume = value;
 			// Sliders run 0..1; shown as a whole percent, e.g. 0.456 shows 45.
-			txt1.text = ((int)(value * 100)).ToString ();
+			masterVolumeText.text = ((int)(value * 100)).ToString ();
 			PathConfig.GetInstance ().RefreshAudioMixer ();
 		}
 
@@ -91,7 +91,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 		{
 			mSave = true;
 			mOptions.MusicVolume = value;
-			txt2.text = ((int)(value * 100)).ToString ();
+			musicVolumeText.text = ((int)(value * 100)).ToString ();
             PathConfig.GetInstance().RefreshAudioMixer();
         }
 
@@ -99,7 +99,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 		{
 			mSave = true;
 			mOptions.SFXVolume = value;
-			txt3.text = ((int)(value * 100)).ToString ();
+			sfxVolumeText.text = ((int)(value * 100)).ToString ();
 			PathConfig.GetInstance ().RefreshAudioMixer ();
 
 			// The preview sound plays at most once every 0.2 seconds of real time while dragging.

@@ -10,7 +10,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
     private Action evCallback;
 
     //Delta
-    private float waitCallback;
+    private float waitTime;
     private float delta = 0;
 
     //Window Sizes
@@ -37,7 +37,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
       //Set Message Size
       this.msg = msg;
-      this.waitCallback = waitTime;
+      this.waitTime = waitTime;
       this.evCallback = callback;
 
       this.winW = winW;
@@ -98,7 +98,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       this.delta += UnityEngine.Time.deltaTime;
 
       //Does MilliSecond Delta Go Past Set Amount
-      if (this.delta >= this.waitCallback)
+      if (this.delta >= this.waitTime)
       {
         //Execute Any Callbacks When Window Closes
         if (this.evCallback != null)

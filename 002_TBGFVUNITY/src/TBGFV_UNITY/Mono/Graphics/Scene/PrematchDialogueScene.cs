@@ -59,7 +59,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             }
 
             // Picks this protagonist's conversation against the given antagonist.
-            mStory = lPack.Morph( mAntagonist );
+            mStory = lPack.GetConversation( mAntagonist );
 
             mProtagParent = GameSceneManager.GetProtagonistCanvas().transform;
             mDeutParent = GameSceneManager.GetDeutagonistCanvas().transform;

@@ -21,13 +21,13 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         private void OnInviteAccepted(P2PSessionRequest_t answer)
         {
-            isok = true;
+            inviteAccepted = true;
             OnSelect();
         }
 
         private void OnInviteDeclined(P2PSessionConnectFail_t answer)
         {
-            isok = false;
+            inviteAccepted = false;
             OnSelect();
         }
 
@@ -57,7 +57,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// </summary>
         protected override void OnProceed()
         {
-            if (isok)
+            if (inviteAccepted)
             {
                 MultiplayerSelectController.GetInstance().Open();
             }

@@ -31,11 +31,11 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         private Text text;
         private Transform canvasTrans;
         private Transform bufferTrans;
-        private string name;
-        private bool isok;
+        private string inviteeName;
+        private bool inviteAccepted;
         private bool setupComplete;
 
-        private const string ok = "Press any key to continue";
+        private const string ContinuePrompt = "Press any key to continue";
 
         #endregion Fields
 
@@ -51,7 +51,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// </summary>
         public PrivateMatchWaitingScene SetInvitee(string name)
         {
-            this.name = name;
+            this.inviteeName = name;
             selectTimer = 0;
             return this;
         }
@@ -85,7 +85,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
             window.SetTextWindowDim(1920, 1000);
 
             // Name is whatever SetInvitee last stored, so SetInvitee must run before Load.
-            text.text = "Invite sent to " + "\n" + name + "\n" + " Awaiting response";
+            text.text = "Invite sent to " + "\n" + inviteeName + "\n" + " Awaiting response";
 
             GameObject g = lm.GetTextObject(transform, GameFont.BlueText);
             // The label is created with empty text so nothing shows until the wait is over.

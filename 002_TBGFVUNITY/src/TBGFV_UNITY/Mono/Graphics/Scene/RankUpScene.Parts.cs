@@ -13,7 +13,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         {
             window = GameSceneManager.Loading.ClonePrefab(null, "TextWindowUI").GetComponent<BlankWindowController>();
             window.transform.SetParent(GameSceneManager.MainCanvas.transform, false);
-            window.gameObject.GetComponentInChildren<Text>().text = title + "\n" + str1;
+            window.gameObject.GetComponentInChildren<Text>().text = title + "\n" + rankedUpText;
             window.GetBackground().color = new Color(0f, 0f, 0f, darkCoverAlpha);
             window.SetWindowPos(new Vector2(windowOffsetX, windowOffsetY));
 

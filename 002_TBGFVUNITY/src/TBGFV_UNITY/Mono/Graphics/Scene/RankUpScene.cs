@@ -35,10 +35,10 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         private const float tweenSecTotal = 0.9f;
 
         private const string title = "Congratulations";
-        private const string str1 = "You have ranked up!";
+        private const string rankedUpText = "You have ranked up!";
         private const string WinDetails = "Rank Updated";
-        private const string str2 = "Adjustments were";
-        private const string str3 = "made to your rank.";
+        private const string adjustedText1 = "Adjustments were";
+        private const string adjustedText2 = "made to your rank.";
 
         private const int selectChangeOffset = 1;
 

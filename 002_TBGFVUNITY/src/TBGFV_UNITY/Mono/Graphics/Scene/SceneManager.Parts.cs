@@ -36,7 +36,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             _cameraManager = new GameObject("Main Camera").AddComponent<CameraManager>();
             _loadingIndicator = new GameObject("LoadingIndicator").AddComponent<LoadingIndicator>();
             _loadingIndicator.transform.SetParent(_debugCanvas.transform,false);
-            _loadingIndicator.A(false);
+            _loadingIndicator.SetVisible(false);
             _fader = new GameObject("ScreenFader").AddComponent<ScreenFader>();
             _titleBar = new TitleBar(_canvas.transform);
             _inputManager = InputManager.Instance;

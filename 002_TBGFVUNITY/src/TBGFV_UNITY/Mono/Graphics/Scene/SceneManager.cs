@@ -81,17 +81,17 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
         }
 
         public bool SetLoadingIndicator {
-            set { _loadingIndicator.A(value); }
+            set { _loadingIndicator.SetVisible(value); }
         }
 
         public int SceneCount => _transitionStack.Count;
 
         private NotificationController CreateNotificationController() {
-            var i = _loadingManager.ClonePrefab(null,"NotificationUI");
-            var j = i.GetComponent<NotificationController>();
-            i.transform.SetParent(_notificationCanvas.transform,false);
+            var notificationObject = _loadingManager.ClonePrefab(null,"NotificationUI");
+            var controller = notificationObject.GetComponent<NotificationController>();
+            notificationObject.transform.SetParent(_notificationCanvas.transform,false);
 
-            return j;
+            return controller;
         }
 
 
@@ -182,11 +182,11 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
         /// </summary>
         public void UpdateInput() {
             if(Input.GetKey(KeyCode.T)) {
-                _cameraManager.A(10.0f*Time.deltaTime);
+                _cameraManager.Zoom(10.0f*Time.deltaTime);
             }
 
             if(Input.GetKey(KeyCode.U)) {
-                _cameraManager.A(-10.0f*Time.deltaTime);
+                _cameraManager.Zoom(-10.0f*Time.deltaTime);
             }
 
             if(Input.GetKey(KeyCode.Alpha6)) {
@@ -215,7 +215,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
 
         /// <summary>
-        /// The scene is parented, bound to this manager and started with A() before it goes on the
+        /// The scene is parented, bound to this manager and started with LoadAndEnter() before it goes on the
         /// stack.
         /// </summary>
         public void AddScene(GameScene newGameScene) {
@@ -224,12 +224,12 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             gameSceneGO.transform.SetParent(transform);
 
             newGameScene.SetSceneManager(this);
-            newGameScene.A();
+            newGameScene.LoadAndEnter();
             _transitionStack.Add(newGameScene);
         }
 
         /// <summary>
-        /// Same as AddScene, but A() is not called.
+        /// Same as AddScene, but LoadAndEnter() is not called.
         /// </summary>
         public void AddSceneImmediate(GameScene newGameScene) {
 
@@ -251,20 +251,20 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             gameSceneGO.transform.SetParent(transform);
 
             newGameScene.SetSceneManager(this);
-            newGameScene.A();
+            newGameScene.LoadAndEnter();
             yield return timer;
             _transitionStack.Add(newGameScene);
         }
 
         /// <summary>
         /// The scene is removed from the stack and the fade-in list, but not from the fade-out
-        /// list, before a() is called and the object is destroyed.
+        /// list, before ExitAndUnload() is called and the object is destroyed.
         /// </summary>
         public void RemoveScene(GameScene newGameScene) {
             _transitionStack.Remove(newGameScene);
             _fadeInStack.Remove(newGameScene);
 
-            newGameScene.a();
+            newGameScene.ExitAndUnload();
             Destroy(newGameScene.gameObject);
         }
 

@@ -33,7 +33,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
         }
 
         /// <summary>
-        /// Left empty so the base Start, and its a(true) call, does not run.
+        /// Left empty so the base Start, and its SkipTransition(true) call, does not run.
         /// </summary>
         protected override void Start() {
 
@@ -66,13 +66,13 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
                 SpriteFader.SetAlpha(splashRenderers[i],GetTransitionAlpha());
             }
 
-            if(i()) {
+            if(IsActive()) {
                 elapsed += Time.deltaTime;
 
-                // The duration counts only while i() holds. After j() is called it may be called
+                // The duration counts only while IsActive() holds. After ExitAndDismiss() is called it may be called
                 // again on later frames, because canDismiss is never cleared here.
                 if(canDismiss&&elapsed>=splashDuration) {
-                    j();
+                    ExitAndDismiss();
                 }
             }
         }

@@ -72,11 +72,11 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
 
         }
         /// <summary>
-        /// A key press only counts while i() holds. j() runs before the callback.
+        /// A key press only counts while IsActive() holds. ExitAndDismiss() runs before the callback.
         /// </summary>
         public override void HandleInput() {
-            if(i()&&Input.anyKeyDown) {
-                j();
+            if(IsActive()&&Input.anyKeyDown) {
+                ExitAndDismiss();
 
 
                 if(_onStart!=null) {

@@ -15,7 +15,7 @@ namespace TBGFV_UNITY.Mono.Serialized.DataModel
         /// <summary>
         /// Returns null when the pack has no conversation with that antagonist.
         /// </summary>
-        public StoryDialogue Morph(CharacterName antagonist)
+        public StoryDialogue GetConversation(CharacterName antagonist)
         {
             for (int i = 0; i < Conversations.Length; i++)
             {
