@@ -40,9 +40,9 @@ namespace AnimationEngine
             //---------------INSTANCING-------------------
             random = new System.Random();
             // Sized for two players; the id passed to OnCharacterSelected indexes these arrays.
-            selectedCharacters = new string[2];
-            selectedIndices = new int[2];
-            selectedVariants = new int[2];
+            selectedCharacters = new string[PlayerCount];
+            selectedIndices = new int[PlayerCount];
+            selectedVariants = new int[PlayerCount];
         }
 
         //--------------PUBLIC STATIC METHODS---------------

@@ -191,7 +191,7 @@ namespace AnimationEngine
         public void NextScreen()
         {
             // Wraps across the two screens: 0 to 1, then 1 back to 0.
-            screenIndex = (screenIndex + 1) % 2;
+            screenIndex = (screenIndex + 1) % ScreenCount;
             ShowCurrentScreen();
         }
         public void PreviousScreen()

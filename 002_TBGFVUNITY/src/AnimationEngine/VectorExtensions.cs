@@ -17,7 +17,6 @@ namespace AnimationEngine
         private static float halfWidth = 960;
         private static float halfHeight = 540;
 
-        //960 , 540
         public static Vector3 ToGridSpace(this Vector3 position)
         {
             Vector3 result = position;
@@ -32,8 +31,8 @@ namespace AnimationEngine
         {
             Vector3 result = position;
             // Shifts from centred coordinates to top-left origin pixels: (0,0) becomes (960,540).
-            result.x = position.x + 960;
-            result.y = 540 - position.y;
+            result.x = position.x + halfWidth;
+            result.y = halfHeight - position.y;
             return result;
         }
 

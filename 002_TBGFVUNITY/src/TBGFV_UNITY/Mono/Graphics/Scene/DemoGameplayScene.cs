@@ -80,10 +80,10 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       GameObject advPackText = manager.GetTextObject(base.transform, GameFont.ComboText);
       wwwText = new TextLabel();
       wwwText.Create(WWW_TEXT, advPackText, UnityEngine.Color.white, 0, 10, spritePosition + new Vector2(110f, 80f), false, 1f);
-      ((Effect)wwwText).SetScale(new Vector2(wwwSize, wwwSize));
+      wwwText.SetScale(new Vector2(wwwSize, wwwSize));
       wwwText.SetSortingLayerId(7);
       wwwText.ApplySortingOrder(5);
-      ((Effect)wwwText).SetVisible(true);
+      wwwText.SetVisible(true);
 
       // Load the game config file and start the game.
       if (gameConfigManager != null)
@@ -180,7 +180,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
       this.gamePlayData.Update(Time.deltaTime*2f);
       // The prompt's scale oscillates between 0.475 and 0.525, with a period of about 1.8 s (2π /
       // 3.5).
-      float vOffset = 0.5f + (float)Math.Sin(Time.time * 3.5) * 0.025f;
+      float vOffset = PRESS_KEY_BASE_SIZE + (float)Math.Sin(Time.time * 3.5) * 0.025f;
       float vAlpha = 0.5f + (float)Math.Sin(Time.time * 3.5) * 0.4f;
       SpriteFader.SetAlpha(pressKey, vAlpha);
       pressKey.transform.localScale = new Vector2(vOffset, vOffset);

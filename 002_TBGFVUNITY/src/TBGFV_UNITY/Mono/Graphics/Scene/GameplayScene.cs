@@ -75,8 +75,6 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
 		override public void Enter()
 		{
-			LoadingManager lManager = GameSceneManager.Loading;
-
 			Cursor.visible = false;
 
 			int lP1ID = mSceneOperator.GetP1ID ();

@@ -133,7 +133,7 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
         /// </summary>
         private void OnSelect()
         {
-            pressAnyKeyToContinue.SetText("Press any key to continue");
+            pressAnyKeyToContinue.SetText(ContinuePrompt);
             setupComplete = true;
         }
 

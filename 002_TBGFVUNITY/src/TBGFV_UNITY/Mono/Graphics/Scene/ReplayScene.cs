@@ -34,7 +34,6 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene
 
         public override void Load()
         {
-            LoadingManager lm = GameSceneManager.Loading;
             combatMap = replay.CreateMap();
 
             // Two input states are always created, one per side, whatever PlayerCount is.

@@ -92,10 +92,10 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             }
 
             // Pulses by about plus or minus 2.5% at 3.5 radians per second.
-            var logoScale = 1.0f + Mathf.Sin(Time.time*3.5f)*(float)0.025;
+            var logoScale = BaseValue + Mathf.Sin(Time.time*3.5f)*PulseAmplitude;
             // This value ranges from 0.4 to 2.4, so it stays above 1 for more than half of each
             // cycle.
-            var startKeyAlpha = 1 + Mathf.Sin(Time.time*3.5f) +0.4f;
+            var startKeyAlpha = BaseValue + Mathf.Sin(Time.time*3.5f) +AlphaOffset;
 
             SpriteFader.SetAlpha(_pressKeyRenderer,startKeyAlpha);
             _pressKeyRenderer.transform.localScale = new Vector2(logoScale,logoScale);
