@@ -369,7 +369,7 @@ namespace AnimationEngine
 		{
 			AnimatedSprite sprite = new AnimatedSprite();
 			sprite.Init(Root, loadingManager.GetSprite(spriteName), Vector2.zero, Vector2.zero, mirrored);
-			((PortraitController)sprite).FlipX(mirrored);
+			sprite.FlipX(mirrored);
 			return sprite;
 		}
 
@@ -419,7 +419,7 @@ namespace AnimationEngine
 		{
 			AnimatedSprite sprite = animatedSpritePool.Take();
 			sprite.Init(Root, loadingManager.GetSprite(spriteName), Vector2.zero, Vector2.zero, mirrored);
-			((PortraitController)sprite).FlipX(mirrored);
+			sprite.FlipX(mirrored);
 			return sprite;
 		}
 
@@ -787,7 +787,7 @@ namespace AnimationEngine
 			{
 				unitMarkers[player] = CreateGridEffect(grid, startFrame, endFrame);
 				unitMarkers[player].SetPersistent(true);
-				AddFade(unitMarkers[player], 0.5, 1, 0, ((Effect)unitMarkers[player]).FrameCount(), TweenType.Linear, Sounds.None);
+				AddFade(unitMarkers[player], 0.5, 1, 0, unitMarkers[player].FrameCount(), TweenType.Linear, Sounds.None);
 				PlayAnimation(unitMarkers[player], UnitData.UnitMarkerHashes[player], 0, 1);
 			}
 			unitMarkers[player].AddIndicator(indicator);
@@ -801,7 +801,7 @@ namespace AnimationEngine
 			{
 				sharedMarker = CreateGridEffect(grid, startFrame, endFrame);
 				sharedMarker.SetPersistent(true);
-				AddFade(sharedMarker, 0.5, 1, 0, ((Effect)sharedMarker).FrameCount(), TweenType.Linear, Sounds.None);
+				AddFade(sharedMarker, 0.5, 1, 0, sharedMarker.FrameCount(), TweenType.Linear, Sounds.None);
 				PlayAnimation(sharedMarker, GridBase.sharedMarkerAnimation, 0, 1);
 			}
 			sharedMarker.AddIndicator(indicator);
@@ -821,8 +821,8 @@ namespace AnimationEngine
 			projectile.Init(grid, from, startFrame, endFrame, style, row, column, layer);
 			TweenEffect xMove = CreateTween(TweenProperty.e, from.x, change.x, 0, endFrame - startFrame, TweenType.Linear);
 			TweenEffect yMove = CreateTween(TweenProperty.F, from.y, change.y, 0, endFrame - startFrame, TweenType.Exponential);
-			((Effect)projectile).AddTween(xMove);
-			((Effect)projectile).AddTween(yMove);
+			projectile.AddTween(xMove);
+			projectile.AddTween(yMove);
 			return projectile;
 		}
 
@@ -978,13 +978,13 @@ namespace AnimationEngine
 			top.SetScale(new Vector2(scale,scale));
 			TweenEffect topMove = CreateTween(TweenProperty.e, top.PositionPx().x, topEnd.x - top.PositionPx().x, 0, 0 + 12, TweenType.Linear);
 			top.AddTween(topMove);
-			AddFade(top, (double) alpha, 0, top.FrameCount() -30, top.FrameCount());
+			AddFade(top, alpha, 0, top.FrameCount() -30, top.FrameCount());
 			ReadyGoSprite bottom = CreateReadyGo("overlay", !mirrored, startFrame, endFrame, bottomStart,false);
 			bottom.SetScale(new Vector2(scale, scale));
 			bottom.SetAlpha(alpha);
 			TweenEffect bottomMove = CreateTween(TweenProperty.e, bottom.PositionPx().x, bottomEnd.x - bottom.PositionPx().x, 0 + 8, 0 + 19, TweenType.Linear);
 			bottom.AddTween(bottomMove);
-			AddFade(bottom, (double)alpha, 0, bottom.FrameCount() - 30, bottom.FrameCount());
+			AddFade(bottom, alpha, 0, bottom.FrameCount() - 30, bottom.FrameCount());
 
 			EffectGroup group = CreateGroup(startFrame, origin);
 			group.GetChildren().Add(top);
@@ -1011,7 +1011,7 @@ namespace AnimationEngine
 			AnimatedEffect hit = CreateAnimation("hit","all",mirrored,startFrame, startFrame + 10, position, origin,mirrored);
 			// The visual scale is four times the requested scale.
 			scale = 4 * (float) scale;
-			((Effect)hit).SetScale(new Vector2((float) scale, (float) scale));
+			hit.SetScale(new Vector2((float) scale, (float) scale));
 			return hit;
 		}
 
@@ -1183,7 +1183,7 @@ namespace AnimationEngine
 			Vector2 standPosition = PortraitController.Mirror(position - origin, mirrored);
 
 			AnimatedEffect stand = CreateAnimation("tsubMain", "stand", flip, 0, length, standPosition);
-			((Effect)stand).SetScale(Vector2.one);
+			stand.SetScale(Vector2.one);
 
 			if (shake)
 			{
@@ -1243,7 +1243,7 @@ namespace AnimationEngine
 			bool flip = !mirrored ^ facingRight;
 			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 			AnimatedEffect hit = CreateAnimation("tsubMain", "hit", flip, 0, 40, body);
-			((Effect)hit).SetScale(Vector2.one);
+			hit.SetScale(Vector2.one);
 
 
 			TweenEffect shake = CreateTween(TweenProperty.a,50,0.1,0+0+0+15,20,TweenType.Linear);
@@ -1297,7 +1297,7 @@ namespace AnimationEngine
 			int length = 26;
 
 			AnimatedEffect smoke = CreateAnimation(sprite, startFrame, startFrame + length, position);
-			((Effect)smoke).SetScale(scale);
+			smoke.SetScale(scale);
 			return smoke;
 		}
 
@@ -1344,7 +1344,7 @@ namespace AnimationEngine
 
 			int startScale = 0 + 2;
 			int endScale = 0 + 0 + 1;
-			((Effect)ryuken).SetScale(new Vector2(startScale,startScale));
+			ryuken.SetScale(new Vector2(startScale,startScale));
 
 			TweenEffect shrinkX = CreateTween(TweenProperty.g, startScale, endScale - startScale, 0 + 0 + 64, 0 + 84, TweenType.Linear);
 			TweenEffect shrinkY = CreateTween(TweenProperty.H, startScale, endScale - startScale, 0 + 64, 0 + 84, TweenType.Linear);
@@ -1468,8 +1468,8 @@ namespace AnimationEngine
 
 			AnimatedEffect leftSmoke = CreateAnimation("smokeD", "all", mirrored, 60, 0 + 60 + 24, position + third + new Vector2(0 + 0 - 222, 0 + 0 + 146), origin, mirrored);
 			AnimatedEffect rightSmoke = CreateAnimation("smokeD", "all", !mirrored, leftSmoke.StartFrame(), leftSmoke.EndFrame(), position + third + new Vector2(119 - 0 + 0, 146 - 0 + 0), origin, mirrored);
-			((Effect)leftSmoke).SetScale(new Vector2(0.8f, 0.8f));
-			((Effect)rightSmoke).SetScale(leftSmoke.Scale());
+			leftSmoke.SetScale(new Vector2(0.8f, 0.8f));
+			rightSmoke.SetScale(leftSmoke.Scale());
 			EffectGroup group = groupPool.Take();
 			group.Init(startFrame, origin);
 			group.GetChildren().Add(attack);
@@ -1484,7 +1484,7 @@ namespace AnimationEngine
 			Vector2 body = PortraitController.Mirror((position - origin), mirrored);
 
 			AnimatedEffect rip = CreateAnimation("pengMain", "rip", mirrored, 0, 0 + 36, body);
-			((Effect)rip).SetScale(new Vector2((float) scale,(float) scale));
+			rip.SetScale(new Vector2((float) scale,(float) scale));
 			TweenEffect shake = CreateTween(TweenProperty.B, 8, 0.1, 0 + 14 + 12, rip.FrameCount(), TweenType.Linear);
 			rip.AddTween(shake);
 			EffectGroup group = groupPool.Take();
@@ -1499,7 +1499,7 @@ namespace AnimationEngine
 			Vector2 body = PortraitController.Mirror((position - origin), mirrored);
 
 			AnimatedEffect ripDone = CreateAnimation("pengMain", "ripDone", mirrored, 0, 0 + 30, body);
-			((Effect)ripDone).SetScale(new Vector2((float)scale, (float)scale));
+			ripDone.SetScale(new Vector2((float)scale, (float)scale));
 			TweenEffect shake = CreateTween(TweenProperty.b, 60, 0.1, 0 + 0, 0 + 12, TweenType.Linear);
 			ripDone.AddTween(shake);
             
@@ -1524,8 +1524,8 @@ namespace AnimationEngine
 			Vector2 body = PortraitController.Mirror(position - origin, mirrored);
 
 			AnimatedEffect lookBack = CreateAnimation("pengMain", "lookBack", !mirrored, startFrame, startFrame + 25, body);
-			((Effect)lookBack).SetPositionPx(lookBack.PositionPx()+origin);
-			((Effect)lookBack).SetScale(new Vector2((float) scale, (float) scale));
+			lookBack.SetPositionPx(lookBack.PositionPx()+origin);
+			lookBack.SetScale(new Vector2((float) scale, (float) scale));
 
 			return lookBack;
 		}
@@ -1549,7 +1549,7 @@ namespace AnimationEngine
 			double distance = System.Math.Sqrt((change.x*change.x) + (change.y*change.y));
 			int length = Convert.ToInt32(distance/speed);
 			AnimatedEffect jump = CreateAnimation("pengMain","jumpUp", flip, 0, length, start);
-			((Effect)jump).SetScale(new Vector2((float) scale, (float) scale));
+			jump.SetScale(new Vector2((float) scale, (float) scale));
 			TweenEffect xMove = CreateTween(TweenProperty.e,start.x,change.x,0,length,TweenType.Linear);
 			TweenEffect yMove = CreateTween(TweenProperty.F,start.y,change.y,0,length,TweenType.QuadraticIn);
 			TweenEffect spin = Instance().CreateTween(TweenProperty.I, 0.5,6, 0, length, TweenType.Linear);
@@ -1679,19 +1679,19 @@ namespace AnimationEngine
 			Vector2 topChopPosition = PortraitController.Mirror(new Vector2(position.x+234,position.y+276) - origin, mirrored);
 
 			AnimatedEffect slice = CreateAnimation("leonMainB","slice",mirrored,0, 0+60,body);
-			((Effect)slice).SetScale(new Vector2(1.1f,1.1f));
+			slice.SetScale(new Vector2(1.1f,1.1f));
 			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*-18,body.y+1,0,1,TweenType.Linear));
 			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*182,body.y+1,20, 21,TweenType.Linear));
 			slice.AddTween(CreateTween(TweenProperty.E,body.x+direction*96,body.y+1,25,26,TweenType.Linear));
 
 			AnimatedEffect chop = Instance().CreateAnimation("FireChop","chop", mirrored, 24, 44, chopPosition);
-			((Effect)chop).SetScale(new Vector2(1.5f, 1.5f));
+			chop.SetScale(new Vector2(1.5f, 1.5f));
 			chop.SetRotation(180);
 			PlaySound(chop, 0, Sounds.FlameBurst);
 
 			AnimatedEffect backChop = Instance().CreateAnimation("FireChopB","chop", mirrored, 12, 48, backChopPosition);
 			AnimatedEffect backSlash = Instance().CreateFullAnimation("slashBFire","all",!mirrored, chop.StartFrame()+3, new Vector2(1038, 652), origin, mirrored,0.9f);
-			((Effect)backSlash).SetScale(new Vector2(2, 2));
+			backSlash.SetScale(new Vector2(2, 2));
 			AnimatedEffect frontSlash = Instance().CreateFullAnimation("slashBFire","all",mirrored, chop.StartFrame()+3, new Vector2(1156, 1072), origin, mirrored,0.9f);
 			frontSlash.SetRotation(-180);
 
@@ -1702,7 +1702,7 @@ namespace AnimationEngine
 			group.GetChildren().Add(slice);
 
 			AnimatedEffect topChop = Instance().CreateAnimation("FireChopB","chop", mirrored, 24, 60, topChopPosition);
-			((Effect)topChop).SetScale(new Vector2(1.2f, 1.2f));
+			topChop.SetScale(new Vector2(1.2f, 1.2f));
 			topChop.SetRotation(180);
 
 			group.GetChildren().Add(topChop);
@@ -1735,11 +1735,11 @@ namespace AnimationEngine
 			}
 			AnimatedSprite sprite = Instance().CreatePooledMovable("leonMain", false);
 			sprite.Play("idle");
-			((PortraitController)sprite).FlipX(mirrored);
+			sprite.FlipX(mirrored);
 			Vector2 offset = PortraitController.Mirror(position - origin, mirrored);
 			offset.x = offset.x+direction*30;
 			offset.y = offset.y-6;
-			((PortraitController)sprite).SetPosition(offset);
+			sprite.SetPosition(offset);
 			return sprite;
 		}
 
@@ -1752,11 +1752,11 @@ namespace AnimationEngine
 			}
 			AnimatedSprite sprite = Instance().CreatePooledMovable("leonMainC", false);
 			sprite.Play("burn");
-			((PortraitController)sprite).FlipX(mirrored);
+			sprite.FlipX(mirrored);
 			Vector2 offset = PortraitController.Mirror(position - origin, mirrored);
 			offset.x = offset.x+direction*-23;
 			offset.y = offset.y-29;
-			((PortraitController)sprite).SetPosition(offset);
+			sprite.SetPosition(offset);
 			return sprite;
 		}
 
@@ -2006,7 +2006,7 @@ namespace AnimationEngine
 			Vector2 from = PortraitController.MirroredOffset(position, origin, mirrored);
 			Vector2 to = from+new Vector2(0,rise);
 			AnimatedEffect note = CreateAnimation("noteB",animation,false,startFrame,startFrame+length,from);
-			((Effect)note).SetScale(new Vector2(1.4f,1.4f));
+			note.SetScale(new Vector2(1.4f,1.4f));
 			AddMove(note,from,to,0,length);
 			return note;
 		}
@@ -2286,14 +2286,14 @@ namespace AnimationEngine
 		{
 			AnimatedEffect electric = CreateAnimation("electricity","short",!mirrored,startFrame,startFrame+20,position,origin,mirrored);
 			electric.SetAngle(angle,mirrored);
-			((Effect)electric).SetScale(new Vector2((float) scale,(float) scale));
+			electric.SetScale(new Vector2((float) scale,(float) scale));
 			return electric;
 		}
 		internal AnimatedEffect CreateElectricLong(Vector2 position, Vector2 origin,bool mirrored, int startFrame,float angle = 0,double scale=1)
 		{
 			AnimatedEffect electric = CreateAnimation("electricity","long",!mirrored,startFrame,startFrame+30,position,origin,mirrored);
 			electric.SetAngle(angle,mirrored);
-			((Effect)electric).SetScale(new Vector2((float) scale,(float) scale));
+			electric.SetScale(new Vector2((float) scale,(float) scale));
 			return electric;
 		}
 
@@ -2301,7 +2301,7 @@ namespace AnimationEngine
 		{
 			AnimatedEffect electric = CreateAnimation("electricity2","all",mirrored,startFrame,startFrame+11,position,origin,flip);
 			electric.SetAngle(angle,mirrored);
-			((Effect)electric).SetScale(new Vector2((float) scale,(float)scale));
+			electric.SetScale(new Vector2((float) scale,(float)scale));
 			return electric;
 		}
 

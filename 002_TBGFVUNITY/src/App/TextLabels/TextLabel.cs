@@ -256,7 +256,7 @@ namespace App.TextLabels
 				if (font.GetCharacterInfo (text [i], out characterInfo)) {
 					glyphWidth = characterInfo.glyphWidth;
 				}
-				width += (float)glyphWidth;
+				width += glyphWidth;
 			}
 			// Sum of glyph widths times the scale factor, e.g. glyphs 10 and 12 at 0.5 give 11.
 			return width * scale;

@@ -35,7 +35,7 @@ namespace App.WrappedText
 				if (lineHasText) {
 					// A word wider than wrapWidth on its own still goes on a line by itself,
 					// unbroken.
-					if (lineWidth + spaceWidth + wordWidth > (float)wrapWidth) {
+					if (lineWidth + spaceWidth + wordWidth > wrapWidth) {
 						wrappedText.Append ("\n");
 						lineWidth = 0f;
 					} else {
@@ -55,7 +55,7 @@ namespace App.WrappedText
 		private void UpdateCharacterSize ()
 		{
 			// Scale x is both passed in and divided out.
-			float characterSize = sizeFactor * (AnimationEngine.ScreenLayout.TextSizeFactor (textMesh.font, Scale ().x) * (float)wrapWidth / Scale ().x);
+			float characterSize = sizeFactor * (AnimationEngine.ScreenLayout.TextSizeFactor (textMesh.font, Scale ().x) * wrapWidth / Scale ().x);
 			textMesh.characterSize = characterSize;
 			// Line spacing is the inverse of character size.
 			textMesh.lineSpacing = 1f / characterSize;
