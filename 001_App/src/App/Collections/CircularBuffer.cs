@@ -123,7 +123,7 @@ namespace App.Collections
 		private void Grow(int capacity)
 		{
 			// Aucun élément
-			if (count == 0 && count == 0)
+			if (count == 0)
 			{
 				// Initialiser
 				items = new T[capacity];

@@ -92,13 +92,13 @@ namespace TBGFV_UNITY.Mono.Graphics.Scene {
             }
 
             // Pulses by about plus or minus 2.5% at 3.5 radians per second.
-            var logoScale = BaseValue + Mathf.Sin(Time.time*3.5f)*PulseAmplitude;
+            var pressKeyScale = BaseValue + Mathf.Sin(Time.time*3.5f)*PulseAmplitude;
             // This value ranges from 0.4 to 2.4, so it stays above 1 for more than half of each
             // cycle.
-            var startKeyAlpha = BaseValue + Mathf.Sin(Time.time*3.5f) +AlphaOffset;
+            var pressKeyAlpha = BaseValue + Mathf.Sin(Time.time*3.5f) +AlphaOffset;
 
-            SpriteFader.SetAlpha(_pressKeyRenderer,startKeyAlpha);
-            _pressKeyRenderer.transform.localScale = new Vector2(logoScale,logoScale);
+            SpriteFader.SetAlpha(_pressKeyRenderer,pressKeyAlpha);
+            _pressKeyRenderer.transform.localScale = new Vector2(pressKeyScale,pressKeyScale);
 
             // Spins about 2 degrees per second, and the +360 % 360 keeps the angle between 0 and
             // 360.
